@@ -1,0 +1,8 @@
+using UnityEngine;
+public class SoundActive : MonoBehaviour
+{
+    private void OnEnable()
+    {
+        GetComponent<AudioSource>().Play();
+    }
+}

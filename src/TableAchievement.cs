@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+public class TableAchievement : object
+{
+    public AchieveType AchieveType;
+    public int Record;
+    public string GoogleKey;
+    public string AppleKey;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TableAllocEnemyLv : object
+{
+    public int Lv;
+    public int CharacterLv;
+    public int WeaponLv;
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TweenCurveUITextAlpha : TweenCurve {
+    [SerializeField] protected Text target;
+
+    public float From;
+    public float To = 1;
+
+    Color origin;
+
+    void Awake() {
+        if (null == target) target = gameObject.GetComponent<Text>();
+    }
+
+    protected override void OnUpdate(float factor) {
+        origin.a = From * (1 - factor) + To * factor;
+        target.color = origin;
+    }
+
+    protected override bool OnPlay() {
+        if (null == target) return false;
+        origin = target.color;
+        return true;
+    }
+
+    protected override void OnStop() {
+
+    }
+
+    public override void Rollback() {
+        target.color = origin;
+    }
+}

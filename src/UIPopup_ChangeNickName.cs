@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Text.RegularExpressions;
+
+public class UIPopup_ChangeNickName : UIPopup
+{
+    [SerializeField]
+    private InputField inputNickName;
+
+    [SerializeField]
+    private Text alertMsg;
+
+    private string nickName;
+
+    private void Start()
+    {
+        inputNickName.onValidateInput += delegate (string input, int charIndex, char addedChar)
+        {
+            return MyValidate(addedChar);
+        };
+    }
+
+    private void Update()
+    {
+
+    }
+
+    private char MyValidate(char charToValidate)
+    {
+        if (Regex.IsMatch(charToValidate.ToString(), @"[~!@\#$%^&*\()\=+|\\/:;?""<>']"))
+        {
+            charToValidate = '\0';
+        }
+        return charToValidate;
+    }
+
+    public void Open()
+    {
+        this.nickName = Immortal<UserDataManager>.instance.GetNickName();
+        this.inputNickName.text = this.nickName;
+    }
+
+    public void OnOK()
+    {
+        if (this.inputNickName.text.Length == 0 || this.inputNickName.text.Length > 14)
+        {
+            return;
+        }
+
+        if (string.Compare(this.nickName, this.inputNickName.text) != 0)
+        {
+            MonoBehaviourSingleton<UIManager>.instance.GetPopup.ShowLoadingUI(true);
+            Immortal<UserDataManager>.instance.GetFullUserKey();
+            string prevNickName2 = Immortal<UserDataManager>.instance.GetNickName();
+            Immortal<UserDataManager>.instance.SetNickName(this.inputNickName.text);
+            MonoBehaviourSingleton<UIManager>.instance.GetPopup.ShowLoadingUI(false);
+            Immortal<UserDataManager>.instance.SetNickName(prevNickName2);
+
+            OnClosePopup();
+        }
+    }
+
+    public void OnCancel()
+    {
+        OnClosePopup();
+    }
+}
