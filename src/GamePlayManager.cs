@@ -329,7 +329,7 @@ public class GamePlayManager : MonoBehaviourSingleton<GamePlayManager>
     bool recvRank = true;
     IEnumerator PlayNextGame()
     {
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_NPC ||
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle ||
             MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_1on1)
         {
             if (defeatTeamSide == PlayerID.blue)
@@ -384,7 +384,7 @@ public class GamePlayManager : MonoBehaviourSingleton<GamePlayManager>
             }
         }
 
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_NPC)
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
         {
             MonoBehaviourSingleton<UIManager>.instance.GetPlayUI.ReadyNextGame(defeatTeamSide, PlayerBlueScore, PlayerRedScore);
         }
@@ -434,7 +434,7 @@ public class GamePlayManager : MonoBehaviourSingleton<GamePlayManager>
         {
             ResetGame();
 
-            if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_NPC)
+            if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
             {
                 lastGameRound = true;
             }
@@ -531,7 +531,7 @@ public class GamePlayManager : MonoBehaviourSingleton<GamePlayManager>
         gameResultInfo.rankData = false;
         gameResultInfo.rankScore = 0;
 
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_NPC)
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
         {
             if ( winPlayerID == PlayerID.blue )
             {

@@ -24,32 +24,32 @@ public class InitLoadingLocalize : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        LanguageType eInitLanguage = LanguageType.ZH_chs;        // 기본 언어 
+        LanguageType eInitLanguage = LanguageType.chinese_hans;        // 기본 언어 
 
         // Generic Chinese maps to traditional: a device reporting SystemLanguage.Chinese gets
-        // ZH_cht, while an Italian device matches no branch and keeps ZH_chs.
+        // chinese_hant, while an Italian device matches no branch and keeps chinese_hans.
         if (Application.systemLanguage == SystemLanguage.Korean)
-            eInitLanguage = LanguageType.KOR;
+            eInitLanguage = LanguageType.korean;
         else if (Application.systemLanguage == SystemLanguage.English)
-            eInitLanguage = LanguageType.ENG;
+            eInitLanguage = LanguageType.english;
         else if (Application.systemLanguage == SystemLanguage.French)
-            eInitLanguage = LanguageType.FR;
+            eInitLanguage = LanguageType.french;
         else if (Application.systemLanguage == SystemLanguage.Spanish)
-            eInitLanguage = LanguageType.ES;
+            eInitLanguage = LanguageType.spanish;
         else if (Application.systemLanguage == SystemLanguage.German)
-            eInitLanguage = LanguageType.DE;
+            eInitLanguage = LanguageType.german;
         else if (Application.systemLanguage == SystemLanguage.Chinese)
-            eInitLanguage = LanguageType.ZH_cht;
+            eInitLanguage = LanguageType.chinese_hant;
         else if (Application.systemLanguage == SystemLanguage.ChineseSimplified)
-            eInitLanguage = LanguageType.ZH_chs;
+            eInitLanguage = LanguageType.chinese_hans;
         else if (Application.systemLanguage == SystemLanguage.Russian)
-            eInitLanguage = LanguageType.RU;
+            eInitLanguage = LanguageType.russian;
         else if (Application.systemLanguage == SystemLanguage.Japanese)
-            eInitLanguage = LanguageType.JA;
+            eInitLanguage = LanguageType.japanese;
         else if (Application.systemLanguage == SystemLanguage.Arabic)
-            eInitLanguage = LanguageType.AR_XA;
+            eInitLanguage = LanguageType.arabic;
         else if (Application.systemLanguage == SystemLanguage.Vietnamese)
-            eInitLanguage = LanguageType.VI;
+            eInitLanguage = LanguageType.vietnamese;
 
         // The loop has no break, so if several entries share the language the last one wins. If
         // none match, the Text keeps whatever it already shows.

@@ -50,7 +50,7 @@ public class PlayTestGameManager : GameManager {
 
         var gameMatchInfo = new GameMatchInfo();
         gameMatchInfo.gameMode = gameMode;
-        if (gameMode == GameMode.Mode_vsAINormal) {
+        if (gameMode == GameMode.Mode_Battle) {
             gameMatchInfo.winCount = winCount;
             gameMatchInfo.AIEnmey = true;
 

@@ -155,7 +155,7 @@ public class ThrowObject : MonoBehaviour, IWeaponCollider
                     {
                         PlayAttackInfo attackInfo;
                         attackInfo.hitObject = collision.gameObject;
-                        attackInfo.hitInfo = new HitInfo();
+                        attackInfo.hitInfo = new PlayHitInfo();
                         attackInfo.hitInfo.hitPoint = this.gameObject.transform.position;
                         attackInfo.hitInfo.impactType = impactType;
                         attackInfo.hitInfo.impactPower = impactPower;

@@ -11,8 +11,8 @@ public class UICharacterInfo : MonoBehaviour {
 
     public void SetCharacterInfo(int characterIndex) {
 
-        GT_Character characterDt = MonoBehaviourSingleton<TableManager>.instance.CharacterList[characterIndex];
-        UserCharacterInfo userCharacterDt = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[characterIndex];
+        TableCharacterInfo characterDt = MonoBehaviourSingleton<TableManager>.instance.CharacterList[characterIndex];
+        System.Collections.Generic.List<TableCharacterUpgradeInfo> userCharacterDt = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[characterIndex];
 
         LanguageInfo str = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(characterIndex);
         if (str != null) {

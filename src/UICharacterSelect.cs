@@ -28,7 +28,7 @@ public class UICharacterSelect : MonoBehaviour
 
         ChangeSelectState(true);
 
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Normal)
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
         {
             ButtonSelect.SetActive(true);
             ButtonSelectVS.SetActive(false);
@@ -179,7 +179,7 @@ public class UICharacterSelect : MonoBehaviour
             return;
         }
 
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Normal)
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
         {
             if (isSelectState == true)
             {
@@ -524,7 +524,7 @@ public class UICharacterSelect : MonoBehaviour
         //switch info
         if (isCharacterSelectEnable == true)
         {
-            if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Normal
+            if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_Battle
                 || MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_TagMatch)
             {
                 ButtonSelect.SetActive(true);
@@ -569,7 +569,7 @@ public class UICharacterSelect : MonoBehaviour
 
 
         //check double click
-        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() != GameManager.GameMode.Mode_Normal
+        if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() != GameManager.GameMode.Mode_Battle
             && MonoBehaviourSingleton<GameManager>.instance.GetGameMode() != GameManager.GameMode.Mode_1on1)
         {
             if (MonoBehaviourSingleton<GameManager>.instance.GetGameMode() == GameManager.GameMode.Mode_TagMatch)

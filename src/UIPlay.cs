@@ -385,7 +385,7 @@ public class UIPlay : MonoBehaviour
         Result_Exit.SetActive(false);
         Pop_GameRevive.SetActive(false);
 
-        if (GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_PVE)
+        if (GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_Battle)
         {
             SkillBlue.raycastTarget = true;
             SkillRed.raycastTarget = false;
@@ -898,7 +898,7 @@ public class UIPlay : MonoBehaviour
         Image fillImage = null;
         if(playerID == GamePlayManager.PlayerID.blue)
         {
-            if(GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_PVE ||
+            if(GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_Battle ||
                 GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_TagMatch ||
                 GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_WorldTour
                 )
@@ -912,7 +912,7 @@ public class UIPlay : MonoBehaviour
         }
         else if (playerID == GamePlayManager.PlayerID.red)
         {
-            if (GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_PVE ||
+            if (GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_Battle ||
                 GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_TagMatch ||
                 GameManager.instance.GetGameMode() == GameManager.GameMode.Mode_WorldTour
                 )

@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using System;
 
 public class UIPopup_Setting : UIPopup
 {
@@ -212,10 +213,10 @@ public class UIPopup_Setting : UIPopup
     {
         MonoBehaviourSingleton<SoundManager>.instance.PlayButtonClick2();
 
-        // Always sets LanguageType.ZH_chs and stores it. All labels are then rebuilt, so the kept
+        // Always sets LanguageType.chinese_hans and stores it. All labels are then rebuilt, so the kept
         // label texts used by the toggles come from the new language.
-        MonoBehaviourSingleton<LocalizeManager>.instance.ChangeLanguage(LanguageType.ZH_chs);
-        Immortal<UserDataManager>.instance.SetLanguageState(LanguageType.ZH_chs);
+        MonoBehaviourSingleton<LocalizeManager>.instance.ChangeLanguage(LanguageType.chinese_hans);
+        Immortal<UserDataManager>.instance.SetLanguageState(LanguageType.chinese_hans);
 
         SetSound();
         SetNotification();

@@ -68,7 +68,7 @@ public class Weapon : MonoBehaviour, IWeaponCollider
                 {
                     PlayAttackInfo attackInfo;
                     attackInfo.hitObject = collision.gameObject;
-                    attackInfo.hitInfo = new HitInfo();
+                    attackInfo.hitInfo = new PlayHitInfo();
                     attackInfo.hitInfo.hitPoint = pos;
                     attackInfo.hitInfo.impactType = impactType;
                     attackInfo.hitInfo.impactPower = impactPower;

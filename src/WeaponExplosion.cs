@@ -70,7 +70,7 @@ public class WeaponExplosion : MonoBehaviour
                     destroyed = true;
                     PlayAttackInfo attackInfo;
                     attackInfo.hitObject = collision.gameObject;
-                    attackInfo.hitInfo = new HitInfo();
+                    attackInfo.hitInfo = new PlayHitInfo();
                     attackInfo.hitInfo.hitPoint = this.gameObject.transform.position;
                     attackInfo.hitInfo.impactType = impactType;
                     attackInfo.hitInfo.impactPower = impactPower;

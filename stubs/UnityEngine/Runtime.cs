@@ -24,6 +24,7 @@ namespace UnityEngine
 		internal static int pendingScene = -1;
 		internal static bool quitRequested;
 		internal static float fixedAccumulator;
+		internal static Action beforeUpdate;
 		internal static Action<float> physicsStep = Physics2DWorld.Step;
 
 		internal static Object Clone(Object original) { return Cloner.Clone(original); }
@@ -317,6 +318,9 @@ namespace UnityEngine
 				physicsStep?.Invoke(Time.fixedDeltaTime);
 			}
 			RunStarts();
+			Action input = beforeUpdate;
+			beforeUpdate = null;
+			input?.Invoke();
 			foreach (MonoBehaviour mb in Running()) if (!mb.destroyed && mb.isActiveAndEnabled) Send(mb, "Update");
 			ResumeCoroutines(false);
 			foreach (Component c in live.ToArray()) if (!c.destroyed && c.owner.activeInHierarchy) c.EngineUpdate();
@@ -346,12 +350,18 @@ namespace UnityEngine
 				Send(mb, message, args);
 		}
 
+		// the process ends: every object is gone, and no message is sent
 		internal static void Reset()
 		{
-			foreach (GameObject go in roots.ToArray()) DestroyNow(go);
+			foreach (GameObject go in AllGameObjects()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			roots.Clear(); live.Clear(); awoken.Clear(); started.Clear(); startQueue.Clear();
 			coroutines.Clear(); destroyQueue.Clear();
 			pendingScene = -1; quitRequested = false; fixedAccumulator = 0;
+			Physics2DWorld.bodies.Clear(); Physics2DWorld.colliders.Clear();
+			Application.openedUrls.Clear();
+			AudioListener.pause = false;
+			Social.Active = null;
+			Input.EndFrame();
 		}
 	}
 }

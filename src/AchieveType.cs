@@ -1,0 +1,12 @@
+public enum AchieveType
+{
+	BattleWin,
+	CharacterLv,
+	DoBattle,
+	GetHPItem,
+	HitEnemy,
+	OpenChest,
+	SkillLv,
+	Upgrade,
+	WeaponLv,
+}

@@ -1,0 +1,12 @@
+public enum AdsType
+{
+	startReward,
+	openChest,
+	shopCard,
+	shopChest,
+	gameEndReward,
+	rotateReward,
+	gameReviveWorldTour,
+	gameReviveBattle,
+	gameReviveTag,
+}

@@ -1,0 +1,5 @@
+public enum DailyMissionState
+{
+	DAILY_MISSION_STATE_NOT_COMPLETE = 0,
+	DAILY_MISSION_STATE_COMPLETE = 1,
+}

@@ -1,0 +1,9 @@
+public enum DailyMissionType
+{
+	battleWin,
+	doBattle,
+	getHPItem,
+	hitEnemy,
+	openChest,
+	upgrade,
+}

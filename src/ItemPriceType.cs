@@ -1,0 +1,7 @@
+public enum ItemPriceType
+{
+	gold = 0,
+	gem = 1,
+	inapp = 2,
+	showAds = 3,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct PlayAttackInfo
+{
+	public GameObject hitObject;
+	public PlayHitInfo hitInfo;
+}

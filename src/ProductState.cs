@@ -1,0 +1,4 @@
+public enum ProductState
+{
+	PRODUCT_STATE_NOT_BUY = 0,
+}

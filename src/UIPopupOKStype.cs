@@ -1,0 +1,5 @@
+public enum UIPopupOKStype
+{
+	OKOnly,
+	OKCancel,
+}
