@@ -1,0 +1,41 @@
+/*
+ * The start, continued: the UI of scene 1 (the lobby pages, the play UI, the popups, the currency
+ * bar and the tutorial), under UIManager.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class SceneBuilder
+{
+	static void BuildUI(Transform prefabs)
+	{
+		GameObject canvas = Root("UI");
+		UIManager ui = Add<UIManager>(canvas);
+		built[typeof(UIManager)] = ui;
+		Add<Camera>(Node("UICamera", canvas.transform));
+
+		UIMain main = Add<UIMain>(Node("UIMain", canvas.transform));
+		UILobbyLeft left = Child<UILobbyLeft>(main.transform, "UILobbyLeft");
+		UILobbyRight right = Child<UILobbyRight>(main.transform, "UILobbyRight");
+		Set(main, "lobbyList", new UILobby[] { left, right });
+		BuildLobby(left, right);
+
+		UIPlay play = Add<UIPlay>(Node("UIPlay", canvas.transform, false));
+		BuildPlayUI(play);
+
+		UIPopupManager popups = Add<UIPopupManager>(Node("UIPopupManager", canvas.transform));
+		BuildPopups(popups);
+
+		UIGoldGem goldGem = Child<UIGoldGem>(canvas.transform, "UIGoldGem");
+		UITutorialManager tutorial = Add<UITutorialManager>(Node("UITutorialManager", canvas.transform));
+		BuildTutorial(tutorial);
+
+		Wire(ui);
+		Set(ui, "UI_Main", main);
+		Set(ui, "UI_Play", play);
+		Set(ui, "UI_Popup", popups);
+		Set(ui, "UI_GoldGem", goldGem);
+		Set(ui, "UI_TutorialManager", tutorial);
+		Set(ui, "UICamera", canvas.transform.Find("UICamera").GetComponent<Camera>());
+	}
+}
