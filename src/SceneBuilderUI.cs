@@ -26,16 +26,25 @@ public partial class SceneBuilder
 		UIPopupManager popups = Add<UIPopupManager>(Node("UIPopupManager", canvas.transform));
 		BuildPopups(popups);
 
-		UIGoldGem goldGem = Child<UIGoldGem>(canvas.transform, "UIGoldGem");
+		UIGoldGem goldGem = Wire(Child<UIGoldGem>(canvas.transform, "UIGoldGem"));
+		Add<AudioSource>(goldGem.gameObject);
+		foreach (string field in new[] { "Text_Gem", "Text_Gold", "Text_RankPoint" })
+		{
+			Add<UINumericChange>(Get<Text>(goldGem, field).gameObject);
+		}
+		foreach (string field in new[] { "Get_GoldEffect", "Get_GemEffect", "Get_RankPointEffect" })
+		{
+			Add<ParticleSystem>(Get<GameObject>(goldGem, field));
+		}
 		UITutorialManager tutorial = Add<UITutorialManager>(Node("UITutorialManager", canvas.transform));
-		BuildTutorial(tutorial);
+		BuildTutorial(tutorial, left, right);
 
-		Wire(ui);
 		Set(ui, "UI_Main", main);
 		Set(ui, "UI_Play", play);
 		Set(ui, "UI_Popup", popups);
 		Set(ui, "UI_GoldGem", goldGem);
 		Set(ui, "UI_TutorialManager", tutorial);
 		Set(ui, "UICamera", canvas.transform.Find("UICamera").GetComponent<Camera>());
+		Wire(ui);
 	}
 }
