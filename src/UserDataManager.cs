@@ -156,6 +156,7 @@ public class UserDataManager : Immortal<UserDataManager>
             userData.rotateAdInfo = new UserRotateAdInfo();
             userData.rotateAdInfo.rewardNo = 1;
             userData.rotateAdInfo.startTime = TimeManager.instance.GetCurrentTime();
+            userData.achieveRecord = new UserAchieveRecord();
             #endregion
 
             #region 기본 재화 지급(유저 가입시)

@@ -42,8 +42,7 @@ public class Player
 		Time.Reset();
 		UnityEngine.SceneManagement.SceneManager.Reset();
 		PlayerPrefs.Forget();
-		var methods = AppDomain.CurrentDomain.GetAssemblies().Append(Assembly.Load("Game")).Distinct()
-			.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		var methods = Assembly.Load("Game").GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			.Select(m => new { m, attr = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() })
 			.Where(x => x.attr != null).ToList();
 		foreach (var x in methods.Where(x => x.attr.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)) x.m.Invoke(null, null);
