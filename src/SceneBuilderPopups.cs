@@ -40,14 +40,7 @@ public partial class SceneBuilder
 		Set(popups, "Pop_Notice", Popup<UIPopup_Notice>(parent, "Pop_Notice"));
 		Set(popups, "Pop_Probabilities", Popup<UIPopup>(parent, "Pop_Probabilities"));
 
-		UIPopup_Ranking ranking = Child<UIPopup_Ranking>(parent, "Pop_Rank");
-		UIScrollView_Rank rankList = Child<UIScrollView_Rank>(ranking.transform, "RankList");
-		Wire(Child<UIScrollItem_RankItem>(rankList.transform, "RankItem"));
-		Set(ranking, "scrollViewRank", rankList);
-		Set(popups, "Pop_Rank", Popup(ranking));
-
-		Set(popups, "Pop_ChangeNickName", Popup<UIPopup_ChangeNickName>(parent, "Pop_ChangeNickName"));
-		Set(popups, "Pop_NewSeason", Popup<UIPopup_NewSeason>(parent, "Pop_NewSeason"));
+		BuildRankPopups(popups);
 		Set(popups, "Pop_Loading", Node("Pop_Loading", parent, false));
 		Wire(popups);
 	}
