@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 				if (seasonNo != getSeasonNo)
 				{
 					PlayerPrefs.SetInt("CurrentRankSeasonNo", getSeasonNo);
-					RankDataManager.instance.RequestGetPrevSeason(Immortal<UserDataManager>.instance.GetFullUserKey(), (rank, score) =>
+					RankDataManager.instance.RequestGetPrevSeason(Immortal<UserDataManager>.instance.GetFullUserKey(), (season, rank) =>
 					{
 						Debug.Log("RequestGetPrevSeason " + rank);
 						MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_NewSeason(rank);

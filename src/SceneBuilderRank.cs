@@ -1,5 +1,7 @@
 /*
- * The start, continued: the rank popups (the ranking list, the nickname change, the new season).
+ * The start, continued: the rank popups (the ranking list, the nickname change, the new season) and
+ * the rank points each mode adds (GameConfig's RankScoreInfo: the ranking popup's table and the
+ * score sent after a match).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,12 +12,40 @@ public partial class SceneBuilder
 	{
 		Transform parent = popups.transform;
 		UIPopup_Ranking ranking = Child<UIPopup_Ranking>(parent, "Pop_Rank");
+		Label(ranking.transform, "RankingTitle", "", 909);
 		UIScrollView_Rank rankList = Child<UIScrollView_Rank>(ranking.transform, "RankList");
 		Wire(Child<UIScrollItem_RankItem>(rankList.transform, "RankItem"));
 		Set(ranking, "scrollViewRank", rankList);
+		UIRankScoreInfo scoreInfo = Child<UIRankScoreInfo>(ranking.transform, "RankScoreInfo");
+		GameObject tagMatchScore = Node("TagMatchScore", scoreInfo.transform);
+		for (int size = 2; size <= 9; size++)
+		{
+			GameObject row = Node("TagMatch" + size, tagMatchScore.transform);
+			Label(row.transform, "Mode", size + " vs " + size);
+			Label(row.transform, "Score", "");
+		}
+		Set(scoreInfo, "TagMatchScore", tagMatchScore);
+		Set(ranking, "rankScoreInfo", Wire(scoreInfo));
 		Set(popups, "Pop_Rank", Popup(ranking));
 
-		Set(popups, "Pop_ChangeNickName", Popup<UIPopup_ChangeNickName>(parent, "Pop_ChangeNickName"));
-		Set(popups, "Pop_NewSeason", Popup<UIPopup_NewSeason>(parent, "Pop_NewSeason"));
+		UIPopup_ChangeNickName nickName = Child<UIPopup_ChangeNickName>(parent, "Pop_ChangeNickName");
+		OnClick(Node("NickName_OK", nickName.transform), nickName.OnOK);
+		OnClick(Node("NickName_Cancel", nickName.transform), nickName.OnCancel);
+		Set(popups, "Pop_ChangeNickName", Popup(nickName));
+
+		UIPopup_NewSeason newSeason = Child<UIPopup_NewSeason>(parent, "Pop_NewSeason");
+		OnClick(Node("NewSeason_OK", newSeason.transform), newSeason.OnOK);
+		Set(popups, "Pop_NewSeason", Popup(newSeason));
+
+		var scores = new System.Collections.Generic.List<GameConfig.GameRankScoreInfo>
+		{
+			new GameConfig.GameRankScoreInfo { gameMode = GameModeDetail.Mode_Battle, score = 10 },
+			new GameConfig.GameRankScoreInfo { gameMode = GameModeDetail.Mode_WorldTour, score = 20 },
+		};
+		for (int size = 2; size <= 9; size++)
+		{
+			scores.Add(new GameConfig.GameRankScoreInfo { gameMode = (GameModeDetail)(size + 1), score = 10 * size });
+		}
+		Set(Scene<GameConfig>(), "RankScoreInfo", scores.ToArray());
 	}
 }

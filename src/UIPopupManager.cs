@@ -216,12 +216,14 @@ public class UIPopupManager : MonoBehaviour
 
     public void OpenPopup_ChangeNickName()
     {
-        Debug.Log("打开修改名称界面");
+        OpenPopup(Pop_ChangeNickName);
+        Pop_ChangeNickName.GetComponent<UIPopup_ChangeNickName>().Open();
     }
 
     public void OpenPopup_NewSeason(int rank)
     {
-        Debug.Log("新赛季");
+        OpenPopup(Pop_NewSeason);
+        Pop_NewSeason.GetComponent<UIPopup_NewSeason>().Open(rank);
     }
 
     /// <summary>

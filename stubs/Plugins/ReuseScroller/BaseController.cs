@@ -3,8 +3,9 @@
  * through cells. Here it is a plain list: the first BaseCell<T> found under this object is the
  * cell template (kept hidden); one copy of it per data item is made beside it, shown and filled
  * through the cell's UpdateContent. Setting CellData or calling UpdateData redraws the list.
- * SetEmptyItemPrev/Next are the plugin's hooks for a list scrolled past its first or last item;
- * no scrolling happens here, so nothing calls them.
+ * SetEmptyItemPrev/Next are the plugin's hooks for a list scrolled to its first or last item: there
+ * is no viewport here, every cell is in view, so a redraw that shows the last item reaches the end
+ * and calls SetEmptyItemNext (a list that pages in more data at its end gets its next page).
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -59,6 +60,10 @@ namespace ReuseScroller
 				{
 					cells[i].UpdateContent(cellData[i]);
 				}
+			}
+			if (count > 0)
+			{
+				SetEmptyItemNext();
 			}
 		}
 
