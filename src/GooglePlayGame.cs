@@ -46,6 +46,7 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
             UnityEngine.Debug.Log("PlayGamesPlatform Init ");
             initialize = true;
         }
+        StartCoroutine(Login(callback));
     }
 
     IEnumerator Login(Action<bool> result)

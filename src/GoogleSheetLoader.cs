@@ -14,6 +14,7 @@ public class GoogleSheetLoader : MonoBehaviourSingleton<GoogleSheetLoader>
 
     public void LoadData(System.Action<string> callback)
     {
+        StartCoroutine(DownloadCSVCoroutine(DocName, SheetName, callback));
     }
 
     /// <summary>

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Play Games sign-in and saved games, achievements and remote tuning, on their stand-ins.
+public class ServiceTests
+{
+	static GameRun SignedIn()
+	{
+		var run = GameRun.InLobby();
+		run.Do("UIPopupManager.OpenPopup_Setting", "UIPopup_Setting.OnGooglePlay", "wait 2");
+		return run;
+	}
+
+	static bool Shows(string line) { return Player.Screen().Split(Environment.NewLine).Contains(line); }
+
+	[Fact]
+	public void TheSettingsSignInCompletesWithTrueAndASecondTapSignsOut()
+	{
+		using var run = SignedIn();
+		Assert.True(run.Logged("LoginCallBackGPGS True"));
+		Assert.True(GooglePlayGame.instance.IsLogin());
+		Assert.True(Shows("GooglePlay: Google Play: ON"));
+		run.Do("UIPopup_Setting.OnGooglePlay");
+		Assert.False(GooglePlayGame.instance.IsLogin());
+	}
+
+	[Fact]
+	public void ACloudSaveThenAChangeThenALoadGivesBackTheSavedGold()
+	{
+		using var run = SignedIn();
+		int saved = UserDataManager.instance.AddGold(500);
+		run.Do("UIPopup_Setting.OnSave", "wait 1");
+		Assert.True(run.Logged("PlayGames SavedGame CommitUpdate jumpingninabattle_save"));
+		run.Do("UIPopup_Notice.OnOK");
+		UserDataManager.instance.AddGold(777);
+		run.Do("UIPopup_Setting.OnLoad", "UIPopup_Notice.OnOK", "wait 1");
+		Assert.True(run.Logged("PlayGames SavedGame ReadBinaryData jumpingninabattle_save"));
+		Assert.Equal(saved, UserDataManager.instance.GetGold());
+		while (UIManager.instance.GetPopup.ClosePopup()) { }
+		run.Do("wait 1");
+		Assert.True(Shows("Text_Gold: " + saved));
+	}
+
+	[Fact]
+	public void AnAchievementIsReportedWhenItsRecordReachesItsTableRow()
+	{
+		using var run = SignedIn();
+		UserDataManager.instance.UpdateAchievementRecord(AchieveType.HitEnemy, 9);
+		Assert.False(run.Logged("ReportProgress achievement_hit_enemy"));
+		UserDataManager.instance.UpdateAchievementRecord(AchieveType.HitEnemy, 1);
+		Assert.True(run.Logged("ReportProgress achievement_hit_enemy 100"));
+	}
+
+	[Fact]
+	public void TheHourlyDownloadCallsBackAndTextCachedThisHourSetsTheRankScores()
+	{
+		using var run = GameRun.InLobby();
+		int hour = (int)(DateTime.Now - new DateTime(2019, 1, 1)).TotalSeconds / 3600;
+		Assert.Equal(hour, PlayerPrefs.GetInt("LoadGameConfigTime", 0)); // the download called back
+		PlayerPrefs.SetString("GameConfigStringData", "Config,Value\nRankScore_Mode_Battle,35\nRankScore_Mode_TagMatch3VS3,70\nMaxRankPage,4\n");
+		run.Restart();
+		Assert.Equal(35, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_Battle, 0));
+		Assert.Equal(70, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_TagMatch, 3));
+		Assert.Equal(4, GameConfig.instance.RankingMaxPage);
+	}
+}
