@@ -1,7 +1,8 @@
 /*
- * Stand-in for the Megacool SDK (GIF recording and sharing), as on a device without it: each call
- * is logged, recording captures no frames, sharing shares nothing, and no share is ever opened,
- * so the share-opened events never fire.
+ * Stand-in for the Megacool SDK (GIF recording and sharing). Nothing is drawn here, so a recording
+ * is the count of the engine's frames between StartRecording and StopRecording; each call is
+ * logged, and Share logs the message and the recording it would share. No share is ever opened
+ * by a friend, so the share-opened events never fire.
  */
 using System;
 using UnityEngine;
@@ -12,6 +13,8 @@ public class Megacool
 
 	public static Action<MegacoolEvent> OnReceivedShareOpened;
 	public static Action<MegacoolEvent> OnSentShareOpened;
+
+	private int recordingStartFrame = -1;
 
 	public static Megacool Instance
 	{
@@ -25,6 +28,9 @@ public class Megacool
 		}
 	}
 
+	// frames of the last finished recording
+	internal int RecordedFrames { get; private set; }
+
 	public void Start()
 	{
 		Debug.Log("Megacool Start");
@@ -32,16 +38,22 @@ public class Megacool
 
 	public void StartRecording()
 	{
-		Debug.Log("Megacool StartRecording: nothing is captured");
+		recordingStartFrame = Time.frameCount;
+		Debug.Log("Megacool StartRecording");
 	}
 
 	public void StopRecording()
 	{
-		Debug.Log("Megacool StopRecording");
+		if (recordingStartFrame >= 0)
+		{
+			RecordedFrames = Time.frameCount - recordingStartFrame;
+			recordingStartFrame = -1;
+		}
+		Debug.Log("Megacool StopRecording: " + RecordedFrames + " frames");
 	}
 
 	public void Share(MegacoolShareConfig config)
 	{
-		Debug.Log("Megacool Share: " + config.Message);
+		Debug.Log("Megacool Share (" + RecordedFrames + " frames): " + config.Message);
 	}
 }
