@@ -114,10 +114,9 @@ namespace UnityEngine
 				Debug.Log("The animation state " + animation + " could not be played because it couldn't be found!");
 				return false;
 			}
-			foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; }
-			state.enabled = true;
-			state.time = 0;
-			state.fresh = true;
+			// others stop; a state already playing goes on without rewinding, as in Unity
+			foreach (AnimationState s in States.Values) if (s != state) { s.enabled = false; s.time = 0; }
+			if (!state.enabled) { state.enabled = true; state.fresh = true; }
 			return true;
 		}
 		public void Stop()
