@@ -113,12 +113,13 @@ public class UIPopupManager : MonoBehaviour
 
     public void OpenPopup_Rate()
     {
-        Debug.Log("评论");
+        OpenPopup(Popup_Rate);
     }
 
     public void OpenPopup_NoAds()
     {
-        Debug.Log("无广告");
+        OpenPopup(Popup_NoAds);
+        Popup_NoAds.GetComponent<UIPopup_NoAds>().SetInfo();
     }
     
     public void OpenPopup_ChestShop(int type)
