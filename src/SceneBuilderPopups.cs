@@ -18,7 +18,7 @@ public partial class SceneBuilder
 		UIPopup_Shop shop = Child<UIPopup_Shop>(parent, "Popup_Shop");
 		Set(shop, "contentsParent", Row(shop.transform, "ShopContents"));
 		UIScrollItem_ShopItem shopItem = Template<UIScrollItem_ShopItem>(shop.transform, "ShopItem");
-		Label(OnClick(Node("ButtonBuy", shopItem.transform), shopItem.OnBuyItem).transform, "BuyCaption", "", 912);
+		Caption(OnClick(Node("ButtonBuy", shopItem.transform), shopItem.OnBuyItem), 912);
 		Set(shop, "item", shopItem.gameObject);
 		Set(popups, "Popup_Shop", Popup(shop));
 
@@ -28,7 +28,7 @@ public partial class SceneBuilder
 		Set(popups, "Popup_TagMatchInfo", Popup(tagInfo));
 
 		UIPopup_Rate rate = Child<UIPopup_Rate>(parent, "Popup_Rate");
-		Label(OnClick(Node("ButtonReview", rate.transform), rate.OnReview).transform, "ReviewCaption", "", 406);
+		Caption(OnClick(Node("ButtonReview", rate.transform), rate.OnReview), 406);
 		Set(popups, "Popup_Rate", Popup(rate));
 
 		UIPopup_NoAds noAds = Child<UIPopup_NoAds>(parent, "Popup_NoAds");
@@ -156,10 +156,10 @@ public partial class SceneBuilder
 	{
 		UIPopup_Notice notice = Child<UIPopup_Notice>(parent, "Pop_Notice");
 		Label(notice.transform, "Text_Title", "");
-		Label(OnClick(Node("Button_OK", Part(notice, notice.transform, "OKOnly").transform), notice.OnOK).transform, "OKCaption", "", 917);
+		Caption(OnClick(Node("Button_OK", Part(notice, notice.transform, "OKOnly").transform), notice.OnOK), 917);
 		GameObject okCancel = Part(notice, notice.transform, "OKCancel");
-		Label(OnClick(Node("Button_Yes", okCancel.transform), notice.OnOK).transform, "YesCaption", "", 917);
-		Label(OnClick(Node("Button_Cancel", okCancel.transform), notice.OnCancel).transform, "CancelCaption", "", 918);
+		Caption(OnClick(Node("Button_Yes", okCancel.transform), notice.OnOK), 917);
+		Caption(OnClick(Node("Button_Cancel", okCancel.transform), notice.OnCancel), 918);
 		return notice;
 	}
 
@@ -173,21 +173,21 @@ public partial class SceneBuilder
 		Set(chestShop, "contentsParent2", Row(Part(chestShop, t, "cardList").transform, "CardContents"));
 		Part(chestShop, t, "cardRefreshInfo", "cardRefreshRemainTime");
 		Wire(chestShop);
-		Label(OnClick(Get<Image>(chestShop, "chestTab").gameObject, chestShop.OnChest).transform, "ChestTabCaption", "", 913);
-		Label(OnClick(Get<Image>(chestShop, "cardTab").gameObject, chestShop.OnCard).transform, "CardTabCaption", "", 914);
+		Caption(OnClick(Get<Image>(chestShop, "chestTab").gameObject, chestShop.OnChest), 913);
+		Caption(OnClick(Get<Image>(chestShop, "cardTab").gameObject, chestShop.OnCard), 914);
 		OnClick(Node("Button_Prob", t), popups.OpenPopup_Probabilities);
 
 		UIScrollItem_ChestShopItem item = Add<UIScrollItem_ChestShopItem>(Node("ChestShopItem", t, false));
 		Transform i = item.transform;
 		Transform free = Part(item, i, "freeItem", "freeTimeRemain", "freeChest", "freeItemAmount").transform;
-		OnClick(Part(item, free, "freebuttonEnable"), item.OnOpenFreeChest);
-		OnClick(Part(item, free, "freebuttonEnableAds"), item.OnOpenFreeChestAds);
+		Caption(OnClick(Part(item, free, "freebuttonEnable"), item.OnOpenFreeChest), 922);
+		Caption(OnClick(Part(item, free, "freebuttonEnableAds"), item.OnOpenFreeChestAds), 922);
 		Part(item, free, "freebuttonDisable");
-		Part(item, free, "freebuttonAlready");
+		Caption(Part(item, free, "freebuttonAlready"), 921);
 		Transform inventory = Part(item, i, "inventory").transform;
 		Part(item, inventory, "inventoryItem", "inventoryAmount", "inventoryType");
-		OnClick(Part(item, inventory, "inventoryOpenEnable"), item.OnOpenChest);
-		Part(item, inventory, "inventoryOpenAlready");
+		Caption(OnClick(Part(item, inventory, "inventoryOpenEnable"), item.OnOpenChest), 922);
+		Caption(Part(item, inventory, "inventoryOpenAlready"), 921);
 		Transform buy = Part(item, inventory, "inventoryBuy").transform;
 		OnClick(Part(item, buy, "inventoryBuyOne", "inventoryBuyPrice", "inventoryBuyPriceIcon"), item.OnBuyCard);
 		Transform buyTwo = Part(item, buy, "inventoryBuyTwo").transform;
@@ -199,6 +199,12 @@ public partial class SceneBuilder
 		OnClick(Part(item, i, "nonconsumableItem", "nonconsumableItemDesc", "nonconsumableItemPrice"), item.OnBuyNonConsume);
 		Set(chestShop, "listItem", Wire(item).gameObject);
 		return chestShop;
+	}
+
+	// a button's word from the language table
+	static void Caption(GameObject button, int wordCode)
+	{
+		Label(button.transform, button.name + "Caption", "", wordCode);
 	}
 
 	// the parts the chest and card popups share: the roulette whose animation events reach the
