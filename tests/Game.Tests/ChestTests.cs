@@ -30,7 +30,7 @@ public class ChestTests
 	internal static GameRun Lobby()
 	{
 		GameRun run = GameRun.InLobby();
-		run.Do("wait 1", "tap Popup_DailyMission_Close");
+		Assert.Equal("", run.Do("wait 1", "tap Popup_DailyMission_Close"));
 		return run;
 	}
 
@@ -93,6 +93,19 @@ public class ChestTests
 		run.Do("wait 3");
 		Assert.Equal(1, Chests(1));
 		Assert.True(Shown("inventoryOpenEnable"));
+	}
+
+	[Fact]
+	public void TheAdOfferGrantsAnEarlyFreeChestOnceAndTheFreeCardAtOnce()
+	{
+		using GameRun run = ChestShop();
+		run.Do("tap freebuttonEnable", "wait 3.5", "UIPopup_ChestShop.OnChest", "tap freebuttonEnableAds", "wait 3.5");
+		Assert.Equal(2, run.Log.Count(l => l.StartsWith(" Result ")));
+		Assert.Equal(1, User.IsOpenFreeChestState);
+		Assert.Equal("no active object named freebuttonEnableAds", run.Do("UIPopup_ChestShop.OnChest", "tap freebuttonEnableAds"));
+		run.Do("tap cardTab", "tap freebuttonEnableAds", "wait 1");
+		Assert.True(Shown("Pop_BuyCardItem"));
+		Assert.Equal(1, User.GetShopCardList()[0].state);
 	}
 
 	[Fact]
