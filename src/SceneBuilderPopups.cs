@@ -18,7 +18,7 @@ public partial class SceneBuilder
 		UIPopup_Shop shop = Child<UIPopup_Shop>(parent, "Popup_Shop");
 		Set(shop, "contentsParent", Row(shop.transform, "ShopContents"));
 		UIScrollItem_ShopItem shopItem = Template<UIScrollItem_ShopItem>(shop.transform, "ShopItem");
-		Caption(OnClick(Node("ButtonBuy", shopItem.transform), shopItem.OnBuyItem), 912);
+		Caption(OnClick(Node("ButtonBuyPack", shopItem.transform), shopItem.OnBuyItem), 912);
 		Set(shop, "item", shopItem.gameObject);
 		Set(popups, "Popup_Shop", Popup(shop));
 
