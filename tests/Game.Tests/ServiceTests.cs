@@ -9,7 +9,7 @@ public class ServiceTests
 	static GameRun SignedIn()
 	{
 		var run = GameRun.InLobby();
-		run.Do("UIPopupManager.OpenPopup_Setting", "UIPopup_Setting.OnGooglePlay", "wait 2");
+		run.Do("tap Main_Setting", "UIPopup_Setting.OnGooglePlay", "wait 2");
 		return run;
 	}
 
@@ -21,9 +21,10 @@ public class ServiceTests
 		using var run = SignedIn();
 		Assert.True(run.Logged("LoginCallBackGPGS True"));
 		Assert.True(GooglePlayGame.instance.IsLogin());
-		Assert.True(Shows("GooglePlay: Google Play: ON"));
+		Assert.NotNull(GameObject.Find("ButtonSave")); // the save/load panel shows once signed in
 		run.Do("UIPopup_Setting.OnGooglePlay");
 		Assert.False(GooglePlayGame.instance.IsLogin());
+		Assert.Null(GameObject.Find("ButtonSave"));
 	}
 
 	[Fact]
@@ -31,11 +32,11 @@ public class ServiceTests
 	{
 		using var run = SignedIn();
 		int saved = UserDataManager.instance.AddGold(500);
-		run.Do("UIPopup_Setting.OnSave", "wait 1");
+		run.Do("tap ButtonSave", "wait 1");
 		Assert.True(run.Logged("PlayGames SavedGame CommitUpdate jumpingninabattle_save"));
 		run.Do("UIPopup_Notice.OnOK");
 		UserDataManager.instance.AddGold(777);
-		run.Do("UIPopup_Setting.OnLoad", "UIPopup_Notice.OnOK", "wait 1");
+		run.Do("tap ButtonLoad", "UIPopup_Notice.OnOK", "wait 1");
 		Assert.True(run.Logged("PlayGames SavedGame ReadBinaryData jumpingninabattle_save"));
 		Assert.Equal(saved, UserDataManager.instance.GetGold());
 		while (UIManager.instance.GetPopup.ClosePopup()) { }
