@@ -30,6 +30,8 @@ public partial class SceneBuilder
 		UIPopup_Rate rate = Child<UIPopup_Rate>(parent, "Popup_Rate");
 		Caption(OnClick(Node("ButtonReview", rate.transform), rate.OnReview), 406);
 		Set(popups, "Popup_Rate", Popup(rate));
+		// it stands shown in the scene: its own Start hides it
+		rate.gameObject.SetActive(true);
 
 		UIPopup_NoAds noAds = Child<UIPopup_NoAds>(parent, "Popup_NoAds");
 		Label(noAds.transform, "NoAdsTitle", "", 351);

@@ -9,7 +9,7 @@ public partial class SceneBuilder
 {
 	static void BuildUI(Transform prefabs)
 	{
-		GameObject canvas = Root("UI");
+		GameObject canvas = uiRoot;
 		UIManager ui = Add<UIManager>(canvas);
 		built[typeof(UIManager)] = ui;
 		Add<Camera>(Node("UICamera", canvas.transform));

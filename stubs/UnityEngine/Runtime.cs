@@ -22,6 +22,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int pendingScene = -1;
+		internal static bool loadingScene;
 		internal static bool quitRequested;
 		internal static float fixedAccumulator;
 		internal static Action beforeUpdate;
@@ -109,7 +110,7 @@ namespace UnityEngine
 
 		static void Wake(Component c)
 		{
-			if (c.destroyed) return;
+			if (c.destroyed || loadingScene) return;
 			if (!awoken.Contains(c))
 			{
 				awoken.Add(c);
@@ -342,6 +343,17 @@ namespace UnityEngine
 			pendingScene = -1;
 			foreach (GameObject go in roots.ToArray()) if (!go.dontDestroy) DestroyNow(go);
 			SceneManager.SceneLoadedNow(index);
+		}
+
+		// What a scene load creates wakes once the whole scene stands, in hierarchy order, as
+		// Unity wakes the objects of a loaded scene.
+		internal static void LoadingScene(Action load)
+		{
+			loadingScene = true;
+			try { load(); }
+			finally { loadingScene = false; }
+			foreach (GameObject go in AllGameObjects())
+				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) Wake(c);
 		}
 
 		internal static void Broadcast(string message, params object[] args)
