@@ -43,6 +43,7 @@ public class Player
 		UnityEngine.SceneManagement.SceneManager.Reset();
 		PlayerPrefs.Forget();
 		var methods = AppDomain.CurrentDomain.GetAssemblies().Append(Assembly.Load("Game")).Distinct()
+			.Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine")) // only the scripts' assemblies
 			.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			.Select(m => new { m, attr = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() })
 			.Where(x => x.attr != null).ToList();
@@ -153,7 +154,7 @@ public class Player
 		{
 			foreach (Component c in g.GetComponents<Component>())
 			{
-				string text = c is Text t && t.enabled ? t.text : c is InputField f && f.enabled ? f.text : null;
+				string text = c is Text t && t.enabled && t.color.a > 0 ? t.text : c is InputField f && f.enabled ? f.text : null;
 				if (!string.IsNullOrWhiteSpace(text)) lines.Add(g.name + ": " + text.Replace("\n", " / "));
 			}
 		}

@@ -75,8 +75,9 @@ namespace UnityEngine
 		public Collider2D collider { get; internal set; }
 		public Collider2D otherCollider { get; internal set; }
 		public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		// the other collider's rigidbody object, or its own object where it has no rigidbody
+		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider == null ? null : collider.gameObject; } }
+		public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
 		public Vector2 relativeVelocity { get; internal set; }
 		public ContactPoint2D[] contacts { get { return contactPoints; } }
 		public int contactCount { get { return contactPoints.Length; } }

@@ -141,20 +141,22 @@ namespace UnityEngine
 			foreach (Component c in HierarchyComponents(go, true)) Wake(c);
 		}
 
-		internal static void Deactivated(GameObject go)
+		// reparented: the object went inactive by moving under an inactive parent, not by SetActive
+		internal static void Deactivated(GameObject go, bool reparented = false)
 		{
 			foreach (Component c in HierarchyComponents(go, false))
 			{
 				if (!awoken.Contains(c)) continue;
-				if (c.owner.activeSelf && IsBelowActive(c.owner, go) && (!(c is Behaviour b) || b.enabled)) Disable(c);
+				if (c.owner.activeSelf && IsBelowActive(c.owner, go, reparented) && (!(c is Behaviour b) || b.enabled)) Disable(c);
 				if (c is MonoBehaviour mb) StopAllCoroutines(mb);
 			}
 		}
 		// was the object active before `changed` went inactive (all its ancestors up to `changed` active)?
-		static bool IsBelowActive(GameObject g, GameObject changed)
+		static bool IsBelowActive(GameObject g, GameObject changed, bool reparented)
 		{
 			for (Transform t = g.transform; t != null && t.gameObject != changed; t = t.parentRef)
 				if (!t.gameObject.activeSelfFlag) return false;
+			if (reparented) return true;
 			for (Transform t = changed.transform.parentRef; t != null; t = t.parentRef)
 				if (!t.gameObject.activeSelfFlag) return false;
 			return true;
@@ -311,13 +313,13 @@ namespace UnityEngine
 		{
 			Networking.HttpTransport.WaitPending();
 			Time.Advance();
+			RunStarts();
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				physicsStep?.Invoke(Time.fixedDeltaTime);
 			}
-			RunStarts();
 			Action input = beforeUpdate;
 			beforeUpdate = null;
 			input?.Invoke();

@@ -93,7 +93,7 @@ namespace UnityEngine
 				localScl = new Vector3(ps.x == 0 ? scl.x : scl.x / ps.x, ps.y == 0 ? scl.y : scl.y / ps.y, ps.z == 0 ? scl.z : scl.z / ps.z);
 			}
 			bool nowActive = owner.activeInHierarchy;
-			if (wasActive && !nowActive) Runtime.Deactivated(owner);
+			if (wasActive && !nowActive) Runtime.Deactivated(owner, true);
 			else if (!wasActive && nowActive) Runtime.Activated(owner);
 		}
 	}
