@@ -13,10 +13,17 @@ public partial class SceneBuilder
 		Transform ui = play.transform;
 		foreach (string side in new[] { "Blue", "Red" })
 		{
-			foreach (string stars in new[] { "_CharacterLv", "_WeaponLv", "_SkillLv", "_WeaponLv_PVE", "_SkillLv_PVE" })
+			// the level stars: 1on1 shows the PVP panel, the other modes the PVE one; a skill's stars hide with it
+			foreach (string mode in new[] { "", "_PVE" })
 			{
-				Set(play, side + stars, LabelRow(ui, side + stars, 5, "Star", "*"));
+				GameObject levels = Node(side + (mode == "" ? "_PVP" : mode), ui);
+				GameObject skill = Node(side + "_Skill" + mode, levels.transform);
+				Set(play, levels.name, levels);
+				Set(play, skill.name, skill);
+				Set(play, side + "_WeaponLv" + mode, LabelRow(levels.transform, side + "_WeaponLv" + mode, 5, "Star", "*"));
+				Set(play, side + "_SkillLv" + mode, LabelRow(skill.transform, side + "_SkillLv" + mode, 5, "Star", "*"));
 			}
+			Set(play, side + "_CharacterLv", LabelRow(ui.Find(side + "_PVP"), side + "_CharacterLv", 5, "Star", "*"));
 			Set(play, "Score_" + side + "Base", LabelRow(ui, "Score_" + side + "Base", 3, "Base", ""));
 			Set(play, "Score_" + side, LabelRow(ui, "Score_" + side, 3, "Point", side + " point"));
 			GameObject characters = LabelRow(ui, "Character_" + side, CharacterCount, "Character", "");
@@ -54,8 +61,8 @@ public partial class SceneBuilder
 		GameObject pause = Node("Pop_GamePause", ui);
 		Transform panel = Node("Panel", pause.transform).transform;
 		Label(Node("Title", panel).transform, "Text", "");
-		ButtonWithLabel(panel, "Button_Continue", play.OnGameContinue, "");
-		ButtonWithLabel(panel, "Button_Exit", play.OnExitGame, "");
+		Label(OnClick(Node("Button_Continue", panel), play.OnGameContinue).transform, "Text", "");
+		Label(OnClick(Node("Button_Exit", panel), play.OnExitGame).transform, "Text", "");
 		Set(play, "Pop_GamePause", pause);
 		Set(play, "Button_Pause", OnClick(Node("Button_Pause", ui), play.OnGamePause));
 
@@ -75,13 +82,6 @@ public partial class SceneBuilder
 		Wire(play);
 	}
 
-	static GameObject ButtonWithLabel(Transform parent, string name, UnityEngine.Events.UnityAction action, string text, int wordCode = 0)
-	{
-		GameObject button = OnClick(Node(name, parent), action);
-		Label(button.transform, "Text", text, wordCode);
-		return button;
-	}
-
 	// a container with `count` children, each a label showing `text`
 	static GameObject LabelRow(Transform parent, string name, int count, string child, string text)
 	{
@@ -93,37 +93,30 @@ public partial class SceneBuilder
 		return row;
 	}
 
+	// the popup's parts are wired already; this gives them their words, buttons and animations
 	static void BuildGameResult(GameObject popup)
 	{
+		UIPopup_GameResult result = Wire(popup.GetComponent<UIPopup_GameResult>() ?? Add<UIPopup_GameResult>(popup));
 		Animation animation = Add<Animation>(popup);
 		animation.clip = EventClip("UI_Result_Root_01", 1.5f, 0.5f, "AccuireItem", 1f, "OnAnimTutorialOpen1", 1.5f, "OnAnimFinish");
 		animation.AddClip(animation.clip, animation.clip.name);
 		animation.AddClip(EventClip("UI_Result_Root_MoreChest_01", 1f, 0.5f, "OnAnimTutorialOpen2", 1f, "OnAnimFinish"), "UI_Result_Root_MoreChest_01");
-		UIPopup_GameResult result = Add<UIPopup_GameResult>(popup);
-		Transform t = popup.transform;
-		Set(result, "win", Label(t, "win", "WIN").gameObject);
-		Set(result, "defeat", Label(t, "defeat", "DEFEAT").gameObject);
-		Set(result, "loseNotification", Label(t, "loseNotification", "Win a battle for a bigger chest!").gameObject);
-		GameObject ranking = Node("Ranking", t);
-		Animation rankAnimation = Add<Animation>(ranking);
+		foreach (string part in new[] { "win", "defeat" })
+		{
+			GameObject shown = Get<GameObject>(result, part);
+			Add<Animation>(shown);
+			Label(shown.transform, "Text", part.ToUpper());
+		}
+		Label(Get<GameObject>(result, "loseNotification").transform, "Text", "Win a battle for a bigger chest!");
+		Animation rankAnimation = Add<Animation>(Get<GameObject>(result, "Ranking"));
 		foreach (string clip in new[] { "UI_Result_Ranking_UP_01", "UI_Result_Ranking_Down_01", "UI_Result_Ranking_Stay_02" })
 		{
 			rankAnimation.AddClip(Clip(clip, 0.5f), clip);
 		}
-		Set(result, "Ranking", ranking);
-		Set(result, "RankPrev", Label(ranking.transform, "RankPrev", ""));
-		Set(result, "RankNew", Label(ranking.transform, "RankNew", ""));
-		Image icon = Add<Image>(Node("iconReward", t));
-		Add<TweenCurvePosition>(icon.gameObject);
-		Set(result, "iconReward", icon);
-		Set(result, "buttonSkip", ButtonWithLabel(t, "buttonSkip", result.OnExit, "", 920));
-		Set(result, "buttonShowAds", ButtonWithLabel(t, "buttonShowAds", result.OnOpenChest, "Open now"));
-		Set(result, "buttonOpen", ButtonWithLabel(t, "buttonOpen", result.OnClaimChest, "", 916));
-		Set(result, "ShareUI", OnClick(Node("ShareUI", t), result.OnShareGIF));
-		Wire(result);
-		foreach (string part in new[] { "win", "defeat" })
-		{
-			Add<Animation>(Get<GameObject>(result, part));
-		}
+		Add<TweenCurvePosition>(Get<Image>(result, "iconReward").gameObject);
+		Label(OnClick(Get<GameObject>(result, "buttonSkip"), result.OnExit).transform, "Text", "", 920);
+		Label(OnClick(Get<GameObject>(result, "buttonShowAds"), result.OnOpenChest).transform, "Text", "Open now");
+		Label(OnClick(Get<GameObject>(result, "buttonOpen"), result.OnClaimChest).transform, "Text", "", 916);
+		OnClick(Get<GameObject>(result, "ShareUI"), result.OnShareGIF);
 	}
 }

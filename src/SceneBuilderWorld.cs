@@ -318,19 +318,19 @@ public partial class SceneBuilder
 		return stage;
 	}
 
-	// rewards of Battle and 1on1 (with the name of the chest's goods prefab), rank scores, prices, timers
+	// rewards by mode (the chest's goods prefab is the one under Resources), rank scores, revive price, enemy skill chance, tag match cooldown
 	static void BuildGameConfig(GameConfig config)
 	{
 		Set(config, "GameBasicRewardInfoWin", new[]
 		{
-			Reward(config, GameManager.GameMode.Mode_Battle, 100, 1, "Goods_Chest_1"),
-			Reward(config, GameManager.GameMode.Mode_1on1, 50, 1, "Goods_Chest_1"),
+			Reward(GameManager.GameMode.Mode_Battle, 100, 1, "Goods_Chest_1"),
+			Reward(GameManager.GameMode.Mode_1on1, 50, 1, "Goods_Chest_1"),
 		});
 		Set(config, "GameBasicRewardInfoLose", new[]
 		{
-			Reward(config, GameManager.GameMode.Mode_Battle, 30, 0, "Goods_Chest_1"),
-			Reward(config, GameManager.GameMode.Mode_TagMatch, 0, 0, "Goods_Chest_2"),
-			Reward(config, GameManager.GameMode.Mode_WorldTour, 0, 0, "Goods_Chest_1"),
+			Reward(GameManager.GameMode.Mode_Battle, 30, 0, "Goods_Chest_1"),
+			Reward(GameManager.GameMode.Mode_TagMatch, 0, 0, "Goods_Chest_2"),
+			Reward(GameManager.GameMode.Mode_WorldTour, 0, 0, "Goods_Chest_1"),
 		});
 		var scores = new List<GameConfig.GameRankScoreInfo>();
 		foreach (GameModeDetail detail in Enum.GetValues(typeof(GameModeDetail)))
@@ -338,19 +338,13 @@ public partial class SceneBuilder
 			scores.Add(new GameConfig.GameRankScoreInfo { gameMode = detail, score = 10 + 10 * (int)detail });
 		}
 		Set(config, "RankScoreInfo", scores.ToArray());
-		Set(config, "ChestRefreshTime", 3600);
-		Set(config, "CardRefreshTime", 3600);
-		Set(config, "CardSlotAmount", 3);
 		Set(config, "TagMatchRefreshTime", 300);
-		Set(config, "TutorialRewardGold", 200);
-		Set(config, "TutorialRewardGem", 20);
 		Set(config, "EnemySkillSelectProb", 50);
 		Set(config, "ReviveNeedGem", 10);
 	}
 
-	static GameConfig.GameRewardInfo Reward(GameConfig config, GameManager.GameMode mode, int gold, int chestNo, string goods)
+	static GameConfig.GameRewardInfo Reward(GameManager.GameMode mode, int gold, int chestNo, string chestGoods)
 	{
-		Transform placeholder = config.transform.Find(goods) ?? Node(goods, config.transform).transform;
-		return new GameConfig.GameRewardInfo { gameMode = mode, rewardGold = gold, chestNo = chestNo, chestAmount = chestNo > 0 ? 1 : 0, chestGoods = placeholder.gameObject };
+		return new GameConfig.GameRewardInfo { gameMode = mode, rewardGold = gold, chestNo = chestNo, chestAmount = chestNo > 0 ? 1 : 0, chestGoods = goods.Find(chestGoods).gameObject };
 	}
 }
