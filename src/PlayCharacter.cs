@@ -84,7 +84,7 @@ public class PlayCharacter : Character {
 
     
     if( CollisionFlag == true ){
-          float deltaTime = MonoBehaviourSingleton<TimeManager>.instance.GetScaledGameTime();
+          float deltaTime = Time.deltaTime;
           CollisionTime -= deltaTime;
           if( CollisionTime <= 0.0f ){
              CollisionFlag = false;

@@ -10,6 +10,8 @@ public sealed class MatchTests : IDisposable
 
 	public void Dispose() { run.Dispose(); }
 
+	static readonly string[] OneOnOne = { "UILobbyRight.OnGameMode1on1", "UICharacterSelect.OnSelectCharacterP1", "UIScrollView_Character.OnSelectRight", "UICharacterSelect.OnSelectCharacterP2" };
+
 	static bool Shown<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>() != null; }
 
 	static PlayCharacter Fighter(string side) { return GameObject.Find(side).GetComponent<PlayCharacter>(); }
@@ -21,10 +23,9 @@ public sealed class MatchTests : IDisposable
 		UnityEngine.Random.InitState(seed);
 		foreach (string tap in taps)
 		{
-			run.Log.Add("OUT " + run.Do(tap, "wait 0.5"));
+			run.Do(tap, "wait 0.5");
 		}
-		run.Log.Add("OUT " + run.Do("UILobbyLeft.OnStartPlay", "wait 4"));
-		System.IO.File.WriteAllLines("/tmp/mt.log", run.Log);
+		run.Do("UILobbyLeft.OnStartPlay", "wait 4");
 		Assert.Equal(GamePlayManager.GameState.play, GamePlayManager.instance.GetCurrentGameState);
 	}
 
@@ -61,7 +62,7 @@ public sealed class MatchTests : IDisposable
 	public void OneOnOneEndsWithTheWinReward()
 	{
 		int gold = UserDataManager.instance.GetGold();
-		Start(2, "UILobbyRight.OnGameMode1on1", "UICharacterSelect.OnSelectCharacterP1", "UIScrollView_Character.OnSelectRight", "UICharacterSelect.OnSelectCharacterP2");
+		Start(2, OneOnOne);
 		Fight("UIPlay.OnAttack_PlayerRed", "UIPlay.OnAttack_PlayerBlue");
 		Assert.True(Shown<UIPopup_GameResult>());
 		Assert.Equal(gold + 50, UserDataManager.instance.GetGold());
@@ -122,16 +123,16 @@ public sealed class MatchTests : IDisposable
 	[Fact]
 	public void TheHPItemDropsWhenTheGapGrowsAndHeals30()
 	{
-		Start(9, "UILobbyRight.OnGameModeBattle", "UICharacterSelect.OnSelectCharacter");
+		Start(4, OneOnOne);
 		PlayCharacter blue = Fighter("PlayerBlue"), red = Fighter("PlayerRed");
-		Fight(() => GameObject.Find("Item_HP") != null, "UIPlay.OnAttack_PlayerRed");
+		Fight(() => GameObject.Find("Item_HP") != null, "UIPlay.OnAttack_PlayerRed", "UIPlay.OnAttack_PlayerBlue");
 		Assert.True(Math.Abs(blue.CurrentHPRatio - red.CurrentHPRatio) >= 40);
 		bool healed = false;
 		for (int i = 0; i < 4000 && !healed && !Shown<UIPopup_GameResult>(); i++)
 		{
 			float blueHP = blue.CurrentHP, redHP = red.CurrentHP;
 			bool playing = GamePlayManager.instance.GetCurrentGameState == GamePlayManager.GameState.play;
-			run.Do(i % 10 == 0 ? "UIPlay.OnAttack_PlayerRed" : "wait 0", "wait 0.05");
+			run.Do(i % 10 == 0 ? "UIPlay.OnAttack_PlayerRed" : i % 10 == 5 ? "UIPlay.OnAttack_PlayerBlue" : "wait 0", "wait 0.05");
 			healed = playing && GamePlayManager.instance.GetCurrentGameState == GamePlayManager.GameState.play && (blue.CurrentHP == blueHP + 30 || red.CurrentHP == redHP + 30);
 		}
 		Assert.True(healed);
