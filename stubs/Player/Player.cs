@@ -152,7 +152,7 @@ public class Player
 		{
 			foreach (Component c in g.GetComponents<Component>())
 			{
-				string text = c is Text t && t.enabled ? t.text : c is InputField f && f.enabled ? f.text : null;
+				string text = c is Text t && t.enabled && t.color.a > 0 ? t.text : c is InputField f && f.enabled ? f.text : null;
 				if (!string.IsNullOrWhiteSpace(text)) lines.Add(g.name + ": " + text.Replace("\n", " / "));
 			}
 		}
