@@ -146,7 +146,7 @@ namespace UnityEngine
 			foreach (Component c in HierarchyComponents(go, false))
 			{
 				if (!awoken.Contains(c)) continue;
-				if (c.owner.activeSelf && IsBelowActive(c.owner, go) && (!(c is Behaviour b) || b.enabled)) Disable(c);
+				if ((c.owner == go || c.owner.activeSelf) && IsBelowActive(c.owner, go) && (!(c is Behaviour b) || b.enabled)) Disable(c);
 				if (c is MonoBehaviour mb) StopAllCoroutines(mb);
 			}
 		}
