@@ -1,7 +1,7 @@
 // Stand-in of the Unity player (the host program): it calls the game's
 // [RuntimeInitializeOnLoadMethod] methods, loads scene 0 and runs frames at 60 a second, printing
 // the log. Each line on standard input is a tap, delivered on the next frame:
-//   Type.Method [arg]    calls that public handler on the first active object of that type
+//   Type.Method [arg ...] calls that public handler on the first active object of that type
 //   Type#N.Method [arg]  ... on the N-th (from 1)
 //   tap NAME             presses the active object named NAME as a finger would (pointer down, up, click)
 //   key Escape           presses the back key
@@ -109,10 +109,11 @@ public class Player
 		if (hash >= 0) { nth = int.Parse(typeName.Substring(hash + 1)); typeName = typeName.Substring(0, hash); }
 		Component found = ActiveComponents().Where(c => c.GetType().Name == typeName).Skip(nth - 1).FirstOrDefault();
 		if (found == null) return "no active " + typeName + (nth > 1 ? " #" + nth : "");
+		string[] words = arg == null ? new string[0] : arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		MethodInfo m = found.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == words.Length);
 		if (m == null) return "no public " + typeName + "." + method + (arg == null ? "()" : "(arg)");
-		object[] args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		object[] args = words.Select((w, i) => Convert.ChangeType(w, m.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		Deliver(() => m.Invoke(found, args));
 		return "";
 	}
