@@ -478,7 +478,7 @@ public class UICharacterSelect : MonoBehaviour
 
     public void OnMessage(UIMessage message)
     {
-        if (message.messageID == UIMessageDefine.CharacterSelect)
+        if (message.messageID == UIMessageDefine.CharacterSelect || message.messageID == UIMessageDefine.CurrentCharacterSelect)
         {
             //選角訊號
             MonoBehaviourSingleton<GameManager>.instance.SetLobbyCharacter(0, message.param1);

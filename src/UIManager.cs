@@ -197,10 +197,12 @@ public class UIManager : MonoBehaviourSingleton<UIManager>
 		else if (currentPage == UIMain.UIPage.page_WorldTour)
 		{
             UIManager.instance.ChangeLobbyPage(UIMain.UIPage.page_Main);
+			return true;
 		}
 		else if (currentPage == UIMain.UIPage.page_WorldTourCharacterSelect)
 		{
             UIManager.instance.ChangeLobbyPage(UIMain.UIPage.page_WorldTour);
+			return true;
 		}
 
 		return false;

@@ -84,7 +84,7 @@ public class UIScrollView_Character : UIScrollViewBase
 		selectItem = activeItemList[selectIndex].gameObject;
 
 		UIMessage msg = new UIMessage();
-		msg.messageID = UIMessageDefine.CharacterChange;
+		msg.messageID = UIMessageDefine.CurrentCharacterSelect;
 		msg.param1 = activeItemList[selectIndex].GetCharacterIndex();
 		msg.param2 = activeItemList[selectIndex].GetSlotIndex();
 		MonoBehaviourSingleton<UIManager>.instance.OnMessage(msg);
