@@ -1,31 +1,59 @@
 /*
  * The start, continued: the lobby pages (UILobbyLeft and UILobbyRight with their character, upgrade
- * and world-tour parts) and the currency bar, with the buttons bound to the handlers the scene binds.
+ * and world-tour parts) and the upgrade popup. Each part sits under the page part that the code
+ * shows and hides with it, and the buttons are bound to the handlers the scene binds.
  */
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public partial class SceneBuilder
 {
 	static void BuildLobby(UILobbyLeft left, UILobbyRight right)
 	{
-		UIScrollView_CharacterReady ready = Child<UIScrollView_CharacterReady>(left.transform, "CharacterReadyList");
+		Transform l = left.transform;
+		Transform main = Holder(left, l, "Main", "Main_Setting", "MyRankText", "NoRank").transform;
+		Holder(left, main, "Main_DailyMission", "DailyMissionEnable");
+		Holder(left, main, "Main_RotationADS", "RotationAdReward");
+		OnClick(Holder(left, main, "NickName", "NickNameText"), left.OpenChangeNickName);
+		Label(OnClick(Node("Button_Ranking", main), left.OpenRanking).transform, "RankingCaption", "", 909);
+		Label(Get<GameObject>(left, "Main_Setting").transform, "SettingCaption", "", 910);
+		Label(Get<GameObject>(left, "Main_DailyMission").transform, "MissionCaption", "", 915);
+		UIRotationAd rotation = Get<UIRotationAd>(left, "RotationAdReward");
+		OnClick(Get<GameObject>(rotation, "ButtonClaim"), rotation.OnGetItem);
+		GameObject chestShop = OnClick(Holder(left, l, "Main_ChestShop", "ChestShopEnable", "Main_ChestShopGoods"), left.OpenChestShop);
+		Label(chestShop.transform, "ChestShopCaption", "", 908);
+
+		Transform side1 = Holder(left, l, "Side1").transform;
+		UICharacterInfo info = Child<UICharacterInfo>(side1, "CharacterInfo");
+		Set(info, "StartTurnOn", Stars(info.transform, "Star").ToArray());
+		Set(left, "CharacterInfo", Wire(info));
+		UICharacterUpgradeInfo upgradeInfo = Child<UICharacterUpgradeInfo>(side1, "Side1_ButtonCharacterUpgrade");
+		Label(OnClick(Holder(upgradeInfo, upgradeInfo.transform, "UpgradeEnable", "UpgradePrice"), upgradeInfo.OnUpgrade).transform, "UpgradeCaption", "", 906);
+		Holder(upgradeInfo, upgradeInfo.transform, "UpgradeDisable", "NeedAmount", "CurrentGauge");
+		Set(left, "Side1_ButtonCharacterUpgrade", Wire(upgradeInfo));
+		BackButton(Holder(left, side1, "Side1_Back"), left);
+
+		Transform side3 = Holder(left, l, "Side3", "TagMatchTitle").transform;
+		Holder(left, side3, "TagMatchRewardInfo", "TagMatchReward", "TagMatchRewardChest", "TagMatchRewardChestAmount");
+		Holder(left, side3, "TagMatchCoolTimeInfo", "TagMatchCoolTime");
+		BackButton(Node("Side3_Back", side3), left);
+
+		UIScrollView_CharacterReady ready = Child<UIScrollView_CharacterReady>(l, "CharacterReadyList");
 		Set(ready, "contentsParent", Row(ready.transform, "ReadyContents"));
 		Set(ready, "item", Template<UIScrollItem_Character>(ready.transform, "ReadyItem").gameObject);
 		Set(left, "CharacterReadyList", ready);
 
-		Animation startAnimation = Add<Animation>(Node("Button_StartPlayAvailable", left.transform));
+		Animation startAnimation = Add<Animation>(Node("Button_StartPlayAvailable", l));
 		foreach (string clip in new[] { "UI_Button_Available_Play_In_01", "UI_Button_Available_Play_01", "UI_Button_Available_Play_Out_01" })
 		{
 			startAnimation.AddClip(Clip(clip, 0.3f), clip);
 		}
 		Set(left, "Button_StartPlayAvailable", OnClick(startAnimation.gameObject, left.OnStartPlay));
 
-		UICharacterInfo info = Child<UICharacterInfo>(left.transform, "CharacterInfo");
-		Set(info, "StartTurnOn", Stars(info.transform, "Stars").ToArray());
-		Set(left, "CharacterInfo", Wire(info));
-
-		UILeftWorldTour worldTour = Wire(Child<UILeftWorldTour>(left.transform, "Side4"));
+		UILeftWorldTour worldTour = Wire(Child<UILeftWorldTour>(l, "Side4"));
 		Add<TweenCurvePosition>(Get<GameObject>(worldTour, "WorldMap"));
 		var locations = new GameObject[2];
 		for (int i = 0; i < locations.Length; i++)
@@ -41,67 +69,121 @@ public partial class SceneBuilder
 			enemies[i] = WorldTourCharacter(worldTour.transform, "Enemy" + (i + 1));
 		}
 		Set(worldTour, "characterList", enemies);
+		BackButton(Node("Side4_Back", worldTour.transform), left);
 		Set(left, "Side4", worldTour);
 
 		Wire(left);
 		Label(Get<GameObject>(left, "Button_Start").transform, "StartCaption", "", 905);
 		OnClick(Get<GameObject>(left, "Button_Start"), left.OnStartPlay);
-		OnClick(Get<GameObject>(left, "Side1_Back"), left.OnBack);
-		OnClick(Get<GameObject>(left, "Main_ChestShop"), left.OpenChestShop);
-		OnClick(Get<GameObject>(left, "NickName"), left.OpenChangeNickName);
-		OnClick(Node("Button_Ranking", left.transform), left.OpenRanking);
-		Label(Get<GameObject>(left, "Main_ChestShop").transform, "ChestShopCaption", "", 908);
-		Label(left.transform.Find("Button_Ranking"), "RankingCaption", "", 909);
-		Label(Get<GameObject>(left, "Main_Setting").transform, "SettingCaption", "", 910);
-		Label(Get<GameObject>(left, "Main_DailyMission").transform, "MissionCaption", "", 915);
-		Label(Get<GameObject>(left, "Side1_Back").transform, "BackCaption", "", 911);
-		UIRotationAd rotation = Get<UIRotationAd>(left, "RotationAdReward");
-		OnClick(Get<GameObject>(rotation, "ButtonClaim"), rotation.OnGetItem);
-		UICharacterUpgradeInfo upgradeInfo = Get<UICharacterUpgradeInfo>(left, "Side1_ButtonCharacterUpgrade");
-		OnClick(Get<GameObject>(upgradeInfo, "UpgradeEnable"), upgradeInfo.OnUpgrade);
 
 		BuildLobbyRight(right);
 	}
 
+	static void BackButton(GameObject button, UILobbyLeft left)
+	{
+		Label(OnClick(button, left.OnBack).transform, button.name + "Caption", "", 911);
+	}
+
 	static void BuildLobbyRight(UILobbyRight right)
 	{
-		UICharacterSelect select = Child<UICharacterSelect>(right.transform, "Side1_CharacterSelect");
-		Set(select, "CharacterScrollView", ScrollView<UIScrollView_Character, UIScrollItem_Character>(select.transform, "CharacterScrollView"));
-		Wire(select);
-		OnClick(Get<GameObject>(select, "ButtonSelect"), select.OnSelectCharacter);
-		OnClick(Node("ButtonSelectP1", Get<GameObject>(select, "ButtonSelectVS").transform), select.OnSelectCharacterP1);
-		OnClick(Node("ButtonSelectP2", Get<GameObject>(select, "ButtonSelectVS").transform), select.OnSelectCharacterP2);
-		OnClick(Get<GameObject>(select, "ButtonBuy"), select.OnBuy);
-		OnClick(Get<GameObject>(select, "ButtonUpgrade"), select.OnUpgrade);
-		Label(Get<GameObject>(select, "ButtonUpgrade").transform, "UpgradeCaption", "", 906);
-		Set(right, "Side1_CharacterSelect", select);
-
-		UICharacterUpgrade upgrade = Child<UICharacterUpgrade>(right.transform, "Side1_CharacterUpgrade");
-		UIWeaponUpgradePart weapon = Wire(Child<UIWeaponUpgradePart>(upgrade.transform, "WeaponUpgrade"));
-		Set(upgrade, "WeaponUpgrade", weapon);
-		Stars(Get<GameObject>(weapon, "StarTurnOnAvailable").transform, "Star");
-		Stars(Get<GameObject>(weapon, "StarTurnOnUnable").transform, "Star");
-		OnClick(Get<GameObject>(weapon, "WeaponAvailable"), weapon.OnUpgrade);
-		UISkillPart skillPart = Child<UISkillPart>(upgrade.transform, "Skill");
-		Set(skillPart, "SkillScrollView", ScrollView<UIScrollView_Skill, UIScrollItem_Skill>(skillPart.transform, "SkillScrollView"));
-		Wire(skillPart);
-		Set(upgrade, "Skill", skillPart);
-		OnClick(Get<GameObject>(skillPart, "buttonEquip"), skillPart.OnSelectSkill);
-		Label(Get<GameObject>(skillPart, "buttonEquip").transform, "EquipCaption", "", 907);
-		Set(right, "Side1_CharacterUpgrade", upgrade);
-
-		Set(right, "Side4_WorldTourRound", ScrollView<UIScrollView_WorldTourRound, UIScrollItem_WorldTourRound>(right.transform, "Side4_WorldTourRound"));
-
-		Wire(right);
-		OnClick(Get<GameObject>(right, "Main_Button_Mode1"), right.OnGameModeBattle);
-		OnClick(Get<GameObject>(right, "Main_Button_Mode2"), right.OnGameMode1on1);
-		OnClick(Get<GameObject>(right, "Main_Button_Mode3"), right.OnGameModeTagMatch);
-		OnClick(Get<GameObject>(right, "Main_Button_Mode4"), right.OnGameModeWorldTour);
+		Transform r = right.transform;
+		Transform main = Holder(right, r, "Main").transform;
+		UnityAction[] modes = { right.OnGameModeBattle, right.OnGameMode1on1, right.OnGameModeTagMatch, right.OnGameModeWorldTour };
 		int[] captions = { 901, 902, 904, 903 };
 		for (int i = 1; i <= 4; i++)
 		{
-			Label(Get<GameObject>(right, "Main_Button_Mode" + i).transform, "ModeCaption" + i, "", captions[i - 1]);
+			Label(OnClick(Holder(right, main, "Main_Button_Mode" + i), modes[i - 1]).transform, "ModeCaption" + i, "", captions[i - 1]);
 		}
+
+		Transform side1 = Holder(right, r, "Side1").transform;
+		UICharacterSelect select = Child<UICharacterSelect>(side1, "Side1_CharacterSelect");
+		Transform selectInfo = Holder(select, select.transform, "SelectInfo").transform;
+		OnClick(Holder(select, selectInfo, "ButtonSelect", "Text_Select"), select.OnSelectCharacter);
+		Transform vs = Holder(select, selectInfo, "ButtonSelectVS").transform;
+		OnClick(Node("ButtonSelectP1", vs), select.OnSelectCharacterP1);
+		OnClick(Node("ButtonSelectP2", vs), select.OnSelectCharacterP2);
+		Label(OnClick(Holder(select, selectInfo, "ButtonBuy", "Text_Price", "Price_Icon"), select.OnBuy).transform, "BuyCaption", "", 912);
+		Label(OnClick(Holder(select, selectInfo, "ButtonUpgrade", "UpgradeEnableNotify"), select.OnUpgrade).transform, "UpgradeCaption", "", 906);
+		Set(select, "CharacterScrollView", ScrollView<UIScrollView_Character, UIScrollItem_Character>(select.transform, "CharacterScrollView"));
+		Set(right, "Side1_CharacterSelect", Wire(select));
+
+		UICharacterUpgrade upgrade = Child<UICharacterUpgrade>(side1, "Side1_CharacterUpgrade");
+		UIWeaponUpgradePart weapon = Child<UIWeaponUpgradePart>(upgrade.transform, "WeaponUpgrade");
+		GameObject available = OnClick(Holder(weapon, weapon.transform, "WeaponAvailable", "UpgradePrice", "WeaponIcon1", "StarTurnOnAvailable"), weapon.OnUpgrade);
+		Label(available.transform, "WeaponUpgradeCaption", "", 906);
+		Holder(weapon, weapon.transform, "WeaponUnable", "CurrentFillAmount", "CurrentCount", "WeaponIcon2", "StarTurnOnUnable");
+		Stars(Get<GameObject>(weapon, "StarTurnOnAvailable").transform, "Star");
+		Stars(Get<GameObject>(weapon, "StarTurnOnUnable").transform, "Star");
+		Set(upgrade, "WeaponUpgrade", Wire(weapon));
+		UISkillPart skillPart = Child<UISkillPart>(upgrade.transform, "Skill");
+		Set(skillPart, "SkillScrollView", ScrollView<UIScrollView_Skill, UIScrollItem_Skill>(skillPart.transform, "SkillScrollView"));
+		Label(OnClick(Holder(skillPart, skillPart.transform, "buttonEquip"), skillPart.OnSelectSkill).transform, "EquipCaption", "", 907);
+		Set(upgrade, "Skill", Wire(skillPart));
+		Set(right, "Side1_CharacterUpgrade", Wire(upgrade));
+
+		Transform side4 = Holder(right, r, "Side4").transform;
+		Set(right, "Side4_WorldTourRound", ScrollView<UIScrollView_WorldTourRound, UIScrollItem_WorldTourRound>(side4, "Side4_WorldTourRound"));
+		Wire(right);
+	}
+
+	// the upgrade popup (built plain by the popups' part): each page's parts under its page, five
+	// stars a level, the star effect, and the clips whose events show the earned star and then close
+	// the popup
+	static void BuildUpgradePopup(GameObject popup)
+	{
+		UIPopup_Upgrade upgrade = popup.GetComponent<UIPopup_Upgrade>();
+		UIManager ui = Scene<UIManager>();
+		if (Get<GameObject>(ui, "BGTransition") == null)
+		{
+			// the background transition the popup borrows, until the popups' part builds it
+			Animation transition = Add<Animation>(Node("BGTransition", ui.transform, false));
+			transition.AddClip(Clip("UI_BG_Transition_Open_01", 0.3f), "UI_BG_Transition_Open_01");
+			Set(ui, "BGTransition", transition.gameObject);
+		}
+		Add<AudioSource>(popup);
+		Animation animation = Add<Animation>(popup);
+		animation.playAutomatically = false;
+		string[] clips = { "UI_Upgrade_Ninja_01", "UI_Upgrade_Weapon_01", "UI_Upgrade_Skill_01" };
+		string[] pages = { "character", "weapon", "skill" };
+		for (int i = 0; i < pages.Length; i++)
+		{
+			Transform part = Get<GameObject>(upgrade, pages[i] + "Part").transform;
+			foreach (Transform child in popup.transform.Cast<Transform>().ToList())
+			{
+				if (child.name.StartsWith(pages[i]) && child != part)
+				{
+					child.SetParent(part, false);
+				}
+			}
+			foreach (GameObject star in Stars(Get<GameObject>(upgrade, pages[i] + "Lv").transform, "Star"))
+			{
+				Add<Image>(star);
+			}
+			AnimationClip clip = Clip(clips[i], 2f);
+			clip.AddEvent(new AnimationEvent { time = 1f, functionName = "OnStartAttach" });
+			clip.AddEvent(new AnimationEvent { time = 2f, functionName = "OnFinish" });
+			animation.AddClip(clip, clips[i]);
+		}
+		Animation effect = Add<Animation>(Get<GameObject>(upgrade, "upgradeStarEffect"));
+		effect.playAutomatically = false;
+		effect.AddClip(Clip("UI_Star_GetStar_01", 1f), "UI_Star_GetStar_01");
+	}
+
+	// a part of the component: a child set to the field `name` where there is one, holding the given
+	// inspector fields, each a child named after its field
+	static GameObject Holder(Component component, Transform parent, string name, params string[] fields)
+	{
+		GameObject holder = Node(name, parent);
+		System.Reflection.FieldInfo own = component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		if (own != null)
+		{
+			own.SetValue(component, holder);
+		}
+		foreach (string field in fields)
+		{
+			Set(component, field, Placeholder(Field(component.GetType(), field).FieldType, field, holder.transform));
+		}
+		return holder;
 	}
 
 	// a scroll view as the code reads it: a horizontal ScrollRect whose content lays its items out
@@ -113,20 +195,28 @@ public partial class SceneBuilder
 		V scroll = Add<V>(view);
 		Set(scroll, "contentsParent", Row(view.transform, name + "Contents"));
 		Set(scroll, "contentsCenter", Node(name + "Center", view.transform));
-		I item = Template<I>(view.transform, name + "Item");
-		Wire(scroll);
-		Set(scroll, "item", item.gameObject);
-		OnClick(Node(name + "Left", view.transform), scroll.OnSelectLeft);
-		OnClick(Node(name + "Right", view.transform), scroll.OnSelectRight);
+		I item = Add<I>(Node(name + "Item", view.transform, false));
+		Transform t = item.transform;
 		if (item is UIScrollItem_Skill skill)
 		{
-			Stars(Get<GameObject>(skill, "StarTurnOnAvailable").transform, "Star");
-			OnClick(Get<GameObject>(skill, "UpgradeAvailable"), skill.OnUpgrade);
+			Label(OnClick(Holder(skill, t, "UpgradeAvailable", "UpgradePrice"), skill.OnUpgrade).transform, "SkillUpgradeCaption", "", 906);
+			Holder(skill, t, "UnAvailable", "CurrentFillAmount", "CurrentCount");
+			Stars(Holder(skill, t, "StarTurnOnAvailable").transform, "Star");
+			Label(Holder(skill, t, "character", "character_Icon").transform, "EquippedCaption", "", 921);
+		}
+		else if (item is UIScrollItem_Character character)
+		{
+			Holder(character, t, "skill", "skill_Icon");
+			Holder(character, t, "upperSelectNo", "upperSelectNoText");
 		}
 		else if (item is UIScrollItem_WorldTourRound round)
 		{
 			OnClick(round.gameObject, round.OnStartGame);
 		}
+		Set(scroll, "item", Wire(item).gameObject);
+		Wire(scroll);
+		OnClick(Node(name + "Left", view.transform), scroll.OnSelectLeft);
+		OnClick(Node(name + "Right", view.transform), scroll.OnSelectRight);
 		return scroll;
 	}
 
@@ -137,13 +227,14 @@ public partial class SceneBuilder
 		return row;
 	}
 
-	// the five level stars under a container
-	static System.Collections.Generic.List<GameObject> Stars(Transform parent, string name)
+	// the five level stars under a container, each a "*" that shows while the code turns it on
+	static List<GameObject> Stars(Transform parent, string name)
 	{
-		var stars = new System.Collections.Generic.List<GameObject>();
+		var stars = new List<GameObject>();
 		for (int i = 0; i < 5; i++)
 		{
-			stars.Add(Node(name + (i + 1), parent));
+			stars.Add(Label(parent, name + (i + 1), "*").gameObject);
+			stars[i].SetActive(false);
 		}
 		return stars;
 	}

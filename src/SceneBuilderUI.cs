@@ -25,8 +25,15 @@ public partial class SceneBuilder
 
 		UIPopupManager popups = Add<UIPopupManager>(Node("UIPopupManager", canvas.transform));
 		BuildPopups(popups);
+		BuildUpgradePopup(Get<GameObject>(popups, "Pop_Upgrade"));
 
-		UIGoldGem goldGem = Wire(Child<UIGoldGem>(canvas.transform, "UIGoldGem"));
+		// the currency bar: each "+n" or "-n" shows while its Add part does
+		UIGoldGem goldGem = Child<UIGoldGem>(canvas.transform, "UIGoldGem");
+		foreach (string kind in new[] { "Gold", "Gem", "RankPoint" })
+		{
+			Holder(goldGem, goldGem.transform, "Add" + kind, "Text_Add" + kind);
+		}
+		Wire(goldGem);
 		Add<AudioSource>(goldGem.gameObject);
 		foreach (string field in new[] { "Text_Gem", "Text_Gold", "Text_RankPoint" })
 		{
