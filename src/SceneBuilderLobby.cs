@@ -14,32 +14,32 @@ public partial class SceneBuilder
 	static void BuildLobby(UILobbyLeft left, UILobbyRight right)
 	{
 		Transform l = left.transform;
-		Transform main = Holder(left, l, "Main", "Main_Setting", "MyRankText", "NoRank").transform;
-		Holder(left, main, "Main_DailyMission", "DailyMissionEnable");
-		Holder(left, main, "Main_RotationADS", "RotationAdReward");
-		OnClick(Holder(left, main, "NickName", "NickNameText"), left.OpenChangeNickName);
-		Label(OnClick(Node("Button_Ranking", main), left.OpenRanking).transform, "RankingCaption", "", 909);
-		Label(Get<GameObject>(left, "Main_Setting").transform, "SettingCaption", "", 910);
-		Label(Get<GameObject>(left, "Main_DailyMission").transform, "MissionCaption", "", 915);
+		Transform main = Part(left, l, "Main", "Main_Setting", "MyRankText", "NoRank").transform;
+		Part(left, main, "Main_DailyMission", "DailyMissionEnable");
+		Part(left, main, "Main_RotationADS", "RotationAdReward");
+		OnClick(Part(left, main, "NickName", "NickNameText"), left.OpenChangeNickName);
+		Caption(OnClick(Node("Button_Ranking", main), left.OpenRanking), 909);
+		Caption(Get<GameObject>(left, "Main_Setting"), 910);
+		Caption(Get<GameObject>(left, "Main_DailyMission"), 915);
 		UIRotationAd rotation = Get<UIRotationAd>(left, "RotationAdReward");
 		OnClick(Get<GameObject>(rotation, "ButtonClaim"), rotation.OnGetItem);
-		GameObject chestShop = OnClick(Holder(left, l, "Main_ChestShop", "ChestShopEnable", "Main_ChestShopGoods"), left.OpenChestShop);
-		Label(chestShop.transform, "ChestShopCaption", "", 908);
+		GameObject chestShop = OnClick(Part(left, l, "Main_ChestShop", "ChestShopEnable", "Main_ChestShopGoods"), left.OpenChestShop);
+		Caption(chestShop, 908);
 
-		Transform side1 = Holder(left, l, "Side1").transform;
+		Transform side1 = Part(left, l, "Side1").transform;
 		UICharacterInfo info = Child<UICharacterInfo>(side1, "CharacterInfo");
 		Set(info, "StartTurnOn", Stars(info.transform, "Star").ToArray());
 		Set(left, "CharacterInfo", Wire(info));
 		UICharacterUpgradeInfo upgradeInfo = Child<UICharacterUpgradeInfo>(side1, "Side1_ButtonCharacterUpgrade");
-		Label(OnClick(Holder(upgradeInfo, upgradeInfo.transform, "UpgradeEnable", "UpgradePrice"), upgradeInfo.OnUpgrade).transform, "UpgradeCaption", "", 906);
-		Holder(upgradeInfo, upgradeInfo.transform, "UpgradeDisable", "NeedAmount", "CurrentGauge");
+		Caption(OnClick(Part(upgradeInfo, upgradeInfo.transform, "UpgradeEnable", "UpgradePrice"), upgradeInfo.OnUpgrade), 906);
+		Part(upgradeInfo, upgradeInfo.transform, "UpgradeDisable", "NeedAmount", "CurrentGauge");
 		Set(left, "Side1_ButtonCharacterUpgrade", Wire(upgradeInfo));
-		BackButton(Holder(left, side1, "Side1_Back"), left);
+		Caption(OnClick(Part(left, side1, "Side1_Back"), left.OnBack), 911);
 
-		Transform side3 = Holder(left, l, "Side3", "TagMatchTitle").transform;
-		Holder(left, side3, "TagMatchRewardInfo", "TagMatchReward", "TagMatchRewardChest", "TagMatchRewardChestAmount");
-		Holder(left, side3, "TagMatchCoolTimeInfo", "TagMatchCoolTime");
-		BackButton(Node("Side3_Back", side3), left);
+		Transform side3 = Part(left, l, "Side3", "TagMatchTitle").transform;
+		Part(left, side3, "TagMatchRewardInfo", "TagMatchReward", "TagMatchRewardChest", "TagMatchRewardChestAmount");
+		Part(left, side3, "TagMatchCoolTimeInfo", "TagMatchCoolTime");
+		Caption(OnClick(Node("Side3_Back", side3), left.OnBack), 911);
 
 		UIScrollView_CharacterReady ready = Child<UIScrollView_CharacterReady>(l, "CharacterReadyList");
 		Set(ready, "contentsParent", Row(ready.transform, "ReadyContents"));
@@ -69,59 +69,54 @@ public partial class SceneBuilder
 			enemies[i] = WorldTourCharacter(worldTour.transform, "Enemy" + (i + 1));
 		}
 		Set(worldTour, "characterList", enemies);
-		BackButton(Node("Side4_Back", worldTour.transform), left);
+		Caption(OnClick(Node("Side4_Back", worldTour.transform), left.OnBack), 911);
 		Set(left, "Side4", worldTour);
 
 		Wire(left);
-		Label(Get<GameObject>(left, "Button_Start").transform, "StartCaption", "", 905);
+		Caption(Get<GameObject>(left, "Button_Start"), 905);
 		OnClick(Get<GameObject>(left, "Button_Start"), left.OnStartPlay);
 
 		BuildLobbyRight(right);
 	}
 
-	static void BackButton(GameObject button, UILobbyLeft left)
-	{
-		Label(OnClick(button, left.OnBack).transform, button.name + "Caption", "", 911);
-	}
-
 	static void BuildLobbyRight(UILobbyRight right)
 	{
 		Transform r = right.transform;
-		Transform main = Holder(right, r, "Main").transform;
+		Transform main = Part(right, r, "Main").transform;
 		UnityAction[] modes = { right.OnGameModeBattle, right.OnGameMode1on1, right.OnGameModeTagMatch, right.OnGameModeWorldTour };
 		int[] captions = { 901, 902, 904, 903 };
 		for (int i = 1; i <= 4; i++)
 		{
-			Label(OnClick(Holder(right, main, "Main_Button_Mode" + i), modes[i - 1]).transform, "ModeCaption" + i, "", captions[i - 1]);
+			Label(OnClick(Part(right, main, "Main_Button_Mode" + i), modes[i - 1]).transform, "ModeCaption" + i, "", captions[i - 1]);
 		}
 
-		Transform side1 = Holder(right, r, "Side1").transform;
+		Transform side1 = Part(right, r, "Side1").transform;
 		UICharacterSelect select = Child<UICharacterSelect>(side1, "Side1_CharacterSelect");
-		Transform selectInfo = Holder(select, select.transform, "SelectInfo").transform;
-		OnClick(Holder(select, selectInfo, "ButtonSelect", "Text_Select"), select.OnSelectCharacter);
-		Transform vs = Holder(select, selectInfo, "ButtonSelectVS").transform;
+		Transform selectInfo = Part(select, select.transform, "SelectInfo").transform;
+		OnClick(Part(select, selectInfo, "ButtonSelect", "Text_Select"), select.OnSelectCharacter);
+		Transform vs = Part(select, selectInfo, "ButtonSelectVS").transform;
 		OnClick(Node("ButtonSelectP1", vs), select.OnSelectCharacterP1);
 		OnClick(Node("ButtonSelectP2", vs), select.OnSelectCharacterP2);
-		Label(OnClick(Holder(select, selectInfo, "ButtonBuy", "Text_Price", "Price_Icon"), select.OnBuy).transform, "BuyCaption", "", 912);
-		Label(OnClick(Holder(select, selectInfo, "ButtonUpgrade", "UpgradeEnableNotify"), select.OnUpgrade).transform, "UpgradeCaption", "", 906);
+		Caption(OnClick(Part(select, selectInfo, "ButtonBuy", "Text_Price", "Price_Icon"), select.OnBuy), 912);
+		Caption(OnClick(Part(select, selectInfo, "ButtonUpgrade", "UpgradeEnableNotify"), select.OnUpgrade), 906);
 		Set(select, "CharacterScrollView", ScrollView<UIScrollView_Character, UIScrollItem_Character>(select.transform, "CharacterScrollView"));
 		Set(right, "Side1_CharacterSelect", Wire(select));
 
 		UICharacterUpgrade upgrade = Child<UICharacterUpgrade>(side1, "Side1_CharacterUpgrade");
 		UIWeaponUpgradePart weapon = Child<UIWeaponUpgradePart>(upgrade.transform, "WeaponUpgrade");
-		GameObject available = OnClick(Holder(weapon, weapon.transform, "WeaponAvailable", "UpgradePrice", "WeaponIcon1", "StarTurnOnAvailable"), weapon.OnUpgrade);
-		Label(available.transform, "WeaponUpgradeCaption", "", 906);
-		Holder(weapon, weapon.transform, "WeaponUnable", "CurrentFillAmount", "CurrentCount", "WeaponIcon2", "StarTurnOnUnable");
+		GameObject available = OnClick(Part(weapon, weapon.transform, "WeaponAvailable", "UpgradePrice", "WeaponIcon1", "StarTurnOnAvailable"), weapon.OnUpgrade);
+		Caption(available, 906);
+		Part(weapon, weapon.transform, "WeaponUnable", "CurrentFillAmount", "CurrentCount", "WeaponIcon2", "StarTurnOnUnable");
 		Stars(Get<GameObject>(weapon, "StarTurnOnAvailable").transform, "Star");
 		Stars(Get<GameObject>(weapon, "StarTurnOnUnable").transform, "Star");
 		Set(upgrade, "WeaponUpgrade", Wire(weapon));
 		UISkillPart skillPart = Child<UISkillPart>(upgrade.transform, "Skill");
 		Set(skillPart, "SkillScrollView", ScrollView<UIScrollView_Skill, UIScrollItem_Skill>(skillPart.transform, "SkillScrollView"));
-		Label(OnClick(Holder(skillPart, skillPart.transform, "buttonEquip"), skillPart.OnSelectSkill).transform, "EquipCaption", "", 907);
+		Caption(OnClick(Part(skillPart, skillPart.transform, "buttonEquip"), skillPart.OnSelectSkill), 907);
 		Set(upgrade, "Skill", Wire(skillPart));
 		Set(right, "Side1_CharacterUpgrade", Wire(upgrade));
 
-		Transform side4 = Holder(right, r, "Side4").transform;
+		Transform side4 = Part(right, r, "Side4").transform;
 		Set(right, "Side4_WorldTourRound", ScrollView<UIScrollView_WorldTourRound, UIScrollItem_WorldTourRound>(side4, "Side4_WorldTourRound"));
 		Wire(right);
 	}
@@ -132,14 +127,6 @@ public partial class SceneBuilder
 	static void BuildUpgradePopup(GameObject popup)
 	{
 		UIPopup_Upgrade upgrade = popup.GetComponent<UIPopup_Upgrade>();
-		UIManager ui = Scene<UIManager>();
-		if (Get<GameObject>(ui, "BGTransition") == null)
-		{
-			// the background transition the popup borrows, until the popups' part builds it
-			Animation transition = Add<Animation>(Node("BGTransition", ui.transform, false));
-			transition.AddClip(Clip("UI_BG_Transition_Open_01", 0.3f), "UI_BG_Transition_Open_01");
-			Set(ui, "BGTransition", transition.gameObject);
-		}
 		Add<AudioSource>(popup);
 		Animation animation = Add<Animation>(popup);
 		animation.playAutomatically = false;
@@ -169,23 +156,6 @@ public partial class SceneBuilder
 		effect.AddClip(Clip("UI_Star_GetStar_01", 1f), "UI_Star_GetStar_01");
 	}
 
-	// a part of the component: a child set to the field `name` where there is one, holding the given
-	// inspector fields, each a child named after its field
-	static GameObject Holder(Component component, Transform parent, string name, params string[] fields)
-	{
-		GameObject holder = Node(name, parent);
-		System.Reflection.FieldInfo own = component.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-		if (own != null)
-		{
-			own.SetValue(component, holder);
-		}
-		foreach (string field in fields)
-		{
-			Set(component, field, Placeholder(Field(component.GetType(), field).FieldType, field, holder.transform));
-		}
-		return holder;
-	}
-
 	// a scroll view as the code reads it: a horizontal ScrollRect whose content lays its items out
 	// in a row, a centre mark, the item template, and the left and right buttons
 	static V ScrollView<V, I>(Transform parent, string name) where V : UIScrollViewBase where I : Component
@@ -199,15 +169,15 @@ public partial class SceneBuilder
 		Transform t = item.transform;
 		if (item is UIScrollItem_Skill skill)
 		{
-			Label(OnClick(Holder(skill, t, "UpgradeAvailable", "UpgradePrice"), skill.OnUpgrade).transform, "SkillUpgradeCaption", "", 906);
-			Holder(skill, t, "UnAvailable", "CurrentFillAmount", "CurrentCount");
-			Stars(Holder(skill, t, "StarTurnOnAvailable").transform, "Star");
-			Label(Holder(skill, t, "character", "character_Icon").transform, "EquippedCaption", "", 921);
+			Caption(OnClick(Part(skill, t, "UpgradeAvailable", "UpgradePrice"), skill.OnUpgrade), 906);
+			Part(skill, t, "UnAvailable", "CurrentFillAmount", "CurrentCount");
+			Stars(Part(skill, t, "StarTurnOnAvailable").transform, "Star");
+			Caption(Part(skill, t, "character", "character_Icon"), 923);
 		}
 		else if (item is UIScrollItem_Character character)
 		{
-			Holder(character, t, "skill", "skill_Icon");
-			Holder(character, t, "upperSelectNo", "upperSelectNoText");
+			Part(character, t, "skill", "skill_Icon");
+			Part(character, t, "upperSelectNo", "upperSelectNoText");
 		}
 		else if (item is UIScrollItem_WorldTourRound round)
 		{

@@ -31,7 +31,7 @@ public partial class SceneBuilder
 		UIGoldGem goldGem = Child<UIGoldGem>(canvas.transform, "UIGoldGem");
 		foreach (string kind in new[] { "Gold", "Gem", "RankPoint" })
 		{
-			Holder(goldGem, goldGem.transform, "Add" + kind, "Text_Add" + kind);
+			Part(goldGem, goldGem.transform, "Add" + kind, "Text_Add" + kind);
 		}
 		Wire(goldGem);
 		Add<AudioSource>(goldGem.gameObject);

@@ -13,8 +13,8 @@ public class LobbyTests
 	// list moved right `right` times (character 1 + right is in the centre)
 	static GameRun OnCharacter(int right)
 	{
-		var run = GameRun.InLobby();
-		run.Do("wait 1", "key Escape", "UILobbyRight.OnGameModeBattle", "wait 1");
+		GameRun run = ChestTests.Lobby();
+		run.Do("UILobbyRight.OnGameModeBattle", "wait 1");
 		for (int i = 0; i < right; i++)
 		{
 			run.Do("UIScrollView_Character.OnSelectRight", "wait 2");
@@ -35,8 +35,7 @@ public class LobbyTests
 	[Fact]
 	public void EachModeOpensItsPage()
 	{
-		using var run = GameRun.InLobby();
-		run.Do("wait 1", "key Escape");
+		using GameRun run = ChestTests.Lobby();
 		foreach (var (handler, mode, page, shown) in new[]
 		{
 			("OnGameModeBattle", GameManager.GameMode.Mode_Battle, Page.page_CharacterSelect, "CharacterName"),
@@ -156,7 +155,7 @@ public class LobbyTests
 		run.Do("UICharacterSelect.OnUpgrade", "wait 1", "UISkillPart.OnSelectSkill", "wait 1");
 		Assert.Equal(3, User.GetCharacterInfo(2).skill01);
 		Assert.Equal(0, User.GetCharacterInfo(1).skill01);
-		Assert.Contains("EquippedCaption", Player.Screen());
+		Assert.Contains("characterCaption: Equipped", Player.Screen());
 		run.Do("UILobbyLeft.OnBack", "wait 1", "UIScrollView_Character.OnSelectLeft", "wait 2", "UICharacterSelect.OnUpgrade", "wait 1", "UISkillPart.OnSelectSkill", "wait 1");
 		Assert.Equal(3, User.GetCharacterInfo(1).skill01);
 		Assert.Equal(0, User.GetCharacterInfo(2).skill01);
