@@ -59,7 +59,7 @@ public partial class SceneBuilder
 		UIPopup_BuyCardItem buyCard = Child<UIPopup_BuyCardItem>(parent, "Pop_BuyCardItem");
 		RewardParts(buyCard, "UI_CardBuy_", "Ninja", "NewCharacter", "NewSkill", "OnlySkill");
 		Set(popups, "Pop_BuyCardItem", Popup(buyCard, false));
-		Set(popups, "Pop_Upgrade", Popup<UIPopup_Upgrade>(parent, "Pop_Upgrade"));
+		Set(popups, "Pop_Upgrade", Popup(Child<UIPopup_Upgrade>(parent, "Pop_Upgrade"), false));
 		Set(popups, "Pop_Notice", Popup(Notice(parent)));
 		Set(popups, "Pop_Probabilities", Popup<UIPopup>(parent, "Pop_Probabilities"));
 

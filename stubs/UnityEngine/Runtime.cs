@@ -148,7 +148,7 @@ namespace UnityEngine
 			foreach (Component c in HierarchyComponents(go, false))
 			{
 				if (!awoken.Contains(c)) continue;
-				if (c.owner.activeSelf && IsBelowActive(c.owner, go, reparented) && (!(c is Behaviour b) || b.enabled)) Disable(c);
+				if ((c.owner == go || c.owner.activeSelf) && IsBelowActive(c.owner, go, reparented) && (!(c is Behaviour b) || b.enabled)) Disable(c);
 				if (c is MonoBehaviour mb) StopAllCoroutines(mb);
 			}
 		}
