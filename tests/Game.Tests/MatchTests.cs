@@ -137,4 +137,16 @@ public sealed class MatchTests : IDisposable
 		}
 		Assert.True(healed);
 	}
+
+	// the play-test scene plays its configured match straight away
+	[Fact]
+	public void ThePlayTestScenePlaysItsConfiguredMatch()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+		run.Do("wait 5");
+		Assert.IsType<PlayTestGameManager>(GameManager.instance);
+		Assert.Equal(GamePlayManager.GameState.play, GamePlayManager.instance.GetCurrentGameState);
+		Fight("UIPlay.OnAttack_PlayerRed");
+		Assert.True(Shown<UIPopup_GameResult>());
+	}
 }
