@@ -44,7 +44,7 @@ public partial class SceneBuilder
 			Add<ParticleSystem>(Get<GameObject>(goldGem, field));
 		}
 		UITutorialManager tutorial = Add<UITutorialManager>(Node("UITutorialManager", canvas.transform));
-		BuildTutorial(tutorial, left, right);
+		BuildTutorial(tutorial, left, right, play, popups);
 
 		Set(ui, "UI_Main", main);
 		Set(ui, "UI_Play", play);
