@@ -30,6 +30,8 @@ public partial class SceneBuilder
 		UIPopup_Rate rate = Child<UIPopup_Rate>(parent, "Popup_Rate");
 		Caption(OnClick(Node("ButtonReview", rate.transform), rate.OnReview), 406);
 		Set(popups, "Popup_Rate", Popup(rate));
+		// it stands shown in the scene: its own Start hides it
+		rate.gameObject.SetActive(true);
 
 		UIPopup_NoAds noAds = Child<UIPopup_NoAds>(parent, "Popup_NoAds");
 		Label(noAds.transform, "NoAdsTitle", "", 351);
@@ -57,7 +59,7 @@ public partial class SceneBuilder
 		UIPopup_BuyCardItem buyCard = Child<UIPopup_BuyCardItem>(parent, "Pop_BuyCardItem");
 		RewardParts(buyCard, "UI_CardBuy_", "Ninja", "NewCharacter", "NewSkill", "OnlySkill");
 		Set(popups, "Pop_BuyCardItem", Popup(buyCard, false));
-		Set(popups, "Pop_Upgrade", Popup<UIPopup_Upgrade>(parent, "Pop_Upgrade"));
+		Set(popups, "Pop_Upgrade", Popup(Child<UIPopup_Upgrade>(parent, "Pop_Upgrade"), false));
 		Set(popups, "Pop_Notice", Popup(Notice(parent)));
 		Set(popups, "Pop_Probabilities", Popup<UIPopup>(parent, "Pop_Probabilities"));
 

@@ -9,7 +9,7 @@ public partial class SceneBuilder
 {
 	static void BuildUI(Transform prefabs)
 	{
-		GameObject canvas = Root("UI");
+		GameObject canvas = uiRoot;
 		UIManager ui = Add<UIManager>(canvas);
 		built[typeof(UIManager)] = ui;
 		Add<Camera>(Node("UICamera", canvas.transform));
@@ -25,8 +25,15 @@ public partial class SceneBuilder
 
 		UIPopupManager popups = Add<UIPopupManager>(Node("UIPopupManager", canvas.transform));
 		BuildPopups(popups);
+		BuildUpgradePopup(Get<GameObject>(popups, "Pop_Upgrade"));
 
-		UIGoldGem goldGem = Wire(Child<UIGoldGem>(canvas.transform, "UIGoldGem"));
+		// the currency bar: each "+n" or "-n" shows while its Add part does
+		UIGoldGem goldGem = Child<UIGoldGem>(canvas.transform, "UIGoldGem");
+		foreach (string kind in new[] { "Gold", "Gem", "RankPoint" })
+		{
+			Part(goldGem, goldGem.transform, "Add" + kind, "Text_Add" + kind);
+		}
+		Wire(goldGem);
 		Add<AudioSource>(goldGem.gameObject);
 		foreach (string field in new[] { "Text_Gem", "Text_Gold", "Text_RankPoint" })
 		{
@@ -37,7 +44,7 @@ public partial class SceneBuilder
 			Add<ParticleSystem>(Get<GameObject>(goldGem, field));
 		}
 		UITutorialManager tutorial = Add<UITutorialManager>(Node("UITutorialManager", canvas.transform));
-		BuildTutorial(tutorial, left, right);
+		BuildTutorial(tutorial, left, right, play, popups);
 
 		Set(ui, "UI_Main", main);
 		Set(ui, "UI_Play", play);

@@ -22,6 +22,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int pendingScene = -1;
+		internal static bool loadingScene;
 		internal static bool quitRequested;
 		internal static float fixedAccumulator;
 		internal static Action beforeUpdate;
@@ -109,7 +110,7 @@ namespace UnityEngine
 
 		static void Wake(Component c)
 		{
-			if (c.destroyed) return;
+			if (c.destroyed || loadingScene) return;
 			if (!awoken.Contains(c))
 			{
 				awoken.Add(c);
@@ -141,20 +142,22 @@ namespace UnityEngine
 			foreach (Component c in HierarchyComponents(go, true)) Wake(c);
 		}
 
-		internal static void Deactivated(GameObject go)
+		// reparented: the object went inactive by moving under an inactive parent, not by SetActive
+		internal static void Deactivated(GameObject go, bool reparented = false)
 		{
 			foreach (Component c in HierarchyComponents(go, false))
 			{
 				if (!awoken.Contains(c)) continue;
-				if (c.owner.activeSelf && IsBelowActive(c.owner, go) && (!(c is Behaviour b) || b.enabled)) Disable(c);
+				if ((c.owner == go || c.owner.activeSelf) && IsBelowActive(c.owner, go, reparented) && (!(c is Behaviour b) || b.enabled)) Disable(c);
 				if (c is MonoBehaviour mb) StopAllCoroutines(mb);
 			}
 		}
 		// was the object active before `changed` went inactive (all its ancestors up to `changed` active)?
-		static bool IsBelowActive(GameObject g, GameObject changed)
+		static bool IsBelowActive(GameObject g, GameObject changed, bool reparented)
 		{
 			for (Transform t = g.transform; t != null && t.gameObject != changed; t = t.parentRef)
 				if (!t.gameObject.activeSelfFlag) return false;
+			if (reparented) return true;
 			for (Transform t = changed.transform.parentRef; t != null; t = t.parentRef)
 				if (!t.gameObject.activeSelfFlag) return false;
 			return true;
@@ -311,13 +314,13 @@ namespace UnityEngine
 		{
 			Networking.HttpTransport.WaitPending();
 			Time.Advance();
+			RunStarts();
 			fixedAccumulator += Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				physicsStep?.Invoke(Time.fixedDeltaTime);
 			}
-			RunStarts();
 			Action input = beforeUpdate;
 			beforeUpdate = null;
 			input?.Invoke();
@@ -342,6 +345,17 @@ namespace UnityEngine
 			pendingScene = -1;
 			foreach (GameObject go in roots.ToArray()) if (!go.dontDestroy) DestroyNow(go);
 			SceneManager.SceneLoadedNow(index);
+		}
+
+		// What a scene load creates wakes once the whole scene stands, in hierarchy order, as
+		// Unity wakes the objects of a loaded scene.
+		internal static void LoadingScene(Action load)
+		{
+			loadingScene = true;
+			try { load(); }
+			finally { loadingScene = false; }
+			foreach (GameObject go in AllGameObjects())
+				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) Wake(c);
 		}
 
 		internal static void Broadcast(string message, params object[] args)
