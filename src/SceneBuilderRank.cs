@@ -1,7 +1,6 @@
 /*
- * The start, continued: the rank popups (the ranking list, the nickname change, the new season) and
- * the rank points each mode adds (GameConfig's RankScoreInfo: the ranking popup's table and the
- * score sent after a match).
+ * The start, continued: the rank popups (the ranking list with its table of the points each mode
+ * adds, the nickname change, the new season).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,16 +35,5 @@ public partial class SceneBuilder
 		UIPopup_NewSeason newSeason = Child<UIPopup_NewSeason>(parent, "Pop_NewSeason");
 		OnClick(Node("NewSeason_OK", newSeason.transform), newSeason.OnOK);
 		Set(popups, "Pop_NewSeason", Popup(newSeason));
-
-		var scores = new System.Collections.Generic.List<GameConfig.GameRankScoreInfo>
-		{
-			new GameConfig.GameRankScoreInfo { gameMode = GameModeDetail.Mode_Battle, score = 10 },
-			new GameConfig.GameRankScoreInfo { gameMode = GameModeDetail.Mode_WorldTour, score = 20 },
-		};
-		for (int size = 2; size <= 9; size++)
-		{
-			scores.Add(new GameConfig.GameRankScoreInfo { gameMode = (GameModeDetail)(size + 1), score = 10 * size });
-		}
-		Set(Scene<GameConfig>(), "RankScoreInfo", scores.ToArray());
 	}
 }
