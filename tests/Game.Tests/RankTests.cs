@@ -21,6 +21,17 @@ public class RankTests : IDisposable
 		run.Player.Wait(0.5f);
 	}
 
+	// a battle from the lobby, tapping attack and skill until the result shows
+	internal static void PlayBattle(GameRun run)
+	{
+		UnityEngine.Random.InitState(1);
+		run.Do("UILobbyRight.OnGameModeBattle", "wait 0.5", "UICharacterSelect.OnSelectCharacter", "wait 0.5", "UILobbyLeft.OnStartPlay", "wait 4");
+		for (int i = 0; i < 1200 && UnityEngine.Object.FindObjectOfType<UIPopup_GameResult>() == null; i++)
+		{
+			run.Do("UIPlay.OnAttack_PlayerRed", "UIPlay.OnSkill01_PlayerBlue", "wait 0.5");
+		}
+	}
+
 	static bool Shows(string line) { return Player.Screen().Split(Environment.NewLine).Contains(line); }
 
 	[Fact]
@@ -68,6 +79,16 @@ public class RankTests : IDisposable
 		Assert.True(Shows("UserNameText: Rival45"));
 		Assert.True(Shows("RankText: 40"));
 		Assert.True(Shows("ScoreText: 10")); // my own row
+	}
+
+	[Fact]
+	public void ABattlesEndSendsItsScoreAndTheResultAndTheLobbyShowTheRank()
+	{
+		using var run = GameRun.InLobby(server.Url);
+		PlayBattle(run);
+		Assert.True(Shows("RankNew: #1"));
+		run.Do("UIPopup_GameResult.OnExit", "wait 1");
+		Assert.True(Shows("MyRankText: #1"));
 	}
 
 	[Fact]

@@ -55,6 +55,17 @@ public class ServiceTests
 	}
 
 	[Fact]
+	public void TheLastRoundIsRecordedAndTheResultSharesTheGif()
+	{
+		using var run = GameRun.InLobby();
+		RankTests.PlayBattle(run);
+		Assert.True(run.Logged("Megacool StopRecording"));
+		run.Do("tap ShareUI");
+		Assert.True(run.Logged("Megacool Share"));
+		Assert.True(run.Logged("Watch my ninja duel!"));
+	}
+
+	[Fact]
 	public void TheHourlyDownloadCallsBackAndTextCachedThisHourSetsTheRankScores()
 	{
 		using var run = GameRun.InLobby();
