@@ -42,7 +42,6 @@ public class Player
 		Time.Reset();
 		UnityEngine.SceneManagement.SceneManager.Reset();
 		PlayerPrefs.Forget();
-		Social.Active = null;
 		var methods = Assembly.Load("Game").GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			.Select(m => new { m, attr = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() })
 			.Where(x => x.attr != null).ToList();
