@@ -27,12 +27,7 @@ namespace UnityEngine
 			Fill(target, JObject.Parse(json));
 			return target;
 		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite) { Fill(objectToOverwrite, JObject.Parse(json)); }
 
-		static bool IsClass(Type t)
-		{
-			return !t.IsPrimitive && !t.IsEnum && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !t.IsArray && !IsList(t);
-		}
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>); }
 		static Type ElementType(Type t) { return t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0]; }
 

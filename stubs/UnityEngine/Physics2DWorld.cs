@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine's 2D physics simulation (Box2D inside Unity). Each fixed step moves
-// the dynamic bodies (gravity, drag, constraints), pushes solid colliders apart with bounciness and
+// the dynamic bodies (gravity, constraints), pushes solid colliders apart with bounciness and
 // friction, and sends OnCollisionEnter2D and OnTriggerEnter2D to both sides of each pair that starts
 // to touch (to the collider's object and to its rigidbody's object). Shapes are axis-aligned boxes
 // and circles: rotation is not simulated.
@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		static bool Moves(Rigidbody2D b)
 		{
-			return b != null && b.simulated && b.bodyType == RigidbodyType2D.Dynamic && !b.isKinematic && b.gameObject.activeInHierarchy;
+			return b != null && b.simulated && b.gameObject.activeInHierarchy;
 		}
 
 		static float InverseMass(Rigidbody2D b)
@@ -51,7 +51,6 @@ namespace UnityEngine
 				if (b.destroyed || !Moves(b)) continue;
 				Vector2 v = b.velocity;
 				v.y += Gravity * b.gravityScale * dt;
-				v *= 1f / (1f + dt * b.drag);
 				if ((b.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
 				if ((b.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
 				b.velocity = v;
@@ -79,11 +78,10 @@ namespace UnityEngine
 						Notify(b, "OnTriggerEnter2D", a.collider);
 						continue;
 					}
-					Vector2 relative = Velocity(b) - Velocity(a);
 					Resolve(a, b, normal, depth, shapes);
 					if (!enter) continue;
-					Notify(a, "OnCollisionEnter2D", Contact(b, a, point, -normal, relative));
-					Notify(b, "OnCollisionEnter2D", Contact(a, b, point, normal, -relative));
+					Notify(a, "OnCollisionEnter2D", Contact(b, point));
+					Notify(b, "OnCollisionEnter2D", Contact(a, point));
 				}
 			}
 			touching = now;
@@ -192,13 +190,9 @@ namespace UnityEngine
 			foreach (Shape s in shapes) if (s.body == body) s.center += delta;
 		}
 
-		static Collision2D Contact(Shape other, Shape self, Vector2 point, Vector2 normal, Vector2 relative)
+		static Collision2D Contact(Shape other, Vector2 point)
 		{
-			return new Collision2D
-			{
-				collider = other.collider, otherCollider = self.collider, relativeVelocity = relative,
-				contactPoints = new[] { new ContactPoint2D { point = point, normal = normal } }
-			};
+			return new Collision2D { collider = other.collider, contactPoints = new[] { new ContactPoint2D { point = point } } };
 		}
 
 		// the message goes to the collider's object, and to its rigidbody's object where that is another

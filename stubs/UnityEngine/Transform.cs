@@ -12,15 +12,14 @@ namespace UnityEngine
 		Quaternion localRot = Quaternion.identity;
 		Vector3 localScl = Vector3.one;
 
-		public Vector3 localPosition { get { return localPos; } set { localPos = value; Moved(); } }
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
 			get { return parentRef == null ? localPos : parentRef.TransformPoint(localPos); }
-			set { localPos = parentRef == null ? value : parentRef.InverseTransformPoint(value); Moved(); }
+			set { localPos = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
@@ -32,8 +31,6 @@ namespace UnityEngine
 		{
 			get { return parentRef == null ? localScl : Vector3.Scale(parentRef.lossyScale, localScl); }
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -43,11 +40,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 
-		void Moved()
-		{
-			Rigidbody2D body = owner == null ? null : owner.GetComponent<Rigidbody2D>();
-			if (body != null) body.SyncFromTransform();
-		}
 
 		public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
@@ -60,17 +52,10 @@ namespace UnityEngine
 			parentRef.children.Remove(this);
 			parentRef.children.Insert(Mathf.Clamp(index, 0, parentRef.children.Count), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public Transform Find(string n)
 		{
 			foreach (Transform c in children) if (c.name == n) return c;
 			return null;
-		}
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentRef) if (t == other) return true;
-			return false;
 		}
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
