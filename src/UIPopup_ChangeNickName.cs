@@ -50,13 +50,22 @@ public class UIPopup_ChangeNickName : UIPopup
         if (string.Compare(this.nickName, this.inputNickName.text) != 0)
         {
             MonoBehaviourSingleton<UIManager>.instance.GetPopup.ShowLoadingUI(true);
-            Immortal<UserDataManager>.instance.GetFullUserKey();
+            string prevFullUserKey = Immortal<UserDataManager>.instance.GetFullUserKey();
             string prevNickName2 = Immortal<UserDataManager>.instance.GetNickName();
             Immortal<UserDataManager>.instance.SetNickName(this.inputNickName.text);
+            RankDataManager.instance.RequestChangeNickName(prevFullUserKey, Immortal<UserDataManager>.instance.GetFullUserKey(), (sendResult) =>
+            {
             MonoBehaviourSingleton<UIManager>.instance.GetPopup.ShowLoadingUI(false);
+            if (sendResult == 1)
+                Immortal<UserDataManager>.instance.UpdateChangeNickName();
+            else
             Immortal<UserDataManager>.instance.SetNickName(prevNickName2);
 
+            UIMessage message = new UIMessage();
+            message.messageID = UIMessageDefine.ChangeNickName;
+            MonoBehaviourSingleton<UIManager>.instance.OnMessage(message);
             OnClosePopup();
+            });
         }
     }
 

@@ -4,6 +4,7 @@
 //   Type.Method [arg ...] calls that public handler on the first active object of that type
 //   Type#N.Method [arg]  ... on the N-th (from 1)
 //   tap NAME             presses the active object named NAME as a finger would (pointer down, up, click)
+//   type NAME [TEXT]     clears the active InputField named NAME and types TEXT into it as a keyboard would
 //   key Escape           presses the back key
 //   pause | resume       sends OnApplicationPause
 //   wait N               lets N seconds of game time pass
@@ -84,6 +85,7 @@ public class Player
 			case "resume": Deliver(() => Runtime.Broadcast("OnApplicationPause", false)); return "";
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Frame(); return "";
 			case "tap": return Tap(arg);
+			case "type": return Type(arg);
 		}
 		return Call(words[0], arg);
 	}
@@ -130,6 +132,24 @@ public class Player
 			foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
 			foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
 			foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+		});
+		return "";
+	}
+
+	// each character goes through the field's onValidateInput, which drops it by answering '\0'
+	string Type(string arg)
+	{
+		string[] words = (arg ?? "").Split(new[] { ' ' }, 2);
+		InputField field = Runtime.AllGameObjects().Where(g => g.name == words[0] && g.activeInHierarchy).Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null);
+		if (field == null) return "no active input field named " + words[0];
+		Deliver(() =>
+		{
+			field.text = "";
+			foreach (char typed in words.Length > 1 ? words[1] : "")
+			{
+				char c = field.onValidateInput == null ? typed : field.onValidateInput(field.text, field.text.Length, typed);
+				if (c != '\0') field.text += c;
+			}
 		});
 		return "";
 	}

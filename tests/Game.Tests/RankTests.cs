@@ -99,7 +99,7 @@ public class RankTests : IDisposable
 		SendBattleWin(run);
 		run.Restart();
 		Assert.False(UIManager.instance.GetComponentsInChildren<UIPopup_NewSeason>().Any());
-		server.NewSeason();
+		server.Command("season"); // as the operator types it
 		run.Restart();
 		Assert.Equal(6, PlayerPrefs.GetInt("CurrentRankSeasonNo", -1));
 		Assert.True(Shows("TxtRank: 1"));
@@ -108,13 +108,25 @@ public class RankTests : IDisposable
 	}
 
 	[Fact]
-	public void TheNicknameButtonOpensThePopupWithTheNameAndCancelClosesIt()
+	public void ATypedNicknameIsKeptOnlyWhenTheServerTakesItAndOnlyOnce()
 	{
 		using var run = GameRun.InLobby(server.Url);
+		SendBattleWin(run);
 		run.Do("tap NickName");
 		Assert.True(Shows("inputNickName: Player1"));
 		run.Do("tap NickName_Cancel");
 		Assert.False(Shows("inputNickName: Player1"));
+		server.Stop();
+		run.Do("tap NickName", "type inputNickName Ninja!7", "tap NickName_OK", "wait 1");
+		Assert.True(Shows("NickNameText: Player1")); // no answer 1: the old name is set back
+		server.Start();
+		run.Do("tap NickName", "type inputNickName Ninja!7", "tap NickName_OK", "wait 1");
+		Assert.True(Shows("NickNameText: Ninja7"));
+		run.Do("tap Button_Ranking", "wait 1");
+		Assert.True(Shows("UserNameText: Ninja7"));
+		Assert.True(Shows("RankText: 1"));
+		run.Do("key Escape", "tap NickName");
+		Assert.False(Shows("inputNickName: Ninja7"));
 	}
 
 	[Fact]
