@@ -7,7 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // One run of the game as the player starts it: the project's own start, in --fast time, with a
-// fresh save folder; Restart starts it again on the same folder, as a new process would.
+// fresh save folder; Restart starts it again on the same folder, as a new process would (at build
+// index `scene`, as --scene N does).
 public sealed class GameRun : IDisposable
 {
 	public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -22,10 +23,10 @@ public sealed class GameRun : IDisposable
 		Restart();
 	}
 
-	public void Restart()
+	public void Restart(int scene = 0)
 	{
 		UnityEngine.Random.InitState(7);
-		Player = new Player(SaveDir, server, true);
+		Player = new Player(SaveDir, server, true, scene);
 		Player.Start();
 		Player.Wait(3);
 	}

@@ -142,8 +142,8 @@ public sealed class MatchTests : IDisposable
 	[Fact]
 	public void ThePlayTestScenePlaysItsConfiguredMatch()
 	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene(2);
-		run.Do("wait 5");
+		run.Restart(2);
+		run.Do("wait 2");
 		Assert.IsType<PlayTestGameManager>(GameManager.instance);
 		Assert.Equal(GamePlayManager.GameState.play, GamePlayManager.instance.GetCurrentGameState);
 		Fight("UIPlay.OnAttack_PlayerRed");
