@@ -196,9 +196,10 @@ public partial class SceneBuilder
 		for (int n = 1; n <= 2; n++)
 		{
 			string suffix = "0" + n;
-			Part(item, buyTwo, "Buy" + suffix, "inventoryBuyAmount" + suffix, "inventoryChest" + suffix, "inventoryBuyPrice" + suffix, "inventoryBuyPriceIcon" + suffix);
+			int type = n; // 1 the first price, 2 the second
+			OnClick(Part(item, buyTwo, "Buy" + suffix, "inventoryBuyAmount" + suffix, "inventoryChest" + suffix, "inventoryBuyPrice" + suffix, "inventoryBuyPriceIcon" + suffix), () => item.OnBuyChest(type));
 		}
-		OnClick(Part(item, i, "nonconsumableItem", "nonconsumableItemDesc", "nonconsumableItemPrice"), item.OnBuyNonConsume);
+		OnClick(Part(item, i, "nonconsumableItem", "nonconsumableItemDesc", "nonconsumableItemPrice"), item.OnBuyNonConsume).SetActive(false);
 		Set(chestShop, "listItem", Wire(item).gameObject);
 		return chestShop;
 	}

@@ -25,6 +25,7 @@ public partial class SceneBuilder
 
 		UIPopupManager popups = Add<UIPopupManager>(Node("UIPopupManager", canvas.transform));
 		BuildPopups(popups);
+		OnClick(Get<GameObject>(left, "TagMatchRewardInfo"), popups.OpenPopup_TagMatchInfo);
 		BuildUpgradePopup(Get<GameObject>(popups, "Pop_Upgrade"));
 
 		// the currency bar: each "+n" or "-n" shows while its Add part does

@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
@@ -16,9 +18,19 @@ namespace UnityEngine.Events
 		internal abstract UnityEventBase CloneRemapped(Dictionary<object, object> map);
 		protected static D Remap<D>(D action, Dictionary<object, object> map) where D : Delegate
 		{
-			if (action.Target != null && map.TryGetValue(action.Target, out object target))
-				return (D)Delegate.CreateDelegate(typeof(D), target, action.Method);
-			return action;
+			object target = Remap(action.Target, map);
+			return target == action.Target ? action : (D)Delegate.CreateDelegate(typeof(D), target, action.Method);
+		}
+		// the copy's target: the copied component, or for a call bound with its argument (the
+		// inspector's OnBuyChest(1)) a copy of the call's closure that holds the copied components
+		static object Remap(object target, Dictionary<object, object> map)
+		{
+			if (target == null) return null;
+			if (map.TryGetValue(target, out object mapped)) return mapped;
+			if (!target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) return target;
+			object copy = Activator.CreateInstance(target.GetType());
+			foreach (FieldInfo f in target.GetType().GetFields()) f.SetValue(copy, Remap(f.GetValue(target), map));
+			return copy;
 		}
 	}
 

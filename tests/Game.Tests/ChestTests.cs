@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The chest shop, chests and cards, the rotating reward: through the lobby's handlers and buttons.
@@ -47,13 +48,16 @@ public class ChestTests
 		using GameRun run = ChestShop();
 		User.AddGold(1000);
 		User.AddGem(100);
-		run.Do("UIScrollItem_ChestShopItem#2.OnBuyChest 1", "UIScrollItem_ChestShopItem#2.OnBuyChest 2");
+		Assert.Single(Object.FindObjectsOfType<Button>(), b => b.name == "nonconsumableItem"); // the remove-ads row's alone
+		run.Do("tap Buy01"); // the silver chest's gold price
 		Assert.Equal(700, User.GetGold());
-		Assert.Equal(70, User.GetGem());
-		Assert.Equal(2, Chests(2));
-		Assert.Contains("inventoryAmount: x2", Player.Screen());
+		Assert.Equal(1, Chests(2));
+		Assert.Contains("inventoryAmount: x1", Player.Screen());
+		run.Do("tap Buy02"); // the silver row shows its chest now: the gold chest's gem price
+		Assert.Equal(40, User.GetGem());
+		Assert.Equal(1, Chests(3));
 		run.Restart();
-		Assert.Equal(2, Chests(2));
+		Assert.Equal(1, Chests(2));
 		Assert.Equal(700, User.GetGold());
 	}
 
@@ -147,7 +151,7 @@ public class ChestTests
 	public void AShortPurseBuysNothingAndShowsNotice430()
 	{
 		using GameRun run = ChestShop();
-		run.Do("UIScrollItem_ChestShopItem#2.OnBuyChest 1", "UIScrollItem_ChestShopItem#3.OnBuyChest 2");
+		run.Do("tap Buy01", "tap Button_OK", "tap Buy02");
 		Assert.Equal(0, Chests(2) + Chests(3));
 		Assert.True(Shown("Pop_Notice"));
 		run.Do("tap Button_OK", "UIPopup_ChestShop.OnCard", "tap inventoryBuyOne");
@@ -159,8 +163,8 @@ public class ChestTests
 	[Fact]
 	public void TheTagMatchRewardListAndTheProbabilitiesPopupOpen()
 	{
-		using GameRun run = GameRun.InLobby();
-		run.Do("UIPopupManager.OpenPopup_TagMatchInfo");
+		using GameRun run = Lobby();
+		run.Do("tap Main_Button_Mode3", "wait 0.5", "tap TagMatchRewardInfo");
 		string screen = Player.Screen();
 		foreach (TableTagMatchRewardInfo reward in TableManager.instance.TagMatchRewardList.Values)
 			Assert.Contains("rewardGold: " + reward.RewardGold, screen);
