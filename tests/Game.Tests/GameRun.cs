@@ -14,11 +14,13 @@ public sealed class GameRun : IDisposable
 	public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	public readonly List<string> Log = new List<string>();
 	readonly string server;
+	readonly string[] hosts;
 	public Player Player { get; private set; }
 
-	public GameRun(string server = null)
+	public GameRun(string server = null, params string[] hosts)
 	{
 		this.server = server;
+		this.hosts = hosts;
 		UnityEngine.Debug.sink = line => { lock (Log) Log.Add(line); };
 		Restart();
 	}
@@ -26,15 +28,15 @@ public sealed class GameRun : IDisposable
 	public void Restart(int scene = 0)
 	{
 		UnityEngine.Random.InitState(7);
-		Player = new Player(SaveDir, server, true, scene);
+		Player = new Player(SaveDir, server, true, scene, hosts);
 		Player.Start();
 		Player.Wait(3);
 	}
 
 	// a player who has finished the tutorial, back in the lobby
-	public static GameRun InLobby(string server = null)
+	public static GameRun InLobby(string server = null, params string[] hosts)
 	{
-		var run = new GameRun(server);
+		var run = new GameRun(server, hosts);
 		UserDataManager.instance.SetTutorialFinish();
 		run.Restart();
 		return run;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -66,15 +67,27 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void TheHourlyDownloadCallsBackAndTextCachedThisHourSetsTheRankScores()
+	public void TheHourlyDownloadFromTheSheetSetsTheRankScoresAndTheSameHourUsesTheCachedText()
 	{
-		using var run = GameRun.InLobby();
-		int hour = (int)(DateTime.Now - new DateTime(2019, 1, 1)).TotalSeconds / 3600;
-		Assert.Equal(hour, PlayerPrefs.GetInt("LoadGameConfigTime", 0)); // the download called back
-		PlayerPrefs.SetString("GameConfigStringData", "Config,Value\nRankScore_Mode_Battle,35\nRankScore_Mode_TagMatch3VS3,70\nMaxRankPage,4\n");
+		string sheets = Directory.CreateTempSubdirectory("sheets").FullName;
+		File.WriteAllText(Path.Combine(sheets, "game-config.csv"), "Config,Value\nRankScore_Mode_Battle,35\nRankScore_Mode_TagMatch3VS3,70\nMaxRankPage,4\n");
+		var sheetServer = new SheetServer(0, sheets);
+		sheetServer.Start();
+		using var run = GameRun.InLobby(null, "docs.google.com=" + sheetServer.Url);
+		sheetServer.Stop();
 		run.Restart();
+		Assert.False(run.Logged("Error downloading"));
 		Assert.Equal(35, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_Battle, 0));
 		Assert.Equal(70, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_TagMatch, 3));
 		Assert.Equal(4, GameConfig.instance.RankingMaxPage);
+	}
+
+	[Fact]
+	public void ThePushServiceHandsATokenAtTheStartAndAPushedMessageIsLogged()
+	{
+		using var run = GameRun.InLobby();
+		Assert.True(run.Logged("Received Registration Token"));
+		run.Do("push tester");
+		Assert.True(run.Logged("Received a new message from: tester"));
 	}
 }

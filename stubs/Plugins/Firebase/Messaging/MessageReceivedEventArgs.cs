@@ -1,5 +1,5 @@
 /*
- * Stand-in for Firebase Cloud Messaging's MessageReceivedEventArgs (never raised here).
+ * Stand-in for Firebase Cloud Messaging's MessageReceivedEventArgs.
  */
 using System;
 
@@ -7,6 +7,7 @@ namespace Firebase.Messaging
 {
 	public sealed class MessageReceivedEventArgs : EventArgs
 	{
+		internal MessageReceivedEventArgs(FirebaseMessage message) { Message = message; }
 		public FirebaseMessage Message { get; private set; }
 	}
 }

@@ -1,5 +1,5 @@
 /*
- * Stand-in for Firebase Cloud Messaging's TokenReceivedEventArgs (never raised here).
+ * Stand-in for Firebase Cloud Messaging's TokenReceivedEventArgs.
  */
 using System;
 
@@ -7,5 +7,7 @@ namespace Firebase.Messaging
 {
 	public sealed class TokenReceivedEventArgs : EventArgs
 	{
+		internal TokenReceivedEventArgs(string token) { Token = token; }
+		public string Token { get; private set; }
 	}
 }
