@@ -21,8 +21,8 @@ namespace UnityEngine.Events
 			object target = Remap(action.Target, map);
 			return target == action.Target ? action : (D)Delegate.CreateDelegate(typeof(D), target, action.Method);
 		}
-		// the copy's target: the copied component, or for a call bound with its argument (the
-		// inspector's OnBuyChest(1)) a copy of the call's closure that holds the copied components
+		// the copy's target: the copied component, or for a call bound with its argument (as the
+		// inspector binds a method and an int) a copy of the call's closure holding the copied components
 		static object Remap(object target, Dictionary<object, object> map)
 		{
 			if (target == null) return null;
