@@ -75,6 +75,7 @@ public class ServiceTests
 		sheetServer.Start();
 		using var run = GameRun.InLobby(null, "docs.google.com=" + sheetServer.Url);
 		sheetServer.Stop();
+		Directory.Delete(sheets, true);
 		run.Restart();
 		Assert.False(run.Logged("Error downloading"));
 		Assert.Equal(35, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_Battle, 0));
