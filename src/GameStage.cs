@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class GameStage : MonoBehaviour
 {
@@ -20,7 +21,7 @@ public class GameStage : MonoBehaviour
 	{
 		// remove default..
 		Animation anim = gameObject.GetComponent<Animation>();
-		foreach(AnimationState state in anim)
+		foreach(AnimationState state in anim.Cast<AnimationState>().ToList())
 		{
 			anim.RemoveClip(state.clip);
 		}
@@ -68,6 +69,6 @@ public class GameStage : MonoBehaviour
 
 	public void Stop()
 	{
-		gameObject.GetComponent<Animation>().Play();
+		gameObject.GetComponent<Animation>().Stop();
 	}
 }

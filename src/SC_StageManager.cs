@@ -49,9 +49,9 @@ public class SC_StageManager : MonoBehaviourSingleton<SC_StageManager>
 
         int SelectStage = stageNo - 1;
 
-        if(SelectStage <= 0)
+        if(SelectStage < 0)
         {
-            SelectStage = 1;
+            SelectStage = 0;
         }
         else if (SelectStage >= Stage.Length)
         {

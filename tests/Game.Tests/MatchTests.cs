@@ -82,6 +82,20 @@ public sealed class MatchTests : IDisposable
 		Assert.False(Shown<UIPlay>());
 	}
 
+	static readonly string[] WorldTourRound1 = { "UILobbyRight.OnGameModeWorldTour", "UIScrollItem_WorldTourRound.OnStartGame", "UICharacterSelect.OnSelectCharacter" };
+
+	// round 1 is fought on stage 1, which stands still through the countdown
+	[Fact]
+	public void AWorldTourRoundIsFoughtOnItsStageWhichStandsStillUntilTheStart()
+	{
+		Start(3, WorldTourRound1);
+		Assert.NotNull(GameObject.Find("Stage_0"));
+		run.Do("tap Button_Pause", "tap Button_Exit", "wait 1");
+		foreach (string tap in WorldTourRound1) run.Do(tap, "wait 0.5");
+		run.Do("UILobbyLeft.OnStartPlay", "wait 1");
+		Assert.False(GameObject.Find("Stage_0").GetComponent<Animation>().isPlaying);
+	}
+
 	[Fact]
 	public void TagMatchEndsAndSetsItsCooldown()
 	{
