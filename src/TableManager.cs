@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class TableManager : MonoBehaviourSingleton<TableManager>
@@ -524,7 +525,7 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 			//============================
 			for (int i = 0; i < chestInfoList.Count; ++i)
 			{
-				result.chestList.Insert(UnityEngine.Random.Range(0, result.chestList.Count), chestInfoList[i]);
+				result.chestList.Insert(UnityEngine.Random.Range(0, result.chestList.Count + 1), chestInfoList[i]);
 			}
 
 			for (int i = 0; i < result.chestList.Count; ++i)
@@ -616,7 +617,7 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 
 			for (int i = 0; i < chestInfoList.Count; ++i)
 			{
-				result.chestList.Insert(UnityEngine.Random.Range(0, result.chestList.Count), chestInfoList[i]);
+				result.chestList.Insert(UnityEngine.Random.Range(0, result.chestList.Count + 1), chestInfoList[i]);
 			}
 
 			for (int i = 0; i < result.chestList.Count; ++i)
@@ -733,11 +734,11 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 
 					tableInfo.No = int.Parse(data[i]["No"].ToString());
 					tableInfo.AILv = int.Parse(data[i]["AILv"].ToString());
-					tableInfo.ActionCheckTerm = float.Parse(data[i]["ActionCheckTerm"].ToString());
-					tableInfo.AttackDistanceMinX = float.Parse(data[i]["AttackDistanceMinX"].ToString());
-					tableInfo.AttackDistanceMaxX = float.Parse(data[i]["AttackDistanceMaxX"].ToString());
-					tableInfo.AttackDistanceMinY = float.Parse(data[i]["AttackDistanceMinY"].ToString());
-					tableInfo.AttackDistanceMaxY = float.Parse(data[i]["AttackDistanceMaxY"].ToString());
+					tableInfo.ActionCheckTerm = float.Parse(data[i]["ActionCheckTerm"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.AttackDistanceMinX = float.Parse(data[i]["AttackDistanceMinX"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.AttackDistanceMaxX = float.Parse(data[i]["AttackDistanceMaxX"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.AttackDistanceMinY = float.Parse(data[i]["AttackDistanceMinY"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.AttackDistanceMaxY = float.Parse(data[i]["AttackDistanceMaxY"].ToString(), CultureInfo.InvariantCulture);
 					tableInfo.DirectionCheck = int.Parse(data[i]["DirectionCheck"].ToString());
 					tableInfo.DistanceCheck = int.Parse(data[i]["DistanceCheck"].ToString());
 
@@ -782,11 +783,11 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 
 					tableInfo.No = int.Parse(data[i]["No"].ToString());
 					tableInfo.AILv = int.Parse(data[i]["AILv"].ToString());
-					tableInfo.ActionCheckTerm = float.Parse(data[i]["ActionCheckTerm"].ToString());
-					tableInfo.SkillDistanceMinX = float.Parse(data[i]["SkillDistanceMinX"].ToString());
-					tableInfo.SkillDistanceMaxX = float.Parse(data[i]["SkillDistanceMaxX"].ToString());
-					tableInfo.SkillDistanceMinY = float.Parse(data[i]["SkillDistanceMinY"].ToString());
-					tableInfo.SkillDistanceMaxY = float.Parse(data[i]["SkillDistanceMaxY"].ToString());
+					tableInfo.ActionCheckTerm = float.Parse(data[i]["ActionCheckTerm"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.SkillDistanceMinX = float.Parse(data[i]["SkillDistanceMinX"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.SkillDistanceMaxX = float.Parse(data[i]["SkillDistanceMaxX"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.SkillDistanceMinY = float.Parse(data[i]["SkillDistanceMinY"].ToString(), CultureInfo.InvariantCulture);
+					tableInfo.SkillDistanceMaxY = float.Parse(data[i]["SkillDistanceMaxY"].ToString(), CultureInfo.InvariantCulture);
 					tableInfo.Direction = int.Parse(data[i]["Direction"].ToString());
 					tableInfo.DistanceCheck = int.Parse(data[i]["DistanceCheck"].ToString());
 

@@ -68,6 +68,21 @@ public class DataTests
 		for (int lv = 2; lv <= 10; lv++) Assert.True(t.AllocEnemyLvList.ContainsKey(lv));
 	}
 
+	// a device whose language writes 2,5 reads the AI tables' 2.5 as 2.5
+	[Fact]
+	public void TheAITablesReadTheSameOnADeviceThatWritesADecimalComma()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			using var run = new GameRun();
+			Assert.Equal(2.5f, TableManager.instance.GetEnemyCharacterInfo(1, 1).ActionCheckTerm);
+			Assert.Equal(-4f, TableManager.instance.GetEnemySkillInfo(1, 1).SkillDistanceMinY);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
 	[Fact]
 	public void ALanguageWordComesBackInThePlayersLanguageAndTheLabelsShowIt()
 	{
