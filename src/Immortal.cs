@@ -11,8 +11,8 @@ public class Immortal<T> : MonoBehaviour where T : Immortal<T>
         {
 			if(m_Instance == null)
             {
-				m_Instance = FindObjectOfType (typeof(T)) as T;
-				if(m_Instance == null)
+				T found = FindObjectOfType (typeof(T)) as T;
+				if(found == null)
                 {
 					if(canCreate)
                     {
@@ -25,7 +25,7 @@ public class Immortal<T> : MonoBehaviour where T : Immortal<T>
 				}
                 else
                 {
-					m_Instance.Init ();
+					found.Init ();
 				}
 			}
 			return m_Instance;

@@ -10,9 +10,9 @@ public abstract class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBe
 		{
 			if(m_Instance == null)
 			{
-				m_Instance = FindObjectOfType (typeof(T)) as T;
+				T found = FindObjectOfType (typeof(T)) as T;
                 
-				if (m_Instance == null)
+				if (found == null)
 				{
 					if(canCreate)
                     {
@@ -25,7 +25,7 @@ public abstract class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBe
 				}
 				else
 				{
-					m_Instance.Init ();
+					found.Init ();
 				}
 			}
 			return m_Instance;
