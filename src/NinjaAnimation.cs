@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class NinjaAnimation : MonoBehaviour
 {
@@ -13,7 +14,7 @@ public class NinjaAnimation : MonoBehaviour
 	{
 		// remove default..
 		Animation anim = gameObject.GetComponent<Animation>();
-		foreach(AnimationState state in anim)
+		foreach(AnimationState state in anim.Cast<AnimationState>().ToList())
 		{
 			anim.RemoveClip(state.clip);
 		}
@@ -46,6 +47,7 @@ public class NinjaAnimation : MonoBehaviour
 
 	public void Play(int animIndex)
 	{
+		currrentAnimIndex = animIndex;
 		gameObject.GetComponent<Animation>().clip = animList[animIndex];
 		gameObject.GetComponent<Animation>().Play();
 	}

@@ -27,6 +27,7 @@ public class TweenCurveMeshColor : TweenCurve {
     }
 
     public override void Rollback() {
+        if (null == target) return;
         target.material.color = origin;
     }
 }

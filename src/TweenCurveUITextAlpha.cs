@@ -14,8 +14,9 @@ public class TweenCurveUITextAlpha : TweenCurve {
     }
 
     protected override void OnUpdate(float factor) {
-        origin.a = From * (1 - factor) + To * factor;
-        target.color = origin;
+        Color color = origin;
+        color.a = From * (1 - factor) + To * factor;
+        target.color = color;
     }
 
     protected override bool OnPlay() {
