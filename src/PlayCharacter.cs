@@ -503,9 +503,7 @@ public class PlayCharacter : Character {
 
       SkillDoubleJump doubleJump = prefab.GetComponent<SkillDoubleJump>();
       damage += (int)(doubleJump.GetDamage (skillLv));
-    }
-
-    if (damageBonus > 0) {
+    } else if (damageBonus > 0) {
       damage += damageBonus;
     }
 
