@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 
 				if (i < selectList.Count-1)
 				{
-					int ai = Random.Range(0, selectAILvList.Count-1);
+					int ai = Random.Range(0, selectAILvList.Count);
 					gameCharacterInfo2.aiLv = selectAILvList[ai];
 					selectAILvList.RemoveAt(ai);
 				}

@@ -45,7 +45,7 @@ public class ObjectPoolDictionary<T,K> where K : class
 		List<T> keyRemoveList = new List<T> ();
 		foreach (T key in dictObject.Keys)
 		{
-			if (dictObject [key] == null)
+			if (dictObject [key] == null || (dictObject [key] is Object engineObject && engineObject == null))
 			{
 				keyRemoveList.Add(key);
 			}

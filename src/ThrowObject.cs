@@ -169,7 +169,7 @@ public class ThrowObject : MonoBehaviour, IWeaponCollider
                             {
                                 StopCoroutine(destroyCoroutine);
                             }
-                            StartCoroutine(SelfDestroy(collisionDestroyTime));
+                            destroyCoroutine = StartCoroutine(SelfDestroy(collisionDestroyTime));
                         }
                     }
                 }
