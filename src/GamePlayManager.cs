@@ -247,6 +247,11 @@ public class GamePlayManager : MonoBehaviourSingleton<GamePlayManager>
     {
         gameState = GameState.play;
         ItemDeployed = false;
+        for (int i = 0; i < createItemList.Count; i++)
+        {
+            MonoBehaviourSingleton<GameObjectPool>.instance.ReturnItem(createItemList[i]);
+        }
+        createItemList.Clear();
 
         PlayerBlue.SetReady(PlayerBluePos, true);
         PlayerRed.SetReady(PlayerRedPos, false);
