@@ -55,15 +55,13 @@ public class UIPopup_Notice : UIPopup
 
         if (type == UIPopupOKStype.OKOnly)
         {
-            notice.text = "金币/钻石不足";
             OKOnly.SetActive(true);
             OKCancel.SetActive(false);
         }
         else if (type == UIPopupOKStype.OKCancel)
         {
-            notice.text = "暂无广告";
-            OKOnly.SetActive(true);
-            OKCancel.SetActive(false);
+            OKOnly.SetActive(false);
+            OKCancel.SetActive(true);
         }
 
         // Replaces any earlier callback, so only the caller of the latest Open is answered. A null

@@ -98,16 +98,31 @@ public class LobbyPopupTests
 	}
 
 	[Fact]
+	public void ShowingAchievementsLeavesTheSaveAsItIs()
+	{
+		using GameRun run = ChestTests.Lobby();
+		User.AddGold(123);
+		string save = PlayerPrefs.GetString("NinjaBattleUserData");
+		run.Do("tap Main_Setting", "UIPopup_Setting.OnShowAchievement", "wait 1");
+		Assert.Equal(save, PlayerPrefs.GetString("NinjaBattleUserData"));
+		Assert.False(run.Logged("Exception"));
+		Assert.Equal(123, User.GetGold());
+	}
+
+	[Fact]
 	public void ANoticeAnswersOKWith1AndCancelWith0AndCloses()
 	{
 		using GameRun run = ChestTests.Lobby();
 		int answer = -1;
 		UIManager.instance.GetPopup.OpenPopup_Notice(UIPopupOKStype.OKOnly, 430, r => answer = r);
+		Assert.Contains(": " + TableManager.instance.GetLanguageWord(430, GameManager.instance.GetLanguageType).Text, Player.Screen());
 		run.Do("tap Button_OK");
 		Assert.Equal(1, answer);
 		Assert.Null(GameObject.Find("Pop_Notice"));
 		UIManager.instance.GetPopup.OpenPopup_Notice(UIPopupOKStype.OKCancel, 446, r => answer = r);
-		run.Do("UIPopup_Notice.OnCancel");
+		Assert.Contains(": " + TableManager.instance.GetLanguageWord(446, GameManager.instance.GetLanguageType).Text, Player.Screen());
+		Assert.Equal("no active object named Button_OK", run.Do("tap Button_OK"));
+		run.Do("tap Button_Cancel");
 		Assert.Equal(0, answer);
 		Assert.Null(GameObject.Find("Pop_Notice"));
 	}
