@@ -101,12 +101,12 @@ public class UICharacterUpgradeInfo : MonoBehaviour
             else
             {
 
-                //use 
-                Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
-                MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
-
                 if (Immortal<UserDataManager>.instance.UpgradeCharacterLv(MonoBehaviourSingleton<UIManager>.instance.GetMainUI.GetCurrentSelectCharacterIndex, upgradeNeedAmount))
                 {
+                    //use 
+                    Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
+                    MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
+
                     SetInfo(MonoBehaviourSingleton<UIManager>.instance.GetMainUI.GetCurrentSelectCharacterIndex);
                     //升級訊號
                     UIMessage messageUpgrade = new UIMessage();

@@ -353,11 +353,12 @@ public class UIPopup_Upgrade : UIPopup
         BGTransition.SetActive(false);
         BGTransition.transform.SetSiblingIndex(0);
 
-        // createNinja is set only by the character page, so it is null until a character page has
-        // been opened.
+        // createNinja is set only by the character page and cleared once returned, so a ninja is
+        // returned once.
         if(createNinja != null)
         {
             MonoBehaviourSingleton<NinjaList>.instance.ReturnNinja(createNinja);
+            createNinja = null;
         }
 
         OnClosePopup();

@@ -179,11 +179,10 @@ public class UIScrollItem_Skill : MonoBehaviour {
 				MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_Notice(UIPopupOKStype.OKOnly, 430);
 				return;
 			}
-			Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
-			MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
-		
 			if(Immortal<UserDataManager>.instance.UpgradeSkillLv(info.SkillNo, upgradeNeedAmount))
 			{
+				Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
+				MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
 				RefreshItem();
 				MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_Upgrade(3, info.SkillNo);
 				Immortal<UserDataManager>.instance.UpdateDailyMissionRecord(DailyMissionType.upgrade, 1);

@@ -79,7 +79,6 @@ public class UIWeaponUpgradePart : MonoBehaviour
                 WeaponUnable.SetActive(true);
                 CurrentFillAmount.fillAmount = 1.0f;
                 CurrentCount.text = baseWeaponAmount.ToString() + "/MAX";
-                return;
             }
             else
             {
@@ -134,13 +133,12 @@ public class UIWeaponUpgradePart : MonoBehaviour
                 return;
             }
 
-            Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
-            MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
-
             if (Immortal<UserDataManager>.instance.UpgradeWeaponLv(
                 MonoBehaviourSingleton<UIManager>.instance.GetMainUI.GetCurrentSelectCharacterIndex,
                 upgradeNeedAmount))
             {
+                Immortal<UserDataManager>.instance.UseGold(upgradeResAmount);
+                MonoBehaviourSingleton<UIManager>.instance.GetGoldGem.RefreshGold(-upgradeResAmount);
                 SetInfo();
                 MonoBehaviourSingleton<UIManager>.instance.GetPopup.OpenPopup_Upgrade(2, MonoBehaviourSingleton<UIManager>.instance.GetMainUI.GetCurrentSelectCharacterIndex);
 

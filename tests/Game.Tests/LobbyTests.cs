@@ -134,6 +134,27 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AWeaponAtItsTopLevelShowsItsOwnStars()
+	{
+		using var run = OnCharacter(1);
+		User.GetCharacterInfo(1).weaponLv = TableManager.instance.WeaponList[TableManager.instance.CharacterList[1].WeaponNo].Count;
+		run.Do("UICharacterSelect.OnUpgrade", "wait 1", "UILobbyLeft.OnBack", "wait 1", "UIScrollView_Character.OnSelectLeft", "wait 2", "UICharacterSelect.OnUpgrade", "wait 1");
+		Transform stars = GameObject.Find("StarTurnOnUnable").transform;
+		Assert.Equal(User.GetCharacterInfo(1).weaponLv - 1, stars.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void AFinishedUpgradeHandsItsNinjaBackOnce()
+	{
+		using var run = OnCharacter(1);
+		User.AddCharacterAmount(2, 2);
+		User.AddWeaponAmount(2, 2);
+		User.AddGold(1000);
+		run.Do("UICharacterSelect.OnUpgrade", "wait 1", "UICharacterUpgradeInfo.OnUpgrade", "wait 4", "UIWeaponUpgradePart.OnUpgrade", "wait 4");
+		Assert.NotSame(NinjaList.instance.GetNinja(2), NinjaList.instance.GetNinja(2));
+	}
+
+	[Fact]
 	public void UpgradingASkillSpendsTheTablesPriceAndRaisesItsLevel()
 	{
 		using var run = OnCharacter(1);
