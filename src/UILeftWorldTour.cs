@@ -211,7 +211,7 @@ public class UILeftWorldTour : MonoBehaviour {
             isNewLocation = true;
             int newLocation = worldMapInfo[MonoBehaviourSingleton<TableManager>.instance.GetMaxWorldTourRoundNo()].Location;
         } else {
-            if (worldMapInfo.ContainsKey(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo())) {
+            if (worldMapInfo.ContainsKey(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo()) && worldMapInfo.ContainsKey(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() - 1)) {
                 TableWorldTourInfo RealTimeInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo()];
                 TableWorldTourInfo prevTimeInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() - 1];
 
