@@ -545,6 +545,9 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 			}
 			adsType = AdsType.shopChest;
 		} else if (info.Category == 2) {
+			if (Immortal<UserDataManager>.instance.GetShopCardState(info.ProductNo) == 1) {
+				return;
+			}
 			adsType = AdsType.shopCard;
 		} else {
 			return;
@@ -623,6 +626,7 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 			// free open card
 			freeChest.gameObject.SetActive(false);
 			freebuttonEnable.SetActive(false);
+			freebuttonEnableAds.SetActive(false);
 			freebuttonDisable.SetActive(true);
 
 			freeItemAmount.text = "";
