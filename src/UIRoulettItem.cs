@@ -34,6 +34,7 @@ public class UIRoulettItem : MonoBehaviour {
 
     private GameObjectType itemType;
     private int itemIndex;
+    private string goodsInfo;
 
     private void Start() {
     }
@@ -48,6 +49,8 @@ public class UIRoulettItem : MonoBehaviour {
         Skill.SetActive(false);
 
         MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(Goods, goodsInfo);
+        this.itemIndex = resType;
+        this.goodsInfo = goodsInfo;
         GoldGemAmount.text = "x" + amount.ToString();
         itemAmount = amount;
         ChangeAmountText = GoldGemAmount;
@@ -146,7 +149,11 @@ public class UIRoulettItem : MonoBehaviour {
         Copy.transform.localPosition = gameObject.transform.localPosition;
         Copy.transform.localScale = gameObject.transform.localScale;
 
-        Copy.GetComponent<UIRoulettItem>().SetInfoCharacter(itemType, itemIndex, amount);
+        if (GoldGem.activeSelf) {
+            Copy.GetComponent<UIRoulettItem>().SetInfoGoldGem(itemIndex, amount, goodsInfo);
+        } else {
+            Copy.GetComponent<UIRoulettItem>().SetInfoCharacter(itemType, itemIndex, amount);
+        }
         Copy.transform.SetSiblingIndex(0);
 
         TweenCurvePosition tweenPos = Copy.GetComponent<TweenCurvePosition>();
@@ -158,7 +165,7 @@ public class UIRoulettItem : MonoBehaviour {
 
         tweenScale.From = Copy.transform.localScale;
 
-        if (itemType == GameObjectType.character) {
+        if (itemType == GameObjectType.character || itemType == GameObjectType.new_character) {
             tweenScale.To = cardCharactetScale;
             tweenPos.curveSpeed = cardCharacterSpeed;
             tweenScale.curveSpeed = cardCharacterSpeed;
