@@ -69,6 +69,8 @@ public class UILobbyLeft : UILobby
 
 	private Coroutine startButtonEnableCo;
 
+	private Coroutine tagMatchWaitCo;
+
 	private int currentSelectCharacterIdx;
 
 	private bool playReady;
@@ -170,7 +172,11 @@ public class UILobbyLeft : UILobby
 						TagMatchRewardInfo.SetActive(false);
 						TagMatchCoolTimeInfo.SetActive(true);
 						tagMatchPlayEnable = false;
-						StartCoroutine(StartWait(num));
+						if (tagMatchWaitCo != null)
+						{
+							StopCoroutine(tagMatchWaitCo);
+						}
+						tagMatchWaitCo = StartCoroutine(StartWait(num));
 					}
 					SetTagMatchRewardInfo(2);
 				}

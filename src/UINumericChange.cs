@@ -43,7 +43,7 @@ public class UINumericChange : MonoBehaviour
 
 		while (true)
 		{
-				int nowshowvalue = (int)Mathf.Lerp(current, number, time);
+				int nowshowvalue = (int)Mathf.Lerp(current, number, time / 0.2f);
 				textField.text = nowshowvalue.ToString();
 
 				time += 0.016666f;

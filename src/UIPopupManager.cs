@@ -269,9 +269,9 @@ public class UIPopupManager : MonoBehaviour
 
         if (currentPopup.Count > 0)
         {
-            // While popups remain open, the background moves to just before the bottom popup of
+            // While popups remain open, the background moves to just before the top popup of
             // the stack: if that popup sits at index 3, the background goes to 2.
-            int i = currentPopup[0].transform.GetSiblingIndex();
+            int i = currentPopup[currentPopup.Count - 1].transform.GetSiblingIndex();
             PopupBG.transform.SetSiblingIndex(i - 1);
         }
         else

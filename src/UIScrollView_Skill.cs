@@ -52,6 +52,7 @@ public class UIScrollView_Skill : UIScrollViewBase
 			UIMessage msg = new UIMessage();
 			msg.messageID = UIMessageDefine.SkillChange;
 			msg.param1 = activeItemList[selectIndex].GetSkillIndex();
+			MonoBehaviourSingleton<UIManager>.instance.OnMessage(msg);
 		}
 	}
 
