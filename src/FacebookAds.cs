@@ -7,6 +7,7 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
     private AudienceNetwork.InterstitialAd interstitialAd;
     private AudienceNetwork.InterstitialAd interstitialAd2;
     private bool isLoadedInterstitial;
+    private bool isLoadedInterstitial2;
     private bool didCloseInterstitial;
 
     private AudienceNetwork.RewardedVideoAd rewardedVideoAd;
@@ -140,6 +141,10 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
         }
         else
         {
+            if (interstitialAd != null)
+            {
+                interstitialAd.Dispose();
+            }
             loadInterstitialReq = false;
             LoadInterstitial();
 
@@ -178,14 +183,14 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
         interstitialAd2.InterstitialAdDidLoad = () =>
         {
             Debug.Log("Interstitial ad loaded.");
-            isLoadedInterstitial = true;
+            isLoadedInterstitial2 = true;
             didCloseInterstitial = false;
 
             if(loadInterstitialReq == true)
             {
                 loadInterstitialReq = false;
                 interstitialAd2.Show();
-                isLoadedInterstitial = false;
+                isLoadedInterstitial2 = false;
             }
         };
         interstitialAd2.InterstitialAdDidFailWithError = (string error) =>
@@ -243,10 +248,10 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
 
 #if !UNITY_EDITOR && UNITY_ANDROID
         // Show the loaded Interstitial Ad
-        if (isLoadedInterstitial)
+        if (isLoadedInterstitial2)
         {
             interstitialAd2.Show();
-            isLoadedInterstitial = false;
+            isLoadedInterstitial2 = false;
         }
         else
         {
@@ -383,6 +388,10 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
             rewardedVideoAd.RewardedVideoAdDidFailWithError = (string error) =>
             {
                 Debug.Log("RewardedVideo ad failed to load with error: " + error);
+                if (rewardedVideoAd != null)
+                {
+                    rewardedVideoAd.Dispose();
+                }
                 if(readyAdsEnd != null)
                 {
                     readyAdsEnd(0);
