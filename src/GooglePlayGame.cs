@@ -272,7 +272,7 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
             }
             else if (saveLoadType == 2)
             {
-                string saveData = "";
+                string saveData = Immortal<UserDataManager>.instance.GetUserInfoSaveData();
 
                 SaveGameData(saveData, game);
 
@@ -364,6 +364,10 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
                 {
                     SaveGameData(gameData, metaData);
                 }
+                else if (saveDataCallback != null)
+                {
+                    saveDataCallback(0);
+                }
             });
     }
 
@@ -379,6 +383,10 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
                     if (status == GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.Success)
                     {
                         LoadGameData(metadata);
+                    }
+                    else if (loadDataCallback != null)
+                    {
+                        loadDataCallback(null);
                     }
                 });
     }
