@@ -14,8 +14,10 @@ public class MegacoolHighscore : MonoBehaviourSingleton<MegacoolHighscore>
     public void Setup()
     {
         // Reads the three characters right after the first hyphen of the OS description as an
-        // integer, and turns Megacool on only when that number is at least 20.
-        if (Int32.Parse(SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf("-") + 1, 3)) >= 20)
+        // integer, and turns Megacool on only when that number is at least 20; characters that are
+        // no number (no hyphen, as on iOS) leave it off.
+        int apiLevel;
+        if (Int32.TryParse(SystemInfo.operatingSystem.Substring(SystemInfo.operatingSystem.IndexOf("-") + 1, 3), out apiLevel) && apiLevel >= 20)
         {
             ready = true;
         }
