@@ -22,6 +22,11 @@ public class FireBaseMessage : MonoBehaviour {
 
     }
 
+    void OnDestroy() {
+        Firebase.Messaging.FirebaseMessaging.TokenReceived -= OnTokenReceived;
+        Firebase.Messaging.FirebaseMessaging.MessageReceived -= OnMessageReceived;
+    }
+
     public void OnTokenReceived(object sender, TokenReceivedEventArgs token)
     {
         UnityEngine.Debug.Log("Received Registration Token");

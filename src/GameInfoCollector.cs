@@ -55,5 +55,6 @@ public class GameInfoCollector : MonoBehaviourSingleton<GameInfoCollector>
         // The coroutine ends when the request completes, and neither the response nor any error is
         // read.
         yield return www.SendWebRequest();
+        www.Dispose();
     }
 }
