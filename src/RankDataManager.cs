@@ -116,6 +116,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestCheckUserKeyWWW Error");
+                    if (sendResult != null)
+                        sendResult(0, null);
                 }
 
             }
@@ -203,6 +205,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestSendScoreWWW Error");
+                    if (sendResult != null)
+                        sendResult(0);
                 }
             }
         }
@@ -284,6 +288,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestGetMyRankWWW Error");
+                    if (sendResult != null)
+                        sendResult(0);
                 }
 
             }
@@ -410,6 +416,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestGetRankListWWW Error");
+                    if (sendResult != null)
+                        sendResult(null);
                 }
             }
         }
@@ -474,6 +482,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestChangeNickNameWWW Error");
+                    if (sendResult != null)
+                        sendResult(0);
                 }
             }
         }
@@ -554,6 +564,8 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestGetPrevSeasonWWW Error");
+                    if (sendResult != null)
+                        sendResult(0, 0);
                 }
 
             }
@@ -579,7 +591,7 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                 Debug.Log("Rank Error " + www.error);
 
                 if (sendResult != null)
-                    sendResult(0);
+                    sendResult(-1);
             }
             else
             {
@@ -595,7 +607,7 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                             if (result == 0)
                             {
                                 if (sendResult != null)
-                                    sendResult(0);
+                                    sendResult(-1);
                             }
                             else if (result == 1)
                             {
@@ -609,18 +621,20 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                         else
                         {
                             if (sendResult != null)
-                                sendResult(0);
+                                sendResult(-1);
                         }
                     }
                     else
                     {
                         if (sendResult != null)
-                            sendResult(0);
+                            sendResult(-1);
                     }
                 }
                 catch (Exception ex)
                 {
                     Debug.LogError("RequestGetSeasonInfoWWW Error");
+                    if (sendResult != null)
+                        sendResult(-1);
                 }
             }
         }

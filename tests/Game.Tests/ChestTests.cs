@@ -27,11 +27,12 @@ public class ChestTests
 		return all;
 	}
 
-	// the lobby once its daily-mission and new-season popups have opened and been closed, then the chest shop
+	// the lobby once its daily-mission popup has opened and been closed (no season is read without
+	// the rank server, so no new-season popup), then the chest shop
 	internal static GameRun Lobby()
 	{
 		GameRun run = GameRun.InLobby();
-		Assert.Equal("", run.Do("wait 1", "tap Popup_DailyMission_Close", "tap NewSeason_OK"));
+		Assert.Equal("", run.Do("wait 1", "tap Popup_DailyMission_Close"));
 		return run;
 	}
 

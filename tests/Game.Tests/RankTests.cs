@@ -137,6 +137,7 @@ public class RankTests : IDisposable
 		Assert.Equal("玩家", UserDataManager.instance.GetNickName());
 		Assert.Equal(0, RankDataManager.instance.GetMyRank);
 		Assert.True(Shows("ModeCaption1: Battle"));
-		Assert.True(Shows("TxtRank: -"));
+		Assert.False(Shows("TxtRank: -")); // no season was read: no new-season popup, none kept
+		Assert.Equal(-1, PlayerPrefs.GetInt("CurrentRankSeasonNo", -1));
 	}
 }
