@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -46,10 +47,12 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
         timestamp = timestamp / 3600;
         if (timestamp != loadTime)
         {
-            // The text and the hour are saved only when the loader calls back, after the config
-            // has been applied, so until then each call requests the sheet again.
+            // The text and the hour are saved only when the loader calls back with text, after the
+            // config has been applied, so until then each call requests the sheet again.
             MonoBehaviourSingleton<GoogleSheetLoader>.instance.LoadData((data) =>
             {
+                if (data == null)
+                    return;
                 SetGameConfig(data);
                 PlayerPrefs.SetString("GameConfigStringData", data);
                 PlayerPrefs.SetInt("LoadGameConfigTime", timestamp);
@@ -84,7 +87,8 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
         }
     }
     /// <summary>
-    /// Every value must parse as a float and is truncated to int, so 12.7 sets 12; non-numeric
+    /// Every value must parse as a float, with a dot whatever the device's culture, and is
+    /// truncated to int, so 12.7 sets 12; non-numeric
     /// values and unknown keys change nothing. Battle and WorldTour pass 0 as the second argument,
     /// while each TagMatch key passes its team size, e.g. RankScore_Mode_TagMatch3VS3 sets the
     /// score for size 3.
@@ -93,7 +97,7 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
     {
         float floatValue = 0f;
 
-        if (Single.TryParse(readValue, out floatValue) == true)
+        if (Single.TryParse(readValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out floatValue) == true)
         {
             if (string.Compare(readKey, "RankScore_Mode_Battle") == 0)
             {

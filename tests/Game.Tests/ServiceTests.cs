@@ -84,6 +84,21 @@ public class ServiceTests
 	}
 
 	[Fact]
+	public void AFailedDownloadIsNotKeptAsTheHoursSoTheNextStartDownloadsTheSheet()
+	{
+		string sheets = Directory.CreateTempSubdirectory("sheets").FullName;
+		var sheetServer = new SheetServer(0, sheets);
+		sheetServer.Start();
+		using var run = GameRun.InLobby(null, "docs.google.com=" + sheetServer.Url);
+		Assert.True(run.Logged("Error downloading")); // the document is not there yet
+		File.WriteAllText(Path.Combine(sheets, "game-config.csv"), "Config,Value\nRankScore_Mode_Battle,35\n");
+		run.Restart();
+		sheetServer.Stop();
+		Directory.Delete(sheets, true);
+		Assert.Equal(35, GameConfig.instance.GetRankScore(GameManager.GameMode.Mode_Battle, 0));
+	}
+
+	[Fact]
 	public void ThePushServiceHandsATokenAtTheStartAndAPushedMessageIsLogged()
 	{
 		using var run = GameRun.InLobby();
