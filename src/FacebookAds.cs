@@ -255,6 +255,10 @@ public class FacebookAds : MonoBehaviourSingleton<FacebookAds>
         }
         else
         {
+            if (interstitialAd2 != null)
+            {
+                interstitialAd2.Dispose();
+            }
             loadInterstitialReq = true;
             LoadInterstitial2();
         }
