@@ -53,8 +53,8 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
             {
                 if (++index < showInterstitialAdsTypePrioty.Count)
                 {
-                    ShowAdsFunc2 showAds2 = showInterstitialAdsTypePrioty[index];
-                    ShowInterstitial(showAds2, index, showResult);
+                    ShowAdsFunc2 nextShowAds = showInterstitialAdsTypePrioty[index];
+                    ShowInterstitial(nextShowAds, index, showResult);
                 }
                 else
                 {
@@ -146,8 +146,8 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
             {
                 if (++index < showRewardAdsTypePrioty.Count)
                 {
-                    ShowAdsFunc showAds2 = showRewardAdsTypePrioty[index];
-                    RunShowAds(adsType, showAds2, index, showResult);
+                    ShowAdsFunc nextShowAds = showRewardAdsTypePrioty[index];
+                    RunShowAds(adsType, nextShowAds, index, showResult);
                 }
                 else
                 {

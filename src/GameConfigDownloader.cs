@@ -176,13 +176,13 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
     /// </summary>
     private List<Dictionary<string, string>> ParseData(string fileContent)
     {
-        List<Dictionary<string, string>> data_1 = new List<Dictionary<string, string>>();
+        List<Dictionary<string, string>> dataList = new List<Dictionary<string, string>>();
 
         try
         {
             string[] lines = Regex.Split(fileContent, LINE_SPLIT_RE);
             if (lines.Length <= 1)
-                return data_1;
+                return dataList;
 
             string[] header = Regex.Split(lines[0], SPLIT_RE);
 
@@ -207,7 +207,7 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
                     entry[header[j]] = value;
                 }
 
-                data_1.Add(entry);
+                dataList.Add(entry);
             }
         }
         catch (System.Exception)
@@ -215,6 +215,6 @@ public class GameConfigDownloader : MonoBehaviourSingleton<GameConfigDownloader>
             return null;
         }
 
-        return data_1;
+        return dataList;
     }
 }
