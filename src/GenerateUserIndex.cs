@@ -5,34 +5,34 @@
 /// </summary>
 public class GenerateUserIndex
 {
-    private static string GenAlphabetNumericCode(int sn, int fillCount)
+    private static string GenAlphabetNumericCode(int number, int fillCount)
     {
-        int value = sn;
+        int value = number;
         string charSet = "ABCDEFGHIJKLMNPQRSTUVWXYZ123456789";
-        int c = charSet.Length;
-        System.Collections.Generic.List<int> retval = new System.Collections.Generic.List<int>();
+        int radix = charSet.Length;
+        System.Collections.Generic.List<int> digits = new System.Collections.Generic.List<int>();
 
         do
         {
-            retval.Add((int)(value % c));
-            value = (int)UnityEngine.Mathf.Floor((value / c));
+            digits.Add(value % radix);
+            value = (int)UnityEngine.Mathf.Floor((value / radix));
         }
         while (value > 0);
 
-        string startStr = "";
+        string code = "";
         // Pads with '0', which is not in charSet, only when the code is shorter than fillCount;
         // longer codes are kept whole, so 5 with fillCount 2 gives 0F.
-        for (int i = 0; i < (fillCount - retval.Count); i++)
+        for (int i = 0; i < (fillCount - digits.Count); i++)
         {
-            startStr = startStr + "0";
+            code = code + "0";
         }
 
-        for (int i = retval.Count - 1; i >= 0; i--)
+        for (int i = digits.Count - 1; i >= 0; i--)
         {
-            startStr = startStr + charSet[retval[i]];
+            code = code + charSet[digits[i]];
         }
 
-        return startStr;
+        return code;
     }
 
     public static string GenRandomUserKey()
