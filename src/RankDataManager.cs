@@ -376,13 +376,13 @@ public class RankDataManager : MonoBehaviourSingleton<RankDataManager>
                                 {
                                     HighscoreRankUserInfo userInfo = new HighscoreRankUserInfo();
 
-                                    string data = token[index++];
-                                    string nameToken = data.Substring(12);
-                                    string countToken = data.Substring(10, 2);
+                                    string fullUserKey = token[index++];
+                                    string nameToken = fullUserKey.Substring(12);
+                                    string countryToken = fullUserKey.Substring(10, 2);
 
-                                    userInfo.UserKey = data;
+                                    userInfo.UserKey = fullUserKey;
                                     userInfo.UserName = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(nameToken));
-                                    userInfo.CountryCode = countToken;
+                                    userInfo.CountryCode = countryToken;
                                     userInfo.Rank = int.Parse(token[index++]);
                                     userInfo.Score = int.Parse(token[index++]);
 
