@@ -72,11 +72,11 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
         }
     }
 
-    public void LoginCallBackGPGS(bool result, string str)
+    public void LoginCallBackGPGS(bool result, string message)
     {
         bLogin = result;
 
-        UnityEngine.Debug.Log("LoginCallBackGPGS " + result.ToString() + " " + str);
+        UnityEngine.Debug.Log("LoginCallBackGPGS " + result.ToString() + " " + message);
 
         if (login_Result != null)
         {
@@ -247,15 +247,15 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
     private void OpenSavedGame(GooglePlayGames.BasicApi.SavedGame.ISavedGameMetadata game)
     {
         GooglePlayGames.BasicApi.SavedGame.ISavedGameClient savedGameClient = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;
-        string saveFileName = game.Filename;
+        string fileName = game.Filename;
 
-        if (saveFileName == "")
+        if (fileName == "")
         {
             int curTime = (int)(DateTime.UtcNow - new DateTime(2018, 1, 1)).TotalSeconds;
-            saveFileName = "SaveFileName_" + curTime.ToString();
+            fileName = "SaveFileName_" + curTime.ToString();
         }
 
-        savedGameClient.OpenWithAutomaticConflictResolution(saveFileName,
+        savedGameClient.OpenWithAutomaticConflictResolution(fileName,
             GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork,
             GooglePlayGames.BasicApi.SavedGame.ConflictResolutionStrategy.UseLongestPlaytime,
             OnSavedGameOpened);
@@ -331,7 +331,7 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>
         savedGameClient.CommitUpdate(metaData,
                 updatedMetadata,
                 convertedData,
-                (GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus status, GooglePlayGames.BasicApi.SavedGame.ISavedGameMetadata metaData2) =>
+                (GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus status, GooglePlayGames.BasicApi.SavedGame.ISavedGameMetadata committedMetadata) =>
                 {
                     if (status == GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.Success)
                     {
