@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 	private List<int> selectSkillList = new List<int>();
 	private List<int> selectAILvList = new List<int>();
 
-	private bool SetPlayWinFlag = false;
+	private bool playWinFlag = false;
 
 	private bool CheckClearWorldTour = false;
 	private int lastPlayWorldRound = 0;
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 
 	public bool SetPlayWin
 	{
-		set { SetPlayWinFlag = value; }
+		set { playWinFlag = value; }
 	}
 
 	public bool IsCheckClearWorldTour
@@ -261,44 +261,44 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 			}
 			else
 			{
-				int value = Random.Range (1, MonoBehaviourSingleton<TableManager>.instance.CharacterList.Count + 1);
-				selectEnemyList.Add(value);
+				int enemyCharacterNo = Random.Range (1, MonoBehaviourSingleton<TableManager>.instance.CharacterList.Count + 1);
+				selectEnemyList.Add(enemyCharacterNo);
 			}
 
 			for (int i=0; i<selectList.Count; i++)
 			{
-				UserCharacterInfo info2 = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[i]);
+				UserCharacterInfo userCharInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[i]);
 
 				GamePlayCharacterInfo gameCharacterInfo = new GamePlayCharacterInfo();
-				gameCharacterInfo.characterNo = info2.characterNo;
-				gameCharacterInfo.lv = info2.lv;
-				gameCharacterInfo.weaponNo = info2.characterNo;
-				gameCharacterInfo.weaponLv = info2.weaponLv;
-				gameCharacterInfo.skillNo = info2.skill01;
-				if (info2.skill01 > 0)
+				gameCharacterInfo.characterNo = userCharInfo.characterNo;
+				gameCharacterInfo.lv = userCharInfo.lv;
+				gameCharacterInfo.weaponNo = userCharInfo.characterNo;
+				gameCharacterInfo.weaponLv = userCharInfo.weaponLv;
+				gameCharacterInfo.skillNo = userCharInfo.skill01;
+				if (userCharInfo.skill01 > 0)
 				{
-					UserSkillInfo info3 = Immortal<UserDataManager>.instance.GetSkillInfo(info2.skill01);
-					gameCharacterInfo.skillLv = info3.lv;
+					UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(userCharInfo.skill01);
+					gameCharacterInfo.skillLv = skillInfo.lv;
 				}
 				info.characterListBlue.Add(gameCharacterInfo);
 
 				if (!Immortal<UserDataManager>.instance.GetTutorialFinish())
 				{
 
-					GamePlayCharacterInfo gameCharacterInfo2 = new GamePlayCharacterInfo();
-					gameCharacterInfo2.characterNo = 2;
-					gameCharacterInfo2.lv = 1;
-					gameCharacterInfo2.weaponNo = 2;
-					gameCharacterInfo2.weaponLv = 1;
-					gameCharacterInfo2.skillNo = 0;
-					gameCharacterInfo2.skillLv = 0;
-					gameCharacterInfo2.aiLv = 0;
-					info.characterListRed.Add(gameCharacterInfo2);
+					GamePlayCharacterInfo enemyCharacterInfo = new GamePlayCharacterInfo();
+					enemyCharacterInfo.characterNo = 2;
+					enemyCharacterInfo.lv = 1;
+					enemyCharacterInfo.weaponNo = 2;
+					enemyCharacterInfo.weaponLv = 1;
+					enemyCharacterInfo.skillNo = 0;
+					enemyCharacterInfo.skillLv = 0;
+					enemyCharacterInfo.aiLv = 0;
+					info.characterListRed.Add(enemyCharacterInfo);
 				}
 				else
 				{
-					GamePlayCharacterInfo gameCharacterInfo2 = GetEnemyCharacterInfo(info2.lv, info2.weaponLv, gameCharacterInfo.skillLv);
-					info.characterListRed.Add(gameCharacterInfo2);
+					GamePlayCharacterInfo enemyCharacterInfo = GetEnemyCharacterInfo(userCharInfo.lv, userCharInfo.weaponLv, gameCharacterInfo.skillLv);
+					info.characterListRed.Add(enemyCharacterInfo);
 				}
 			}
 		}
@@ -307,18 +307,18 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 			info.winCount = 2;
 			info.AIEnmey = false;
 
-			UserCharacterInfo info2 = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[0]);
+			UserCharacterInfo userCharInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[0]);
 			GamePlayCharacterInfo charInfo = new GamePlayCharacterInfo();
-			if (info2 != null)
+			if (userCharInfo != null)
 			{
-				charInfo.characterNo = info2.characterNo;
+				charInfo.characterNo = userCharInfo.characterNo;
 				charInfo.lv = 1;
-				charInfo.weaponNo = info2.characterNo;
+				charInfo.weaponNo = userCharInfo.characterNo;
 				charInfo.weaponLv = 1;
-				charInfo.skillNo = info2.skill01;
-				if (info2.skill01 > 0)
+				charInfo.skillNo = userCharInfo.skill01;
+				if (userCharInfo.skill01 > 0)
 				{
-					UserSkillInfo info3 = Immortal<UserDataManager>.instance.GetSkillInfo(info2.skill01);
+					UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(userCharInfo.skill01);
 					charInfo.skillLv = 1;
 				}
 			}
@@ -332,18 +332,18 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 			}
 			info.characterListBlue.Add(charInfo);
 
-			info2 = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[1]);
+			userCharInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[1]);
 			charInfo = new GamePlayCharacterInfo();
-			if (info2 != null)
+			if (userCharInfo != null)
 			{
-				charInfo.characterNo = info2.characterNo;
+				charInfo.characterNo = userCharInfo.characterNo;
 				charInfo.lv = 1;
-				charInfo.weaponNo = info2.characterNo;
+				charInfo.weaponNo = userCharInfo.characterNo;
 				charInfo.weaponLv = 1;
-				charInfo.skillNo = info2.skill01;
-				if (info2.skill01 > 0)
+				charInfo.skillNo = userCharInfo.skill01;
+				if (userCharInfo.skill01 > 0)
 				{
-					UserSkillInfo info3 = Immortal<UserDataManager>.instance.GetSkillInfo(info2.skill01);
+					UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(userCharInfo.skill01);
 					charInfo.skillLv = 1;
 				}
 			}
@@ -370,7 +370,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 
 
 			selectAILvList.Clear();
-			int loop = (int)Math.Floor((double)((float)selectList.Count/2));
+			int loop = (int)Math.Floor((float)selectList.Count/2);
 			for (int i=0; i<selectList.Count-1; i++)
 			{
 				if (i < loop)
@@ -399,19 +399,19 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 				}
 				info.characterListBlue.Add(gameCharacterInfo);
 
-				GamePlayCharacterInfo gameCharacterInfo2 = GetEnemyCharacterInfo(userCharInfo.lv, userCharInfo.weaponLv, gameCharacterInfo.skillLv);
+				GamePlayCharacterInfo enemyCharacterInfo = GetEnemyCharacterInfo(userCharInfo.lv, userCharInfo.weaponLv, gameCharacterInfo.skillLv);
 
 				if (i < selectList.Count-1)
 				{
-					int ai = Random.Range(0, selectAILvList.Count);
-					gameCharacterInfo2.aiLv = selectAILvList[ai];
-					selectAILvList.RemoveAt(ai);
+					int aiIndex = Random.Range(0, selectAILvList.Count);
+					enemyCharacterInfo.aiLv = selectAILvList[aiIndex];
+					selectAILvList.RemoveAt(aiIndex);
 				}
 				else
 				{
-					gameCharacterInfo2.aiLv = 6;
+					enemyCharacterInfo.aiLv = 6;
 				}
-				info.characterListRed.Add(gameCharacterInfo2);
+				info.characterListRed.Add(enemyCharacterInfo);
 			}
 		}
 		else if (gameMode == GameMode.Mode_WorldTour)
@@ -419,30 +419,30 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 			info.AIEnmey = true;
 			info.selectRound = selectRound;
 			// my info
-			UserCharacterInfo info2 = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[0]);
+			UserCharacterInfo userCharInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(selectList[0]);
 			GamePlayCharacterInfo gameCharacterInfo = new GamePlayCharacterInfo();
-			gameCharacterInfo.characterNo = info2.characterNo;
-			gameCharacterInfo.lv = info2.lv;
-			gameCharacterInfo.weaponNo = info2.characterNo;
-			gameCharacterInfo.weaponLv = info2.weaponLv;
-			gameCharacterInfo.skillNo = info2.skill01;
-			if (info2.skill01 > 0)
+			gameCharacterInfo.characterNo = userCharInfo.characterNo;
+			gameCharacterInfo.lv = userCharInfo.lv;
+			gameCharacterInfo.weaponNo = userCharInfo.characterNo;
+			gameCharacterInfo.weaponLv = userCharInfo.weaponLv;
+			gameCharacterInfo.skillNo = userCharInfo.skill01;
+			if (userCharInfo.skill01 > 0)
 			{
-				UserSkillInfo info3 = Immortal<UserDataManager>.instance.GetSkillInfo(info2.skill01);
-				gameCharacterInfo.skillLv = info3.lv;
+				UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(userCharInfo.skill01);
+				gameCharacterInfo.skillLv = skillInfo.lv;
 			}
 			info.characterListBlue.Add(gameCharacterInfo);
 				
-			TableWorldTourInfo info4 = MonoBehaviourSingleton<TableManager>.instance.GetWorldTourInfo(selectRound);
-			if (info4 != null)
+			TableWorldTourInfo worldTourInfo = MonoBehaviourSingleton<TableManager>.instance.GetWorldTourInfo(selectRound);
+			if (worldTourInfo != null)
 			{
-				info.stageNo = info4.StageNo;
+				info.stageNo = worldTourInfo.StageNo;
 				for (int i=0; i<3; i++)
 				{
-					if (info4.EnemyInfo[i].CharacterNo > 0)
+					if (worldTourInfo.EnemyInfo[i].CharacterNo > 0)
 					{
 						
-						TableWorldTourEnemyInfo worldTourEnemy = info4.EnemyInfo[i];
+						TableWorldTourEnemyInfo worldTourEnemy = worldTourInfo.EnemyInfo[i];
 						GamePlayCharacterInfo gameEnemyInfo = new GamePlayCharacterInfo();
 						gameEnemyInfo.characterNo = worldTourEnemy.CharacterNo;
 						gameEnemyInfo.lv = worldTourEnemy.CharacterLv;
@@ -484,7 +484,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		}
 
 		// open popup
-		if (SetPlayWinFlag && !tutorial)
+		if (playWinFlag && !tutorial)
 		{
 			int winCount = Immortal<UserDataManager>.instance.GetAchieveRecord(AchieveType.BattleWin);
 
@@ -510,7 +510,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 				}
 			}
 		}
-		SetPlayWinFlag = false;
+		playWinFlag = false;
 
 		IsCheckClearWorldTour = false;
 	}
@@ -568,8 +568,8 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 
 		//스킬을 가질 확률 체크
 		int skillCount = Immortal<UserDataManager>.instance.GetSkillCount();
-		int rand = 100 - (skillCount * MonoBehaviourSingleton<GameConfig>.instance.GetEnemySkillSelectProb);
-		if (UnityEngine.Random.Range(0, 100) < rand)
+		int noSkillChance = 100 - (skillCount * MonoBehaviourSingleton<GameConfig>.instance.GetEnemySkillSelectProb);
+		if (UnityEngine.Random.Range(0, 100) < noSkillChance)
 		{
 			skillType = 0;
 		}
@@ -601,12 +601,12 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		gameCharacterInfo.skillNo = skillType;
 		gameCharacterInfo.skillLv = skillLv;
 
-		int ai = userCharacterLv;
-		if (ai < weaponLv)
-			ai = weaponLv;
-		if (ai < skillLv)
-			ai = skillLv;
-		gameCharacterInfo.aiLv = ai;
+		int aiLv = userCharacterLv;
+		if (aiLv < weaponLv)
+			aiLv = weaponLv;
+		if (aiLv < skillLv)
+			aiLv = skillLv;
+		gameCharacterInfo.aiLv = aiLv;
 
 		return gameCharacterInfo;
 	}
@@ -648,10 +648,10 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 			return;
 		
 		string gameName = "Jumping Ninja Battle";
-		string getLang01 = "";
-		string getLang02 = "";
-		string getLang03 = "";
-		string getLang04 = "";
+		string dailyMessage = "";
+		string freeChestMessage = "";
+		string newCardsMessage = "";
+		string comebackMessage = "";
 
 		LanguageInfo info = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(701, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (info != null)
@@ -661,35 +661,35 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		info = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(702, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (info != null)
 		{
-			getLang01 = info.Text;
+			dailyMessage = info.Text;
 		}
 		info = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(703, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (info != null)
 		{
-			getLang02 = info.Text;
+			freeChestMessage = info.Text;
 		}
 		info = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(704, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (info != null)
 		{
-			getLang03 = info.Text;
+			newCardsMessage = info.Text;
 		}
 		info = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(705, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 		if (info != null)
 		{
-			getLang04 = info.Text;
+			comebackMessage = info.Text;
 		}
 
 		// Shop Timer
 		int time = Immortal<UserDataManager>.instance.ShopChestRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetChestRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
 		if (time > 10f)
 		{
-			NotificationManager.Send(TimeSpan.FromSeconds(time + 10), gameName, getLang02, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+			NotificationManager.Send(TimeSpan.FromSeconds(time + 10), gameName, freeChestMessage, new Color(0, 0.6f, 1), NotificationIcon.Bell);
 		}
 
 		time = Immortal<UserDataManager>.instance.GetShopCardRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetCardRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
 		if (time > 10f)
 		{
-			NotificationManager.Send(TimeSpan.FromSeconds(time + 10), gameName, getLang03, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+			NotificationManager.Send(TimeSpan.FromSeconds(time + 10), gameName, newCardsMessage, new Color(0, 0.6f, 1), NotificationIcon.Bell);
 		}
 
 
@@ -697,15 +697,15 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		int workDayNotifyTime = 68400;
 		int weekendNotifyTime = 43200;
 		int reserveDayCount = 5;
-		int total = MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime() % 86400;
+		int secondsToday = MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime() % 86400;
 		int RemainSeconds = 0;
 		int currentDay = MonoBehaviourSingleton<TimeManager>.instance.GetCurrentDay();
 		for (int i=0; i<reserveDayCount; i++)
 		{
 			if ((currentDayOfWeek + i) % 7 == 0 || (currentDayOfWeek + i) % 7 == 6)
-				RemainSeconds = (i * 86400) + weekendNotifyTime - total;
+				RemainSeconds = (i * 86400) + weekendNotifyTime - secondsToday;
 			else
-				RemainSeconds = (i * 86400) + workDayNotifyTime - total;
+				RemainSeconds = (i * 86400) + workDayNotifyTime - secondsToday;
 
 			if (RemainSeconds < 0)
 			{
@@ -713,7 +713,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 				continue;
 			}
 
-			NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, getLang01, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+			NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, dailyMessage, new Color(0, 0.6f, 1), NotificationIcon.Bell);
 		}
 
 		currentDayOfWeek = (int)MonoBehaviourSingleton<TimeManager>.instance.GetCurrentDayofWeek();
@@ -728,7 +728,7 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		{
 			RemainSeconds = MonoBehaviourSingleton<TimeManager>.instance.GetNextDayRemainTime() + workDayNotifyTime + (86400 * 4);
 		}
-		NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, getLang04, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+		NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, comebackMessage, new Color(0, 0.6f, 1), NotificationIcon.Bell);
 
 		// +7 day delayed
 		if ((currentDayOfWeek + 7) % 7 == 0 || (currentDayOfWeek + 7) % 7 == 6)
@@ -739,20 +739,20 @@ public class GameManager : MonoBehaviourSingleton<GameManager>
 		{
 			RemainSeconds = MonoBehaviourSingleton<TimeManager>.instance.GetNextDayRemainTime() + workDayNotifyTime  + (86400 * 6);
 		}
-		NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, getLang04, new Color(0, 0.6f, 1), NotificationIcon.Bell);
+		NotificationManager.Send(TimeSpan.FromSeconds(RemainSeconds), gameName, comebackMessage, new Color(0, 0.6f, 1), NotificationIcon.Bell);
 	}
 
 	public void CreateUserKey(bool retry = false)
 	{
 		string userKey = GenerateUserIndex.GenRandomUserKey();
 
-		CountriesFlags.GetLocation(this, (CountriesFlags.LocationData LocationData, bool isNetworkError) =>
+		CountriesFlags.GetLocation(this, (CountriesFlags.LocationData locationData, bool isNetworkError) =>
 		{
 			if (!isNetworkError)
 			{
-				if (LocationData.countryCode.Length == 2)
+				if (locationData.countryCode.Length == 2)
 				{
-					userKey+=LocationData.countryCode;
+					userKey+=locationData.countryCode;
 					SetUserKey(userKey, retry);
 				}
 				else
