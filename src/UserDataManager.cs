@@ -124,9 +124,9 @@ public class UserDataManager : Immortal<UserDataManager>
         string jsonData = PlayerPrefs.GetString("NinjaBattleUserData", "");
         if (jsonData.Length > 0)
         {
-            string iv = "SAVE_DATA_KEY_PLACEHOLDER_32CHRS";
+            string keyString = "SAVE_DATA_KEY_PLACEHOLDER_32CHRS";
             //keyString을 이용한 AES256으로 복호화 한다
-            string decryptedStr = AES256Cipher.AES_decrypt(jsonData, iv);
+            string decryptedStr = AES256Cipher.AES_decrypt(jsonData, keyString);
 
             userData = JsonUtility.FromJson<UserData>(decryptedStr);
         }
@@ -142,14 +142,14 @@ public class UserDataManager : Immortal<UserDataManager>
             first.amount = 0;
             userData.characterList.Add(first);
 
-            UserCharacterInfo two = new UserCharacterInfo();
-            two.characterNo = 2;
-            two.lv = 1;
-            two.weaponLv = 1;
-            two.skill01 = 0;
-            two.skill02 = 0;
-            two.amount = 0;
-            userData.characterList.Add(two);
+            UserCharacterInfo second = new UserCharacterInfo();
+            second.characterNo = 2;
+            second.lv = 1;
+            second.weaponLv = 1;
+            second.skill01 = 0;
+            second.skill02 = 0;
+            second.amount = 0;
+            userData.characterList.Add(second);
             #endregion
 
             #region 돌림판 광고창 정보
@@ -205,25 +205,25 @@ public class UserDataManager : Immortal<UserDataManager>
         {
             #region OS별 언어 설정
             if (Application.systemLanguage == SystemLanguage.Korean)
-                userEtcInfo.languageType = 0;
+                userEtcInfo.languageType = (int)LanguageType.korean;
             else if (Application.systemLanguage == SystemLanguage.English)
-                userEtcInfo.languageType = 1;
+                userEtcInfo.languageType = (int)LanguageType.english;
             else if (Application.systemLanguage == SystemLanguage.French)
-                userEtcInfo.languageType = 2;
+                userEtcInfo.languageType = (int)LanguageType.french;
             else if (Application.systemLanguage == SystemLanguage.Spanish)
-                userEtcInfo.languageType = 3;
+                userEtcInfo.languageType = (int)LanguageType.spanish;
             else if (Application.systemLanguage == SystemLanguage.German)
-                userEtcInfo.languageType = 4;
+                userEtcInfo.languageType = (int)LanguageType.german;
             else if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified)
-                userEtcInfo.languageType = 5;
+                userEtcInfo.languageType = (int)LanguageType.chinese_hans;
             else if (Application.systemLanguage == SystemLanguage.Russian)
-                userEtcInfo.languageType = 6;
+                userEtcInfo.languageType = (int)LanguageType.russian;
             else if (Application.systemLanguage == SystemLanguage.Japanese)
-                userEtcInfo.languageType = 7;
+                userEtcInfo.languageType = (int)LanguageType.japanese;
             else if (Application.systemLanguage == SystemLanguage.Arabic)
-                userEtcInfo.languageType = 8;
+                userEtcInfo.languageType = (int)LanguageType.arabic;
             else if (Application.systemLanguage == SystemLanguage.Vietnamese)
-                userEtcInfo.languageType = 9;
+                userEtcInfo.languageType = (int)LanguageType.vietnamese;
 
             #endregion
             SaveEtcInfo();
@@ -247,9 +247,9 @@ public class UserDataManager : Immortal<UserDataManager>
     public void Save()
     {
         string jsonData = JsonUtility.ToJson(userData);
-        string iv = "SAVE_DATA_KEY_PLACEHOLDER_32CHRS";
+        string keyString = "SAVE_DATA_KEY_PLACEHOLDER_32CHRS";
         //keyString을 이용해 AES256방식으로 암호화 한다
-        string encryptedStr = AES256Cipher.AES_encrypt(jsonData, iv);
+        string encryptedStr = AES256Cipher.AES_encrypt(jsonData, keyString);
         PlayerPrefs.SetString("NinjaBattleUserData", encryptedStr);
     }
 
@@ -374,7 +374,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public void AddNewCharacter(int characterIndex)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 		if(info == null)
 		{
 			info = new UserCharacterInfo();
@@ -391,7 +391,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public void AddCharacterAmount(int characterIndex, int amount)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 		if (info != null)
 		{
 			info.amount += amount;
@@ -401,7 +401,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public void AttachSkill(int characterIndex, int skillIndex)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 
 		info.skill01 = skillIndex;
 		
@@ -423,7 +423,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public bool UpgradeCharacterLv(int characterIndex, int needAmount)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 
 		if(info.amount >= needAmount)
         {
@@ -445,7 +445,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public void AddWeaponAmount(int characterIndex, int amount)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 		if (info != null)
 		{
 			info.weaponAmount += amount;
@@ -455,7 +455,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public bool UpgradeWeaponLv(int characterIndex, int needAmount)
 	{
-		UserCharacterInfo info = this.GetCharacterInfo(characterIndex);
+		UserCharacterInfo info = GetCharacterInfo(characterIndex);
 
 		if (info.weaponAmount >= needAmount)
 		{
@@ -494,8 +494,8 @@ public class UserDataManager : Immortal<UserDataManager>
     /// <returns></returns>
     public int GetRandomCharacterNo()
 	{
-		int count = Random.Range(0, userData.characterList.Count);
-        return userData.characterList[count].characterNo;
+		int index = Random.Range(0, userData.characterList.Count);
+        return userData.characterList[index].characterNo;
 	}
 
 	public int GetCharacterCount()
@@ -583,7 +583,7 @@ public class UserDataManager : Immortal<UserDataManager>
     #region 장착 여부 및 각종 Max Lv 체크
     public bool IsEnableUpgrade(int characterNo)
 	{
-		UserCharacterInfo charInfo = this.GetCharacterInfo(characterNo);
+		UserCharacterInfo charInfo = GetCharacterInfo(characterNo);
         if(charInfo != null)
         {
 			// 캐릭터 강화 체크
@@ -633,7 +633,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public bool CheckCharacterEnableMaxLv(int characterNo)
 	{
-		UserCharacterInfo charInfo = this.GetCharacterInfo(characterNo);
+		UserCharacterInfo charInfo = GetCharacterInfo(characterNo);
 		if (charInfo != null)
 		{
 			List<TableCharacterUpgradeInfo> tableCharUpgradeList = TableManager.instance.CharacterUpgradeList[characterNo];
@@ -657,7 +657,7 @@ public class UserDataManager : Immortal<UserDataManager>
 	}
 	public bool CheckWeaponEnableMaxLv(int characterNo)
 	{
-		UserCharacterInfo charInfo = this.GetCharacterInfo(characterNo);
+		UserCharacterInfo charInfo = GetCharacterInfo(characterNo);
 		if (charInfo != null)
 		{
 			TableCharacterInfo characterInfo = TableManager.instance.CharacterList[charInfo.characterNo];
@@ -682,7 +682,7 @@ public class UserDataManager : Immortal<UserDataManager>
 
 	public bool CheckSkillEnableMaxLv(int skillNo)
 	{
-		UserSkillInfo skillInfo = this.GetSkillInfo(skillNo);
+		UserSkillInfo skillInfo = GetSkillInfo(skillNo);
 		if (skillInfo != null)
 		{
 			List<TableSkillInfo> tableSkillList = TableManager.instance.SkillList[skillNo];
@@ -824,7 +824,7 @@ public class UserDataManager : Immortal<UserDataManager>
 		{
             for (int i = 0; i < userData.shopCardList.Count; i++)
             {
-                if (i == 0 && userData.shopCardList[i].state == 0)
+                if (i == 0 && userData.shopCardList[i].state == (int)ProductState.PRODUCT_STATE_NOT_BUY)
                     return 0;
 
                 break;
@@ -994,20 +994,20 @@ public class UserDataManager : Immortal<UserDataManager>
 
     public void finishStepMission(int missionIdx)
     {
-        userData.dailyMissionInfo.missionInfo[missionIdx].State = 1;
+        userData.dailyMissionInfo.missionInfo[missionIdx].State = (int)DailyMissionState.DAILY_MISSION_STATE_COMPLETE;
 
         Save();
     }
 
     public void finishCompletMission()
     {
-        userData.dailyMissionInfo.completeMissionState = 1;
+        userData.dailyMissionInfo.completeMissionState = (int)DailyMissionState.DAILY_MISSION_STATE_COMPLETE;
         Save();
     }
 
     public bool IsFinishCompletMission()
     {
-        return userData.dailyMissionInfo.completeMissionState == 1;
+        return userData.dailyMissionInfo.completeMissionState == (int)DailyMissionState.DAILY_MISSION_STATE_COMPLETE;
     }
 
 
@@ -1332,9 +1332,9 @@ public class UserDataManager : Immortal<UserDataManager>
     public string GetUserInfoSaveData()
 	{
         string jsonData = JsonUtility.ToJson(userData);
-        string iv = "CLOUD_DATA_KEY_PLACEHOLDER_32CHR";
+        string keyString = "CLOUD_DATA_KEY_PLACEHOLDER_32CHR";
         //keyString을 이용해 AES256방식으로 암호화 한다
-        return AES256Cipher.AES_encrypt(jsonData, iv);
+        return AES256Cipher.AES_encrypt(jsonData, keyString);
     }
 
 	/// <summary>
@@ -1342,9 +1342,9 @@ public class UserDataManager : Immortal<UserDataManager>
 	/// </summary>
 	public void SetUserInfoSaveData(string data)
 	{
-        string iv = "CLOUD_DATA_KEY_PLACEHOLDER_32CHR";
+        string keyString = "CLOUD_DATA_KEY_PLACEHOLDER_32CHR";
         //keyString을 이용한 AES256으로 복호화 한다
-        string decryptedStr = AES256Cipher.AES_decrypt(data, iv);
+        string decryptedStr = AES256Cipher.AES_decrypt(data, keyString);
 
         userData = JsonUtility.FromJson<UserData>(decryptedStr);
         Save();
