@@ -180,13 +180,13 @@ public partial class SceneBuilder
 		OnClick(Node("Button_Prob", t), popups.OpenPopup_Probabilities);
 
 		UIScrollItem_ChestShopItem item = Add<UIScrollItem_ChestShopItem>(Node("ChestShopItem", t, false));
-		Transform i = item.transform;
-		Transform free = Part(item, i, "freeItem", "freeTimeRemain", "freeChest", "freeItemAmount").transform;
+		Transform itemRoot = item.transform;
+		Transform free = Part(item, itemRoot, "freeItem", "freeTimeRemain", "freeChest", "freeItemAmount").transform;
 		Caption(OnClick(Part(item, free, "freebuttonEnable"), item.OnOpenFreeChest), 922);
 		Caption(OnClick(Part(item, free, "freebuttonEnableAds"), item.OnOpenFreeChestAds), 922);
 		Part(item, free, "freebuttonDisable");
 		Caption(Part(item, free, "freebuttonAlready"), 921);
-		Transform inventory = Part(item, i, "inventory").transform;
+		Transform inventory = Part(item, itemRoot, "inventory").transform;
 		Part(item, inventory, "inventoryItem", "inventoryAmount", "inventoryType");
 		Caption(OnClick(Part(item, inventory, "inventoryOpenEnable"), item.OnOpenChest), 922);
 		Caption(Part(item, inventory, "inventoryOpenAlready"), 921);
@@ -199,7 +199,7 @@ public partial class SceneBuilder
 			int type = n; // 1 the first price, 2 the second
 			OnClick(Part(item, buyTwo, "Buy" + suffix, "inventoryBuyAmount" + suffix, "inventoryChest" + suffix, "inventoryBuyPrice" + suffix, "inventoryBuyPriceIcon" + suffix), () => item.OnBuyChest(type));
 		}
-		OnClick(Part(item, i, "nonconsumableItem", "nonconsumableItemDesc", "nonconsumableItemPrice"), item.OnBuyNonConsume).SetActive(false);
+		OnClick(Part(item, itemRoot, "nonconsumableItem", "nonconsumableItemDesc", "nonconsumableItemPrice"), item.OnBuyNonConsume).SetActive(false);
 		Set(chestShop, "listItem", Wire(item).gameObject);
 		return chestShop;
 	}

@@ -427,73 +427,73 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 		FindChestResult result = new FindChestResult();
 		if (ChestList.ContainsKey(chestNo))
 		{
-			List<TableChestInfo> intChestInfo = ChestList[chestNo];
+			List<TableChestInfo> tableChestList = ChestList[chestNo];
 
 			List<FindChestInfo> chestInfoList = new List<FindChestInfo>();
 
 			int sumProb = 0;
 			int index;
-			for (int i = 0; i < intChestInfo.Count; ++i)
+			for (int i = 0; i < tableChestList.Count; ++i)
 			{
-				if (intChestInfo[i].ItemType == GameObjectType.character)
+				if (tableChestList[i].ItemType == GameObjectType.character)
 				{
 					List<int> userCharacterList = Immortal<UserDataManager>.instance.GetUserCharacterListChest();
 
-					int newProb = (int)Mathf.Floor((float)intChestInfo[i].Prob / (float)userCharacterList.Count);
+					int newProb = (int)Mathf.Floor((float)tableChestList[i].Prob / (float)userCharacterList.Count);
 					for (int j = 0; j < userCharacterList.Count; ++j)
 					{
 						sumProb += newProb;
 
 						FindChestInfo chestInfo = new FindChestInfo();
 
-						chestInfo.ItemType = intChestInfo[i].ItemType;
+						chestInfo.ItemType = tableChestList[i].ItemType;
 						chestInfo.Item = userCharacterList[j];
-						chestInfo.Amount = intChestInfo[i].Amount;
+						chestInfo.Amount = tableChestList[i].Amount;
 						chestInfo.probSum = sumProb;
-						chestInfo.goods = intChestInfo[i].Goods;
+						chestInfo.goods = tableChestList[i].Goods;
 
 						chestInfoList.Add(chestInfo);
 					}
 
 					userCharacterList.Clear();
 				}
-				else if (intChestInfo[i].ItemType == GameObjectType.weapon)
+				else if (tableChestList[i].ItemType == GameObjectType.weapon)
 				{
 					List<int> userWeaponList = Immortal<UserDataManager>.instance.GetUserWeaponListChest();
 
-					int newProb = (int)Mathf.Floor((float)intChestInfo[i].Prob / (float)userWeaponList.Count);
+					int newProb = (int)Mathf.Floor((float)tableChestList[i].Prob / (float)userWeaponList.Count);
 					for (int j = 0; j < userWeaponList.Count; ++j)
 					{
 						sumProb += newProb;
 
 						FindChestInfo chestInfo = new FindChestInfo();
 
-						chestInfo.ItemType = intChestInfo[i].ItemType;
+						chestInfo.ItemType = tableChestList[i].ItemType;
 						chestInfo.Item = userWeaponList[j];
-						chestInfo.Amount = intChestInfo[i].Amount;
+						chestInfo.Amount = tableChestList[i].Amount;
 						chestInfo.probSum = sumProb;
-						chestInfo.goods = intChestInfo[i].Goods;
+						chestInfo.goods = tableChestList[i].Goods;
 
 						chestInfoList.Add(chestInfo);
 					}
 
 					userWeaponList.Clear();
 				}
-				else if (intChestInfo[i].ItemType == GameObjectType.skill || intChestInfo[i].ItemType == GameObjectType.gem || intChestInfo[i].ItemType == GameObjectType.gold || intChestInfo[i].ItemType == GameObjectType.new_character)
+				else if (tableChestList[i].ItemType == GameObjectType.skill || tableChestList[i].ItemType == GameObjectType.gem || tableChestList[i].ItemType == GameObjectType.gold || tableChestList[i].ItemType == GameObjectType.new_character)
 				{
-					if (intChestInfo[i].Prob != 0)
+					if (tableChestList[i].Prob != 0)
 					{
-						if (intChestInfo[i].ItemType != GameObjectType.skill || !Immortal<UserDataManager>.instance.CheckSkillEnableMaxLv(intChestInfo[i].Item))
+						if (tableChestList[i].ItemType != GameObjectType.skill || !Immortal<UserDataManager>.instance.CheckSkillEnableMaxLv(tableChestList[i].Item))
 						{
-							sumProb += intChestInfo[i].Prob;
+							sumProb += tableChestList[i].Prob;
 
 							FindChestInfo chestInfo = new FindChestInfo();
 
-							chestInfo.ItemType = intChestInfo[i].ItemType;
-							chestInfo.Item = intChestInfo[i].Item;
-							chestInfo.Amount = intChestInfo[i].Amount;
+							chestInfo.ItemType = tableChestList[i].ItemType;
+							chestInfo.Item = tableChestList[i].Item;
+							chestInfo.Amount = tableChestList[i].Amount;
 							chestInfo.probSum = sumProb;
-							chestInfo.goods = intChestInfo[i].Goods;
+							chestInfo.goods = tableChestList[i].Goods;
 
 							chestInfoList.Add(chestInfo);
 						}
@@ -548,57 +548,57 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 		FindChestResult result = new FindChestResult();
 		if (ChestList.ContainsKey(chestNo))
 		{
-			List<TableChestInfo> intChestInfo = ChestList[chestNo];
+			List<TableChestInfo> tableChestList = ChestList[chestNo];
 
 			List<FindChestInfo> chestInfoList = new List<FindChestInfo>();
 
-			for (int i = 0; i < intChestInfo.Count; ++i)
+			for (int i = 0; i < tableChestList.Count; ++i)
 			{
-				if (intChestInfo[i].ItemType == GameObjectType.character)
+				if (tableChestList[i].ItemType == GameObjectType.character)
 				{
 					List<int> userCharacterList = Immortal<UserDataManager>.instance.GetUserCharacterListChest();
 					for (int j = 0; j < userCharacterList.Count; ++j)
 					{
 						FindChestInfo chestInfo = new FindChestInfo();
 
-						chestInfo.ItemType = intChestInfo[i].ItemType;
+						chestInfo.ItemType = tableChestList[i].ItemType;
 						chestInfo.Item = userCharacterList[j];
-						chestInfo.Amount = intChestInfo[i].Amount;
+						chestInfo.Amount = tableChestList[i].Amount;
 						chestInfo.probSum = 0;
-						chestInfo.goods = intChestInfo[i].Goods;
+						chestInfo.goods = tableChestList[i].Goods;
 
 						chestInfoList.Add(chestInfo);
 					}
 
 					userCharacterList.Clear();
 				}
-				else if (intChestInfo[i].ItemType == GameObjectType.weapon)
+				else if (tableChestList[i].ItemType == GameObjectType.weapon)
 				{
 					List<int> userWeaponList = Immortal<UserDataManager>.instance.GetUserWeaponListChest();
 					for (int j = 0; j < userWeaponList.Count; ++j)
 					{
 						FindChestInfo chestInfo = new FindChestInfo();
 
-						chestInfo.ItemType = intChestInfo[i].ItemType;
+						chestInfo.ItemType = tableChestList[i].ItemType;
 						chestInfo.Item = userWeaponList[j];
-						chestInfo.Amount = intChestInfo[i].Amount;
+						chestInfo.Amount = tableChestList[i].Amount;
 						chestInfo.probSum = 0;
-						chestInfo.goods = intChestInfo[i].Goods;
+						chestInfo.goods = tableChestList[i].Goods;
 
 						chestInfoList.Add(chestInfo);
 					}
 
 					userWeaponList.Clear();
 				}
-				else if (intChestInfo[i].ItemType == GameObjectType.skill || intChestInfo[i].ItemType == GameObjectType.gem || intChestInfo[i].ItemType == GameObjectType.gold)
+				else if (tableChestList[i].ItemType == GameObjectType.skill || tableChestList[i].ItemType == GameObjectType.gem || tableChestList[i].ItemType == GameObjectType.gold)
 				{
 					FindChestInfo chestInfo = new FindChestInfo();
 
-					chestInfo.ItemType = intChestInfo[i].ItemType;
-					chestInfo.Item = intChestInfo[i].Item;
-					chestInfo.Amount = intChestInfo[i].Amount;
+					chestInfo.ItemType = tableChestList[i].ItemType;
+					chestInfo.Item = tableChestList[i].Item;
+					chestInfo.Amount = tableChestList[i].Amount;
 					chestInfo.probSum = 0;
-					chestInfo.goods = intChestInfo[i].Goods;
+					chestInfo.goods = tableChestList[i].Goods;
 
 					chestInfoList.Add(chestInfo);
 				}
@@ -679,9 +679,9 @@ public class TableManager : MonoBehaviourSingleton<TableManager>
 		var tableList = TableManager.instance.DailyCompleteMissionList;
 
 		List<int> keys = new List<int>();
-		foreach (var key in tableList)
+		foreach (var pair in tableList)
 		{
-			keys.Add(key.Key);
+			keys.Add(pair.Key);
 		}
 
 		return tableList[keys[UnityEngine.Random.Range(0, keys.Count)]];

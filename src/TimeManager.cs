@@ -48,9 +48,9 @@ public class TimeManager : MonoBehaviourSingleton<TimeManager> {
         var currentTime = (int)DateTime.Now.Subtract(new DateTime(2019, 1, 1)).TotalSeconds;
         var nextTime = (int)DateTime.Now.AddDays(1).Subtract(new DateTime(2019, 1, 1)).TotalSeconds;
 
-        var diff = nextTime - (nextTime % (24 * 3600));
+        var nextDayStart = nextTime - (nextTime % (24 * 3600));
 
-        return diff - currentTime;
+        return nextDayStart - currentTime;
     }
 
     void OnApplicationPause(bool pause) {

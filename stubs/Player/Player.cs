@@ -37,7 +37,7 @@ public class Player
 	{
 		this.fast = fast;
 		this.scene = scene;
-		if (saveDir != null) Application.dataPath = Path.GetFullPath(saveDir);
+		if (saveDir != null) Application.persistentDataFolder = Path.GetFullPath(saveDir);
 		UnityEngine.Networking.HttpTransport.serverBase = server == null ? null : new Uri(server.EndsWith("/") ? server : server + "/");
 		UnityEngine.Networking.HttpTransport.hosts.Clear();
 		foreach (string host in hosts)

@@ -53,11 +53,11 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-player");
+		internal static string persistentDataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-player");
 		internal static readonly List<string> openedUrls = new List<string>();
 		internal static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } }
+		public static string persistentDataPath { get { Directory.CreateDirectory(persistentDataFolder); return persistentDataFolder; } }
 		public static string identifier { get { return "com.example.game"; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static NetworkReachability internetReachability { get { return reachability; } }
