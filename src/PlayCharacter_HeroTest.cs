@@ -109,7 +109,7 @@ public class PlayCharacter_HeroTest : Character
 		}
 		if (collision.gameObject.tag == "PlayerBlue" || collision.gameObject.tag == "PlayerRed")
 		{
-			if (base.gameObject.tag != collision.gameObject.tag)
+			if (gameObject.tag != collision.gameObject.tag)
 			{
 				OnCollisionEnemy();
 			}
@@ -118,19 +118,19 @@ public class PlayCharacter_HeroTest : Character
 		{
 			CollisionFlag = true;
 			CollisionTime = 0.2f;
-			base.gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerWallSND);
-			Vector2 vector = new Vector2(1f, 1f);
-			vector = vector.normalized;
-			objectRigidobody2d.AddForce(vector * 100f);
+			gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerWallSND);
+			Vector2 bounce = new Vector2(1f, 1f);
+			bounce = bounce.normalized;
+			objectRigidobody2d.AddForce(bounce * 100f);
 		}
 		else if (collision.gameObject.tag == "WallRight_Normal")
 		{
 			CollisionFlag = true;
 			CollisionTime = 0.2f;
-			base.gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerWallSND);
-			Vector2 vector2 = new Vector2(-1f, 1f);
-			vector2 = vector2.normalized;
-			objectRigidobody2d.AddForce(vector2 * 100f);
+			gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerWallSND);
+			Vector2 bounce = new Vector2(-1f, 1f);
+			bounce = bounce.normalized;
+			objectRigidobody2d.AddForce(bounce * 100f);
 		}
 		else
 		{
@@ -140,19 +140,19 @@ public class PlayCharacter_HeroTest : Character
 			}
 			CollisionFlag = true;
 			CollisionTime = 0.2f;
-			base.gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerJumpSND);
+			gameObject.GetComponent<AudioSource>().PlayOneShot(PlayerPrefab.GetComponent<NinjaSound>().PlayerJumpSND);
 			Vector3 point;
 			if (Direction == -1)
 			{
-				Vector2 vector3 = new Vector2(-1f, 1f);
-				vector3 = vector3.normalized;
-				objectRigidobody2d.AddForce(vector3 * 100f);
+				Vector2 bounce = new Vector2(-1f, 1f);
+				bounce = bounce.normalized;
+				objectRigidobody2d.AddForce(bounce * 100f);
 			}
 			else
 			{
-				Vector2 vector4 = new Vector2(1f, 1f);
-				vector4 = vector4.normalized;
-				objectRigidobody2d.AddForce(vector4 * 100f);
+				Vector2 bounce = new Vector2(1f, 1f);
+				bounce = bounce.normalized;
+				objectRigidobody2d.AddForce(bounce * 100f);
 			}
 			PlayJumpAnim(1);
 			GameObject effect = MonoBehaviourSingleton<EffectManager>.instance.GetEffect(EffectManager.EffectType.GroundJumpEffect);
@@ -171,7 +171,7 @@ public class PlayCharacter_HeroTest : Character
 
 	public void ChangeDirection(float direction)
 	{
-		Vector3 localScale = base.gameObject.GetComponent<Transform>().localScale;
+		Vector3 localScale = gameObject.GetComponent<Transform>().localScale;
 	}
 
 	public bool IsAttackEnable()
@@ -205,28 +205,27 @@ public class PlayCharacter_HeroTest : Character
 
 	public void AttackPlayer(PlayAttackInfo attackInfo)
 	{
-		float num = 1f;
-		float num2 = 1f;
-		int num3 = (int)((float)Damage * num * num2);
+		float motionCoff = 1f;
+		float skillCof = 1f;
+		int damage = (int)(Damage * motionCoff * skillCof);
 		if (setDoubleJump)
 		{
 			StopCoroutine(skillRelease);
 			setDoubleJump = false;
 			int skillLv = characterInfoList[currentCharacterIndex].skillLv;
-			GameObject skill_Info = MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.DOUBLEJUMP);
-			num3 += (int)skill_Info.GetComponent<SkillDoubleJump>().GetDamage(skillLv);
+			GameObject prefab = MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.DOUBLEJUMP);
+			damage += (int)prefab.GetComponent<SkillDoubleJump>().GetDamage(skillLv);
 		}
 		if (damageBonus > 0)
 		{
-			num3 += damageBonus;
+			damage += damageBonus;
 		}
-		PlayCharacter component = attackInfo.hitObject.GetComponent<PlayCharacter>();
-		component.Attacked(base.gameObject, num3, attackInfo.hitInfo);
+		attackInfo.hitObject.GetComponent<PlayCharacter>().Attacked(gameObject, damage, attackInfo.hitInfo);
 		Immortal<UserDataManager>.instance.UpdateDailyMissionRecord(DailyMissionType.hitEnemy, 1);
 		Immortal<UserDataManager>.instance.UpdateAchievementRecord(AchieveType.HitEnemy, 1);
-		UIMessage uIMessage = new UIMessage();
-		uIMessage.messageID = UIMessageDefine.UpdateMissionNotify;
-		MonoBehaviourSingleton<UIManager>.instance.OnMessage(uIMessage);
+		UIMessage msg = new UIMessage();
+		msg.messageID = UIMessageDefine.UpdateMissionNotify;
+		MonoBehaviourSingleton<UIManager>.instance.OnMessage(msg);
 	}
 
 	public void Attacked(GameObject attackPlayer, float damage, PlayHitInfo hitInfo)
@@ -238,41 +237,41 @@ public class PlayCharacter_HeroTest : Character
 		if (setAtField != null)
 		{
 			int skillLv = characterInfoList[currentCharacterIndex].skillLv;
-			int num = (int)MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.AT_FIELD).GetComponent<SkillATField>().GetReduce(skillLv);
-			Debug.Log("ATField " + num + " " + (damage - (float)num));
-			damage -= (float)num;
+			int reduce = (int)MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.AT_FIELD).GetComponent<SkillATField>().GetReduce(skillLv);
+			Debug.Log("ATField " + reduce + " " + (damage - reduce));
+			damage -= reduce;
 		}
 		if (setDecoy)
 		{
 			setDecoy = false;
 			StopCoroutine(skillRelease);
-			GameObject gameObject = MonoBehaviourSingleton<SkillManager>.instance.CreateSkillItem(SkillType.DECOY);
-			gameObject.transform.SetParent(base.gameObject.transform.parent);
-			gameObject.transform.position = base.gameObject.transform.position;
-			gameObject.GetComponent<SkillDecoy>().Destroy();
-			Vector3 position = base.transform.position;
+			GameObject decoy = MonoBehaviourSingleton<SkillManager>.instance.CreateSkillItem(SkillType.DECOY);
+			decoy.transform.SetParent(gameObject.transform.parent);
+			decoy.transform.position = gameObject.transform.position;
+			decoy.GetComponent<SkillDecoy>().Destroy();
+			Vector3 position = transform.position;
 			position.y += 2f;
-			base.transform.position = position;
-			gameObject.GetComponent<SkillDecoy>().SetMoveEffect(position);
-			int skillLv2 = characterInfoList[currentCharacterIndex].skillLv;
-			damageBonus = (int)gameObject.GetComponent<SkillDecoy>().GetDamage(skillLv2);
+			transform.position = position;
+			decoy.GetComponent<SkillDecoy>().SetMoveEffect(position);
+			int skillLv = characterInfoList[currentCharacterIndex].skillLv;
+			damageBonus = (int)decoy.GetComponent<SkillDecoy>().GetDamage(skillLv);
 			if (fireEffect != null)
 			{
 				MonoBehaviourSingleton<EffectManager>.instance.ReturnEffect(fireEffect);
 				fireEffect = null;
 			}
 			fireEffect = MonoBehaviourSingleton<EffectManager>.instance.GetEffect(EffectManager.EffectType.Fire);
-			fireEffect.transform.SetParent(base.gameObject.transform);
-			fireEffect.transform.position = base.gameObject.transform.position;
+			fireEffect.transform.SetParent(gameObject.transform);
+			fireEffect.transform.position = gameObject.transform.position;
 		}
 		else
 		{
 			GameObject effect = MonoBehaviourSingleton<EffectManager>.instance.GetEffect(EffectManager.EffectType.Hit);
-			effect.transform.SetParent(base.gameObject.transform.parent);
+			effect.transform.SetParent(gameObject.transform.parent);
 			effect.transform.position = hitInfo.hitPoint;
-			Vector3 position2 = base.gameObject.transform.position;
-			position2.y += 0.5f;
-			MonoBehaviourSingleton<UIManager>.instance.GetPlayUI.SetDamageUI(playerID, damage, position2);
+			Vector3 damagePos = gameObject.transform.position;
+			damagePos.y += 0.5f;
+			MonoBehaviourSingleton<UIManager>.instance.GetPlayUI.SetDamageUI(playerID, damage, damagePos);
 			if (!(damage > 0f))
 			{
 				return;
@@ -287,7 +286,7 @@ public class PlayCharacter_HeroTest : Character
 				MonoBehaviourSingleton<GamePlayManager>.instance.GameEnd(playerID);
 				GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
 				GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-				if (base.gameObject.transform.position.x < hitInfo.hitPoint.x)
+				if (gameObject.transform.position.x < hitInfo.hitPoint.x)
 				{
 					PlayerPrefab.transform.localScale = new Vector3(1f, 1f, 1f);
 				}
@@ -302,26 +301,26 @@ public class PlayCharacter_HeroTest : Character
 			}
 			if (hitInfo.impactType == Weapon.ImpactType.CollisionReverse)
 			{
-				Vector2 vector = base.gameObject.transform.position - hitInfo.hitPoint;
-				vector.Normalize();
-				objectRigidobody2d.AddForce(vector * hitInfo.impactPower);
+				Vector2 knockback = gameObject.transform.position - hitInfo.hitPoint;
+				knockback.Normalize();
+				objectRigidobody2d.AddForce(knockback * hitInfo.impactPower);
 			}
 			else if (hitInfo.impactType == Weapon.ImpactType.Bottom)
 			{
-				Vector2 vector2 = new Vector2(0f, -1f);
-				objectRigidobody2d.AddForce(vector2 * hitInfo.impactPower);
+				Vector2 knockback = new Vector2(0f, -1f);
+				objectRigidobody2d.AddForce(knockback * hitInfo.impactPower);
 			}
 			else if (hitInfo.impactType == Weapon.ImpactType.Up)
 			{
-				Vector2 vector3 = new Vector2(0f, 1f);
-				objectRigidobody2d.AddForce(vector3 * hitInfo.impactPower);
+				Vector2 knockback = new Vector2(0f, 1f);
+				objectRigidobody2d.AddForce(knockback * hitInfo.impactPower);
 			}
 			else if (hitInfo.impactType == Weapon.ImpactType.Horizontal)
 			{
-				Vector2 vector4 = base.gameObject.transform.position - hitInfo.hitPoint;
-				vector4.y = 0f;
-				vector4.Normalize();
-				objectRigidobody2d.AddForce(vector4 * hitInfo.impactPower);
+				Vector2 knockback = gameObject.transform.position - hitInfo.hitPoint;
+				knockback.y = 0f;
+				knockback.Normalize();
+				objectRigidobody2d.AddForce(knockback * hitInfo.impactPower);
 			}
 		}
 	}
@@ -390,10 +389,10 @@ public class PlayCharacter_HeroTest : Character
 		Vector3 dis;
 		do
 		{
-			base.transform.position = Vector3.Lerp(base.transform.position, point, 0.1f);
+			transform.position = Vector3.Lerp(transform.position, point, 0.1f);
 			yield return new WaitForSeconds(0.016666f);
 			waitTime += 0.016666f;
-			dis = base.transform.position - enemyCharacter.transform.position;
+			dis = transform.position - enemyCharacter.transform.position;
 		}
 		while (!(dis.magnitude < 1f) && !(waitTime > time));
 		GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
@@ -408,12 +407,12 @@ public class PlayCharacter_HeroTest : Character
 			setThorns = null;
 			StopCoroutine(skillRelease);
 			int skillLv = characterInfoList[currentCharacterIndex].skillLv;
-			int num = (int)MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.THORNS).GetComponent<SkillThorns>().GetDamage(skillLv);
+			int damage = (int)MonoBehaviourSingleton<SkillManager>.instance.GetSkill_Info(SkillType.THORNS).GetComponent<SkillThorns>().GetDamage(skillLv);
 			PlayHitInfo hitInfo;
-			hitInfo.hitPoint = base.gameObject.transform.position;
+			hitInfo.hitPoint = gameObject.transform.position;
 			hitInfo.impactType = Weapon.ImpactType.CollisionReverse;
 			hitInfo.impactPower = 0f;
-			enemyCharacter.Attacked(base.gameObject, num, hitInfo);
+			enemyCharacter.Attacked(gameObject, damage, hitInfo);
 		}
 	}
 }
