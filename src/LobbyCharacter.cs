@@ -80,6 +80,6 @@ public class LobbyCharacter : Character
     /// <param name="dir"></param>
     protected override void PlayJumpAnim(int dir)
     { 
-        PlayerPrefab.GetComponent<NinjaAnimation>().Play(1);
+        PlayerPrefab.GetComponent<NinjaAnimation>().Play(NinjaState.jump);
     }
 }

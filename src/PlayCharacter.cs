@@ -457,7 +457,7 @@ public class PlayCharacter : Character {
 
   protected override void PlayJumpAnim(int dir) {
     if (MonoBehaviourSingleton<GamePlayManager>.instance.GetCurrentGameState == GamePlayManager.GameState.play) {
-      PlayerPrefab.GetComponent<NinjaAnimation>().Play (1);
+      PlayerPrefab.GetComponent<NinjaAnimation>().Play (NinjaState.jump);
     }
   }
 
@@ -472,7 +472,7 @@ public class PlayCharacter : Character {
     if (MonoBehaviourSingleton<GamePlayManager>.instance.GetCurrentGameState == GamePlayManager.GameState.play &&
         !weapon.GetComponent<Animation>().isPlaying
         ) {
-      PlayerPrefab.GetComponent<NinjaAnimation> ().Play (2);
+      PlayerPrefab.GetComponent<NinjaAnimation> ().Play (NinjaState.attack);
 
       weapon.SetActive (true);
       weapon.GetComponent<Animation> ().Stop ();  
@@ -574,7 +574,7 @@ public class PlayCharacter : Character {
     damagePos.y += 0.5f;
     MonoBehaviourSingleton<UIManager>.instance.GetPlayUI.SetDamageUI (playerID, damage, damagePos);
     if (damage > 0) {
-      PlayerPrefab.GetComponent<NinjaAnimation> ().Play (3);
+      PlayerPrefab.GetComponent<NinjaAnimation> ().Play (NinjaState.hit);
       currentHP -= damage;
       MonoBehaviourSingleton<UIManager>.instance.GetPlayUI.SetPlayerHP (playerID, currentHP / initHP * 100f);
       if (currentHP <= 0f) {

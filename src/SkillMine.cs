@@ -35,7 +35,7 @@ public class SkillMine : Skill, IWeaponCollider
         {
             lv = 1;
         }
-        return DefaultDamage * ((float)DamageLv[lv - 1] * 0.01f);
+        return DefaultDamage * (DamageLv[lv - 1] * 0.01f);
     }
 
     public void RunSkill()

@@ -25,7 +25,7 @@ public class SkillThorns : Skill
         {
             lv = 1;
         }
-        return DefaultDamage * ((float)DamageLv[lv - 1] * 0.01f);
+        return DefaultDamage * (DamageLv[lv - 1] * 0.01f);
     }
     public float GetDuraion(int lv)
     {

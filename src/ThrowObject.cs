@@ -110,7 +110,7 @@ public class ThrowObject : MonoBehaviour, IWeaponCollider
     public void Throw(PlayCharacter player , Vector3 dir , Weapon.ImpactType impactType , float power)
     {
         if (this.GetComponent<TrailRenderer>() != null) this.GetComponent<TrailRenderer>().Clear();
-        this.player = player as PlayCharacter;
+        this.player = player;
         this.impactType = impactType;
         this.impactPower = power;
         attackCount = player.AllocAttackCount();
@@ -133,7 +133,7 @@ public class ThrowObject : MonoBehaviour, IWeaponCollider
     public void ThrowAndReturn(PlayCharacter player , float speed, Vector3 target , PlayCharacter returnTarget, Weapon.ImpactType impactType, float power)
     {
         if (this.GetComponent<TrailRenderer>() != null) this.GetComponent<TrailRenderer>().Clear();
-        this.player = player as PlayCharacter;
+        this.player = player;
         this.impactType = impactType;
         this.impactPower = power;
         attackCount = player.AllocAttackCount();

@@ -55,7 +55,7 @@ public class Weapon : MonoBehaviour, IWeaponCollider
         {
             lv = 1;
         }
-        return DefaultDamage * ((float)DamageLv[lv - 1] * 0.01f);
+        return DefaultDamage * (DamageLv[lv - 1] * 0.01f);
     }
 
     public void OnCollisionEvent(Collider2D collision, Vector3 pos)

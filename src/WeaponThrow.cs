@@ -81,6 +81,6 @@ public class WeaponThrow : Weapon
 
     protected float GetThrowDegree(float degree)
     {
-        return Mathf.Tan(0.017453292f * degree);
+        return Mathf.Tan(Mathf.Deg2Rad * degree);
     }
 }
