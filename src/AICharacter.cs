@@ -7,7 +7,7 @@ public class AICharacter : MonoBehaviour
     PlayCharacter myCharacter;
     PlayCharacter enemy;
     bool isThrowWeapon;
-    bool enabled;
+    bool aiEnabled;
 
     public bool isTest;
     public float CheckTerm = 1f;
@@ -30,7 +30,7 @@ public class AICharacter : MonoBehaviour
     int skillDirectionCheck;
     int skillDistanceCheck;
 
-    Coroutine attack;
+    Coroutine attackCoroutine;
 
     GameObject cube;
     GameObject cube2;
@@ -92,15 +92,15 @@ public class AICharacter : MonoBehaviour
             skillDistanceCheck = skillData.DistanceCheck;
         }
 
-        if (attack != null)
-            StopCoroutine(attack);
+        if (attackCoroutine != null)
+            StopCoroutine(attackCoroutine);
 
-        attack = StartCoroutine(AttackAI());
+        attackCoroutine = StartCoroutine(AttackAI());
     }
 
     public void SetEnable(bool enable)
     {
-        enabled = enable;
+        aiEnabled = enable;
     }
 
     IEnumerator AttackAI()
@@ -113,7 +113,7 @@ public class AICharacter : MonoBehaviour
             yield return new WaitForSeconds(0.016666f);
             float elapsedTime = MonoBehaviourSingleton<TimeManager>.instance.GetGameTime() - checkTime;
             checkTime = MonoBehaviourSingleton<TimeManager>.instance.GetGameTime();
-            if (enabled)
+            if (aiEnabled)
             {
                 waitAttackTime += elapsedTime;
                 waitSkillTime += elapsedTime;

@@ -13,9 +13,9 @@ public class LobbyCharacter : Character
         GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
         objectRigidobody2d = GetComponent<Rigidbody2D>();
 
-        int num = NinjaList.instance.TotalNinjaCount();
+        int ninjaCount = NinjaList.instance.TotalNinjaCount();
 
-        for (int i = 1; i <= num; i++)
+        for (int i = 1; i <= ninjaCount; i++)
         {
             GameObject ninja_obj = NinjaList.instance.CreateNinja(i);
             ninja_obj.transform.SetParent(this.gameObject.transform);

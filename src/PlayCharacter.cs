@@ -443,9 +443,9 @@ public class PlayCharacter : Character {
 
       PlayJumpAnim(1);
       {
-        GameObject gameObj1 = MonoBehaviourSingleton<EffectManager>.instance.GetEffect(EffectManager.EffectType.GroundJumpEffect);
+        GameObject effect = MonoBehaviourSingleton<EffectManager>.instance.GetEffect(EffectManager.EffectType.GroundJumpEffect);
         pos = collision.GetContact(0).point;
-        gameObj1.transform.position = pos;
+        effect.transform.position = pos;
       }
       if( NjumpClips.Length > 0 ){
         int index = UnityEngine.Random.Range(0,NjumpClips.Length);

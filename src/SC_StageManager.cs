@@ -27,13 +27,13 @@ public class SC_StageManager : MonoBehaviourSingleton<SC_StageManager>
 
         }
 
-        int SelectStage = UnityEngine.Random.Range(0, Stage.Length);
+        int stageIndex = UnityEngine.Random.Range(0, Stage.Length);
 
         if(MonoBehaviourSingleton<GameManager>.instance.IsTutorialState == true)
         {
-            SelectStage = 0;
+            stageIndex = 0;
         }
-        SelectedStage = Stage[SelectStage];
+        SelectedStage = Stage[stageIndex];
         SelectedStage.SetActive(true);
 
         SelectedStage.GetComponent<GameStage>().Stop();
@@ -47,23 +47,23 @@ public class SC_StageManager : MonoBehaviourSingleton<SC_StageManager>
 
         }
 
-        int SelectStage = stageNo - 1;
+        int stageIndex = stageNo - 1;
 
-        if(SelectStage < 0)
+        if(stageIndex < 0)
         {
-            SelectStage = 0;
+            stageIndex = 0;
         }
-        else if (SelectStage >= Stage.Length)
+        else if (stageIndex >= Stage.Length)
         {
-            SelectStage = Stage.Length - 1;
+            stageIndex = Stage.Length - 1;
         }
 
 
         if (MonoBehaviourSingleton<GameManager>.instance.IsTutorialState == true)
         {
-            SelectStage = 0;
+            stageIndex = 0;
         }
-        SelectedStage = Stage[SelectStage];
+        SelectedStage = Stage[stageIndex];
         SelectedStage.SetActive(true);
 
         SelectedStage.GetComponent<GameStage>().Stop();

@@ -51,8 +51,8 @@ public class SkillChainHook : Skill
 
     IEnumerator ThrowChain(PlayCharacter character, PlayCharacter target, float time, Vector3 distance)
     {
-        float time1 = time / 2f;
-        float time2 = time / 2f;
+        float throwTime = time / 2f;
+        float pullTime = time / 2f;
         float distanceMagnitude = distance.magnitude;
         float distanceScale = 0; //스케일
         float speed = ThrowSpeed;
@@ -85,7 +85,7 @@ public class SkillChainHook : Skill
             dis.z = 0;
             if (dis.magnitude < Item.size.x)
                 break;
-        } while (waitTime <= time1); //왕복하기 전까지 계속 반복
+        } while (waitTime <= throwTime); //왕복하기 전까지 계속 반복
 
         PlayHitInfo info;
         info.hitPoint = target.transform.position;
@@ -111,7 +111,7 @@ public class SkillChainHook : Skill
 
             originPos = gameObject.transform.position + (distance * objectScale.x);
             target.transform.position = originPos;
-        } while (Item.size.x >= 1 && waitTime <= time2); //왕복하기 전까지 계속 반복
+        } while (Item.size.x >= 1 && waitTime <= pullTime); //왕복하기 전까지 계속 반복
 
         MonoBehaviourSingleton<SkillManager>.instance.ReturnSkillItem(gameObject);
     }
