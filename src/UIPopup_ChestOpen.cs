@@ -164,11 +164,11 @@ public class UIPopup_ChestOpen : UIPopup
 	public void OpenChest(FindChestResult ItemInfo, Action finish)
 	{
 		closePopup = finish;
-		GameObject getBGTransition = MonoBehaviourSingleton<UIManager>.instance.GetBGTransition;
-		getBGTransition.transform.SetParent(base.gameObject.transform);
-		getBGTransition.SetActive(true);
-		getBGTransition.transform.SetSiblingIndex(0);
-		getBGTransition.GetComponent<Animation>().Play("UI_BG_Transition_Open_01");
+		GameObject bgTransition = MonoBehaviourSingleton<UIManager>.instance.GetBGTransition;
+		bgTransition.transform.SetParent(gameObject.transform);
+		bgTransition.SetActive(true);
+		bgTransition.transform.SetSiblingIndex(0);
+		bgTransition.GetComponent<Animation>().Play("UI_BG_Transition_Open_01");
 		if (goods.transform.childCount > 0)
 		{
 			UnityEngine.Object.Destroy(goods.transform.GetChild(0).gameObject);
@@ -180,7 +180,7 @@ public class UIPopup_ChestOpen : UIPopup
 		chestGoods.transform.localScale = Vector3.one;
 		chestGoods.GetComponent<Animation>().Play("UI_Goods_Chest_Free_Open_01");
 		FindChestInfo findChestInfo = ItemInfo.chestList[ItemInfo.findIndex];
-		int num = 0;
+		int chestListIndex = 0;
 		if (findChestInfo.ItemType == GameObjectType.gem || findChestInfo.ItemType == GameObjectType.gold)
 		{
 			spinnerList[20].GetComponent<UIRoulettItem>().SetInfoGoldGem(findChestInfo.Item, findChestInfo.Amount, findChestInfo.goods);
@@ -194,46 +194,46 @@ public class UIPopup_ChestOpen : UIPopup
 		ItemInfo.chestList.RemoveAt(ItemInfo.findIndex);
 		for (int i = 0; i < spinnerList.Count; i++)
 		{
-			FindChestInfo findChestInfo2 = ItemInfo.chestList[num];
+			FindChestInfo spinnerItemInfo = ItemInfo.chestList[chestListIndex];
 			if (i != 20)
 			{
-				if (findChestInfo2.ItemType == GameObjectType.gem || findChestInfo2.ItemType == GameObjectType.gold)
+				if (spinnerItemInfo.ItemType == GameObjectType.gem || spinnerItemInfo.ItemType == GameObjectType.gold)
 				{
-					spinnerList[i].GetComponent<UIRoulettItem>().SetInfoGoldGem(findChestInfo2.Item, findChestInfo2.Amount, findChestInfo2.goods);
+					spinnerList[i].GetComponent<UIRoulettItem>().SetInfoGoldGem(spinnerItemInfo.Item, spinnerItemInfo.Amount, spinnerItemInfo.goods);
 				}
 				else
 				{
-					spinnerList[i].GetComponent<UIRoulettItem>().SetInfoCharacter(findChestInfo2.ItemType, findChestInfo2.Item, findChestInfo2.Amount);
+					spinnerList[i].GetComponent<UIRoulettItem>().SetInfoCharacter(spinnerItemInfo.ItemType, spinnerItemInfo.Item, spinnerItemInfo.Amount);
 				}
-				num++;
-				if (num >= ItemInfo.chestList.Count)
+				chestListIndex++;
+				if (chestListIndex >= ItemInfo.chestList.Count)
 				{
-					num = 0;
+					chestListIndex = 0;
 				}
 			}
 		}
 		itemTweenTarget = null;
-		int num2 = 0;
+		int characterNo = 0;
 		animType = AnimType.character;
 		if (findChestInfo.ItemType == GameObjectType.character)
 		{
 			animType = AnimType.character;
 			resultItem.GetComponent<UIRoulettItem>().SetInfoCharacter(findChestInfo.ItemType, findChestInfo.Item, findChestInfo.Amount);
-			num2 = findChestInfo.Item;
+			characterNo = findChestInfo.Item;
 			itemTweenTarget = character;
 		}
 		else if (findChestInfo.ItemType == GameObjectType.new_character)
 		{
 			animType = AnimType.new_character;
 			resultItem.GetComponent<UIRoulettItem>().SetInfoCharacter(findChestInfo.ItemType, findChestInfo.Item, findChestInfo.Amount);
-			num2 = findChestInfo.Item;
+			characterNo = findChestInfo.Item;
 			itemTweenTarget = character;
 		}
 		else if (findChestInfo.ItemType == GameObjectType.weapon)
 		{
 			animType = AnimType.weapon;
 			resultItem.GetComponent<UIRoulettItem>().SetInfoCharacter(findChestInfo.ItemType, findChestInfo.Item, findChestInfo.Amount);
-			num2 = MonoBehaviourSingleton<TableManager>.instance.GetCharacterNoByWeapon(findChestInfo.Item);
+			characterNo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterNoByWeapon(findChestInfo.Item);
 			itemTweenTarget = weaponIcon.gameObject;
 		}
 		else if (findChestInfo.ItemType == GameObjectType.skill)
@@ -245,8 +245,8 @@ public class UIPopup_ChestOpen : UIPopup
 			}
 			else
 			{
-				num2 = Immortal<UserDataManager>.instance.GetSkillAttachCharacter(findChestInfo.Item);
-				if (num2 > -1)
+				characterNo = Immortal<UserDataManager>.instance.GetSkillAttachCharacter(findChestInfo.Item);
+				if (characterNo > -1)
 				{
 					animType = AnimType.skill;
 					itemTweenTarget = skillIcon.gameObject;
@@ -272,28 +272,24 @@ public class UIPopup_ChestOpen : UIPopup
 		if (animType == AnimType.character || animType == AnimType.weapon || animType == AnimType.skill)
 		{
 			roullet.GetComponent<Animation>().Play("UI_Chest_Roulette_Ninja_01");
-			UserCharacterInfo characterInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(num2);
+			UserCharacterInfo characterInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(characterNo);
 			if (characterInfo != null)
 			{
-				TableCharacterInfo tableCharacterInfo = MonoBehaviourSingleton<TableManager>.instance.CharacterList[num2];
-				List<TableWeaponInfo> list = MonoBehaviourSingleton<TableManager>.instance.WeaponList[tableCharacterInfo.WeaponNo];
-				List<TableCharacterUpgradeInfo> list2 = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[num2];
+				TableCharacterInfo tableCharacterInfo = MonoBehaviourSingleton<TableManager>.instance.CharacterList[characterNo];
+				List<TableWeaponInfo> weaponList = MonoBehaviourSingleton<TableManager>.instance.WeaponList[tableCharacterInfo.WeaponNo];
+				List<TableCharacterUpgradeInfo> characterUpgradeList = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[characterNo];
 				int lv = characterInfo.lv;
-				LanguageInfo characterName = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(num2);
-				if (characterName != null)
+				LanguageInfo characterNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(characterNo);
+				if (characterNameInfo != null)
 				{
-					this.characterName.text = characterName.Text;
-					this.characterName.fontSize = characterName.FontSize;
+					characterName.text = characterNameInfo.Text;
+					characterName.fontSize = characterNameInfo.FontSize;
 				}
 				else
 				{
-					this.characterName.text = "no data";
+					characterName.text = "no data";
 				}
-				Text text = characterHP;
-				string[] obj = new string[4] { "HP : ", null, null, null };
-				int ninjaHP = MonoBehaviourSingleton<NinjaList>.instance.GetNinjaHP(num2, lv);
-				obj[1] = ninjaHP.ToString();
-				text.text = string.Concat(obj);
+				characterHP.text = "HP : " + MonoBehaviourSingleton<NinjaList>.instance.GetNinjaHP(characterNo, lv).ToString();
 				for (int i = 0; i < 5; i++)
 				{
 					if (i < lv - 1)
@@ -313,7 +309,7 @@ public class UIPopup_ChestOpen : UIPopup
 				{
 					characterAmount = characterInfo.amount;
 				}
-				if (lv >= list2.Count)
+				if (lv >= characterUpgradeList.Count)
 				{
 					characterUpgradeAmount.text = characterAmount + "/MAX";
 					characterUpgradeGuage.fillAmount = 1f;
@@ -321,26 +317,26 @@ public class UIPopup_ChestOpen : UIPopup
 				}
 				else
 				{
-					int upgradeAmount = list2[lv].UpgradeAmount;
+					int upgradeAmount = characterUpgradeList[lv].UpgradeAmount;
 					characterUpgradeAmount.text = characterAmount + "/" + upgradeAmount;
 					characterUpgradeGuage.fillAmount = (float)characterAmount / (float)upgradeAmount;
 					characterAmountMax = upgradeAmount.ToString();
 				}
-				int weaponLv = characterInfo.weaponLv;
-				LanguageInfo weaponName = MonoBehaviourSingleton<TableManager>.instance.GetWeaponName(tableCharacterInfo.WeaponNo);
-				if (weaponName != null)
+				int weaponLevel = characterInfo.weaponLv;
+				LanguageInfo weaponNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetWeaponName(tableCharacterInfo.WeaponNo);
+				if (weaponNameInfo != null)
 				{
-					this.weaponName.text = weaponName.Text;
-					this.weaponName.fontSize = weaponName.FontSize;
+					weaponName.text = weaponNameInfo.Text;
+					weaponName.fontSize = weaponNameInfo.FontSize;
 				}
 				else
 				{
-					this.weaponName.text = "no data";
+					weaponName.text = "no data";
 				}
 				weaponIcon.sprite = Resources.Load<Sprite>(MonoBehaviourSingleton<TableManager>.instance.GetWeaponUI(tableCharacterInfo.WeaponNo));
 				for (int j = 0; j < 5; j++)
 				{
-					if (j < weaponLv - 1)
+					if (j < weaponLevel - 1)
 					{
 						weaponLvStarList[j].SetActive(true);
 					}
@@ -357,7 +353,7 @@ public class UIPopup_ChestOpen : UIPopup
 				{
 					weaponAmount = characterInfo.weaponAmount;
 				}
-				if (weaponLv >= list.Count)
+				if (weaponLevel >= weaponList.Count)
 				{
 					weaponUpgradeAmount.text = weaponAmount + "/MAX";
 					weaponUpgradeGuage.fillAmount = 1f;
@@ -365,10 +361,10 @@ public class UIPopup_ChestOpen : UIPopup
 				}
 				else
 				{
-					int upgradeAmount2 = list[weaponLv].UpgradeAmount;
-					weaponUpgradeAmount.text = weaponAmount + "/" + upgradeAmount2;
-					weaponUpgradeGuage.fillAmount = (float)weaponAmount / (float)upgradeAmount2;
-					weaponAmountMax = upgradeAmount2.ToString();
+					int upgradeAmount = weaponList[weaponLevel].UpgradeAmount;
+					weaponUpgradeAmount.text = weaponAmount + "/" + upgradeAmount;
+					weaponUpgradeGuage.fillAmount = (float)weaponAmount / (float)upgradeAmount;
+					weaponAmountMax = upgradeAmount.ToString();
 				}
 				if (characterInfo.skill01 > 0)
 				{
@@ -376,22 +372,22 @@ public class UIPopup_ChestOpen : UIPopup
 					UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(characterInfo.skill01);
 					if (skillInfo != null)
 					{
-						int lv2 = skillInfo.lv;
-						List<TableSkillInfo> list3 = MonoBehaviourSingleton<TableManager>.instance.SkillList[characterInfo.skill01];
-						LanguageInfo skillName = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(characterInfo.skill01);
-						if (skillName != null)
+						int skillLevel = skillInfo.lv;
+						List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[characterInfo.skill01];
+						LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(characterInfo.skill01);
+						if (skillNameInfo != null)
 						{
-							this.skillName.text = skillName.Text;
-							this.skillName.fontSize = skillName.FontSize;
+							skillName.text = skillNameInfo.Text;
+							skillName.fontSize = skillNameInfo.FontSize;
 						}
 						else
 						{
-							this.skillName.text = "no data";
+							skillName.text = "no data";
 						}
 						skillIcon.sprite = Resources.Load<Sprite>(MonoBehaviourSingleton<TableManager>.instance.GetSkillUI(characterInfo.skill01));
 						for (int k = 0; k < 5; k++)
 						{
-							if (k < lv2 - 1)
+							if (k < skillLevel - 1)
 							{
 								skillLvStarList[k].SetActive(true);
 							}
@@ -408,7 +404,7 @@ public class UIPopup_ChestOpen : UIPopup
 						{
 							skillAmount = skillInfo.amount;
 						}
-						if (lv2 >= list3.Count)
+						if (skillLevel >= skillList.Count)
 						{
 							skillUpgradeAmount.text = skillAmount + "/MAX";
 							skillUpgradeGuage.fillAmount = 1f;
@@ -416,10 +412,10 @@ public class UIPopup_ChestOpen : UIPopup
 						}
 						else
 						{
-							int upgradeAmount3 = list3[lv2].UpgradeAmount;
-							skillUpgradeAmount.text = skillAmount + "/" + upgradeAmount3;
-							skillUpgradeGuage.fillAmount = (float)skillAmount / (float)upgradeAmount3;
-							skillAmountMax = upgradeAmount3.ToString();
+							int upgradeAmount = skillList[skillLevel].UpgradeAmount;
+							skillUpgradeAmount.text = skillAmount + "/" + upgradeAmount;
+							skillUpgradeGuage.fillAmount = (float)skillAmount / (float)upgradeAmount;
+							skillAmountMax = upgradeAmount.ToString();
 						}
 					}
 				}
@@ -428,13 +424,13 @@ public class UIPopup_ChestOpen : UIPopup
 					skillPart.SetActive(false);
 				}
 			}
-			createNinja = MonoBehaviourSingleton<NinjaList>.instance.GetNinja(num2);
+			createNinja = MonoBehaviourSingleton<NinjaList>.instance.GetNinja(characterNo);
 			createNinja.transform.SetParent(character.transform);
 			createNinja.transform.localPosition = Vector3.zero;
 			createNinja.transform.localScale = new Vector3(150f, 150f, 1f);
 			createNinja.GetComponent<Animation>().enabled = false;
-			SpriteRenderer[] componentsInChildren = createNinja.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+			SpriteRenderer[] renderers = createNinja.GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer spriteRenderer in renderers)
 			{
 				spriteRenderer.sortingOrder += 10;
 				spriteRenderer.gameObject.layer = LayerMask.NameToLayer("UI");
@@ -444,11 +440,11 @@ public class UIPopup_ChestOpen : UIPopup
 		else if (animType == AnimType.new_character)
 		{
 			roullet.GetComponent<Animation>().Play("UI_Chest_Roulette_NewCharacter_01");
-			LanguageInfo characterName2 = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(findChestInfo.Item);
-			if (characterName2 != null)
+			LanguageInfo characterNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(findChestInfo.Item);
+			if (characterNameInfo != null)
 			{
-				newCharacterName.text = characterName2.Text;
-				newCharacterName.fontSize = characterName2.FontSize;
+				newCharacterName.text = characterNameInfo.Text;
+				newCharacterName.fontSize = characterNameInfo.FontSize;
 			}
 			else
 			{
@@ -458,22 +454,22 @@ public class UIPopup_ChestOpen : UIPopup
 		else if (animType == AnimType.newskill)
 		{
 			roullet.GetComponent<Animation>().Play("UI_Chest_Roulette_NewSkill_01");
-			List<TableSkillInfo> list4 = MonoBehaviourSingleton<TableManager>.instance.SkillList[findChestInfo.Item];
-			LanguageInfo skillName2 = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(findChestInfo.Item);
-			if (skillName2 != null)
+			List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[findChestInfo.Item];
+			LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(findChestInfo.Item);
+			if (skillNameInfo != null)
 			{
-				newSkillName.text = skillName2.Text;
-				newSkillName.fontSize = skillName2.FontSize;
+				newSkillName.text = skillNameInfo.Text;
+				newSkillName.fontSize = skillNameInfo.FontSize;
 			}
 			else
 			{
 				newSkillName.text = "no data";
 			}
-			LanguageInfo languageWord = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(list4[0].Desc, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
-			if (languageWord != null)
+			LanguageInfo desc = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(skillList[0].Desc, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
+			if (desc != null)
 			{
-				newSkillDesc.text = languageWord.Text;
-				newSkillDesc.fontSize = languageWord.FontSize;
+				newSkillDesc.text = desc.Text;
+				newSkillDesc.fontSize = desc.FontSize;
 			}
 			else
 			{
@@ -483,16 +479,16 @@ public class UIPopup_ChestOpen : UIPopup
 		else if (animType == AnimType.onlyskill)
 		{
 			roullet.GetComponent<Animation>().Play("UI_Chest_Roulette_OnlySkill_01");
-			UserSkillInfo skillInfo2 = Immortal<UserDataManager>.instance.GetSkillInfo(findChestInfo.Item);
-			if (skillInfo2 != null)
+			UserSkillInfo skillInfo = Immortal<UserDataManager>.instance.GetSkillInfo(findChestInfo.Item);
+			if (skillInfo != null)
 			{
-				int lv3 = skillInfo2.lv;
-				List<TableSkillInfo> list5 = MonoBehaviourSingleton<TableManager>.instance.SkillList[findChestInfo.Item];
-				LanguageInfo skillName3 = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(findChestInfo.Item);
-				if (skillName3 != null)
+				int skillLevel = skillInfo.lv;
+				List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[findChestInfo.Item];
+				LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(findChestInfo.Item);
+				if (skillNameInfo != null)
 				{
-					onlySkillName.text = skillName3.Text;
-					onlySkillName.fontSize = skillName3.FontSize;
+					onlySkillName.text = skillNameInfo.Text;
+					onlySkillName.fontSize = skillNameInfo.FontSize;
 				}
 				else
 				{
@@ -501,7 +497,7 @@ public class UIPopup_ChestOpen : UIPopup
 				onlySkillIcon.sprite = Resources.Load<Sprite>(MonoBehaviourSingleton<TableManager>.instance.GetSkillUI(findChestInfo.Item));
 				for (int m = 0; m < 5; m++)
 				{
-					if (m < lv3 - 1)
+					if (m < skillLevel - 1)
 					{
 						onlySkillLvStarList[m].SetActive(true);
 					}
@@ -511,7 +507,7 @@ public class UIPopup_ChestOpen : UIPopup
 					}
 				}
 				skillAmount = findChestInfo.currentAmount;
-				if (lv3 >= list5.Count)
+				if (skillLevel >= skillList.Count)
 				{
 					onlySkillUpgradeAmount.text = skillAmount + "/MAX";
 					onlySkillUpgradeGuage.fillAmount = 1f;
@@ -519,10 +515,10 @@ public class UIPopup_ChestOpen : UIPopup
 				}
 				else
 				{
-					int upgradeAmount4 = list5[lv3].UpgradeAmount;
-					onlySkillUpgradeAmount.text = skillAmount + "/" + upgradeAmount4;
-					onlySkillUpgradeGuage.fillAmount = (float)skillAmount / (float)upgradeAmount4;
-					skillAmountMax = upgradeAmount4.ToString();
+					int upgradeAmount = skillList[skillLevel].UpgradeAmount;
+					onlySkillUpgradeAmount.text = skillAmount + "/" + upgradeAmount;
+					onlySkillUpgradeGuage.fillAmount = (float)skillAmount / (float)upgradeAmount;
+					skillAmountMax = upgradeAmount.ToString();
 				}
 			}
 		}
@@ -557,10 +553,10 @@ public class UIPopup_ChestOpen : UIPopup
 
 	public void OnFinish()
 	{
-		GameObject getBGTransition = MonoBehaviourSingleton<UIManager>.instance.GetBGTransition;
-		getBGTransition.transform.SetParent(MonoBehaviourSingleton<UIManager>.instance.transform);
-		getBGTransition.SetActive(false);
-		getBGTransition.transform.SetSiblingIndex(0);
+		GameObject bgTransition = MonoBehaviourSingleton<UIManager>.instance.GetBGTransition;
+		bgTransition.transform.SetParent(MonoBehaviourSingleton<UIManager>.instance.transform);
+		bgTransition.SetActive(false);
+		bgTransition.transform.SetSiblingIndex(0);
 		if (createNinja != null)
 		{
 			MonoBehaviourSingleton<NinjaList>.instance.ReturnNinja(createNinja);
