@@ -164,17 +164,17 @@ public class UIPopup_BuyCardItem : UIPopup
     {
         this.closePopup = finish;
         GameObject backGround = MonoBehaviourSingleton<UIManager>.instance.GetBGTransition;
-        backGround.transform.SetParent(base.gameObject.transform);
+        backGround.transform.SetParent(gameObject.transform);
         backGround.SetActive(true);
         backGround.transform.SetSiblingIndex(0);
         backGround.GetComponent<Animation>().Play("UI_BG_Transition_Open_01");
         this.itemTweenTarget = null;
-        int cno = 0;
+        int characterNo = 0;
         this.animType = AnimType.character;
         if (ItemInfo.ItemType == GameObjectType.character)
         {
             this.resultItem.GetComponent<UIRoulettItem>().SetInfoCharacter(ItemInfo.ItemType, ItemInfo.Item, ItemInfo.Amount);
-            cno = ItemInfo.Item;
+            characterNo = ItemInfo.Item;
             if (!ItemInfo.isNewAccuire)
             {
                 this.animType = AnimType.character;
@@ -190,7 +190,7 @@ public class UIPopup_BuyCardItem : UIPopup
             this.animType = AnimType.weapon;
             this.resultItem.GetComponent<UIRoulettItem>().SetInfoCharacter(ItemInfo.ItemType, ItemInfo.Item, ItemInfo.Amount);
             // CharacterNo.
-            cno = MonoBehaviourSingleton<TableManager>.instance.GetCharacterNoByWeapon(ItemInfo.Item);
+            characterNo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterNoByWeapon(ItemInfo.Item);
             this.itemTweenTarget = this.weaponIcon.gameObject;
         }
         else if (ItemInfo.ItemType == GameObjectType.skill)
@@ -203,8 +203,8 @@ public class UIPopup_BuyCardItem : UIPopup
             else
             {
                 // characterNo.
-                cno = Immortal<UserDataManager>.instance.GetSkillAttachCharacter(ItemInfo.Item);
-                if (cno > -1)
+                characterNo = Immortal<UserDataManager>.instance.GetSkillAttachCharacter(ItemInfo.Item);
+                if (characterNo > -1)
                 {
                     this.animType = AnimType.skill;
                     this.itemTweenTarget = this.skillIcon.gameObject;
@@ -232,25 +232,25 @@ public class UIPopup_BuyCardItem : UIPopup
         if (this.animType == AnimType.character || this.animType == AnimType.weapon || this.animType == AnimType.skill)
         {
             this.roullet.GetComponent<Animation>().Play("UI_CardBuy_Ninja_01");
-            UserCharacterInfo usercharacterinfo = Immortal<UserDataManager>.instance.GetCharacterInfo(cno);
+            UserCharacterInfo usercharacterinfo = Immortal<UserDataManager>.instance.GetCharacterInfo(characterNo);
             if (usercharacterinfo != null)
             {
-                var characterInfo = MonoBehaviourSingleton<TableManager>.instance.CharacterList[cno];
+                var characterInfo = MonoBehaviourSingleton<TableManager>.instance.CharacterList[characterNo];
                 List<TableWeaponInfo> weaponList = MonoBehaviourSingleton<TableManager>.instance.WeaponList[characterInfo.WeaponNo];
-                List<TableCharacterUpgradeInfo> characterUpgradeList = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[cno];
+                List<TableCharacterUpgradeInfo> characterUpgradeList = MonoBehaviourSingleton<TableManager>.instance.CharacterUpgradeList[characterNo];
                 int characterlv = usercharacterinfo.lv;
-                LanguageInfo langInfo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(cno);
-                if (langInfo != null)
+                LanguageInfo characterNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(characterNo);
+                if (characterNameInfo != null)
                 {
-                    this.characterName.text = langInfo.Text;
-                    this.characterName.fontSize = langInfo.FontSize;
+                    this.characterName.text = characterNameInfo.Text;
+                    this.characterName.fontSize = characterNameInfo.FontSize;
                 }
                 else
                 {
                     this.characterName.text = "no data";
                 }
 
-                this.characterHP.text = "HP : " + MonoBehaviourSingleton<NinjaList>.instance.GetNinjaHP(cno, characterlv).ToString();
+                this.characterHP.text = "HP : " + MonoBehaviourSingleton<NinjaList>.instance.GetNinjaHP(characterNo, characterlv).ToString();
                 for (int i = 0; i < 5; i++)
                 {
                     if (i < characterlv - 1)
@@ -287,11 +287,11 @@ public class UIPopup_BuyCardItem : UIPopup
                 }
 
                 int weaponlv = usercharacterinfo.weaponLv;
-                LanguageInfo langInfo2 = MonoBehaviourSingleton<TableManager>.instance.GetWeaponName(characterInfo.WeaponNo);
-                if (langInfo2 != null)
+                LanguageInfo weaponNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetWeaponName(characterInfo.WeaponNo);
+                if (weaponNameInfo != null)
                 {
-                    this.weaponName.text = langInfo2.Text;
-                    this.weaponName.fontSize = langInfo2.FontSize;
+                    this.weaponName.text = weaponNameInfo.Text;
+                    this.weaponName.fontSize = weaponNameInfo.FontSize;
                 }
                 else
                 {
@@ -341,11 +341,11 @@ public class UIPopup_BuyCardItem : UIPopup
                     {
                         int skilllv = userSkillInfo.lv;
                         List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[usercharacterinfo.skill01];
-                        LanguageInfo langInfo3 = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(usercharacterinfo.skill01);
-                        if (langInfo3 != null)
+                        LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(usercharacterinfo.skill01);
+                        if (skillNameInfo != null)
                         {
-                            this.skillName.text = langInfo3.Text;
-                            this.skillName.fontSize = langInfo3.FontSize;
+                            this.skillName.text = skillNameInfo.Text;
+                            this.skillName.fontSize = skillNameInfo.FontSize;
                         }
                         else
                         {
@@ -395,7 +395,7 @@ public class UIPopup_BuyCardItem : UIPopup
                 }
             }
 
-            this.createNinja = MonoBehaviourSingleton<NinjaList>.instance.GetNinja(cno);
+            this.createNinja = MonoBehaviourSingleton<NinjaList>.instance.GetNinja(characterNo);
             this.createNinja.transform.SetParent(this.character.transform);
             this.createNinja.transform.localPosition = Vector3.zero;
             this.createNinja.transform.localScale = new Vector3(150, 150, 1);
@@ -416,11 +416,11 @@ public class UIPopup_BuyCardItem : UIPopup
         {
             this.roullet.GetComponent<Animation>().Play("UI_CardBuy_NewSkill_01");
             List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[ItemInfo.Item];
-            LanguageInfo langInfo3 = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(ItemInfo.Item);
-            if (langInfo3 != null)
+            LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(ItemInfo.Item);
+            if (skillNameInfo != null)
             {
-                this.newSkillName.text = langInfo3.Text;
-                this.newSkillName.fontSize = langInfo3.FontSize;
+                this.newSkillName.text = skillNameInfo.Text;
+                this.newSkillName.fontSize = skillNameInfo.FontSize;
             }
             else
             {
@@ -444,11 +444,11 @@ public class UIPopup_BuyCardItem : UIPopup
         if (this.animType == AnimType.new_character)
         {
             this.roullet.GetComponent<Animation>().Play("UI_CardBuy_NewCharacter_01");
-            LanguageInfo langInfo4 = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(ItemInfo.Item);
-            if (langInfo4 != null)
+            LanguageInfo characterNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetCharacterName(ItemInfo.Item);
+            if (characterNameInfo != null)
             {
-                this.new_characterName.text = langInfo4.Text;
-                this.new_characterName.fontSize = langInfo4.FontSize;
+                this.new_characterName.text = characterNameInfo.Text;
+                this.new_characterName.fontSize = characterNameInfo.FontSize;
             }
             else
             {
@@ -466,11 +466,11 @@ public class UIPopup_BuyCardItem : UIPopup
             {
                 int currentlv = userSkillInfo.lv;
                 List<TableSkillInfo> skillList = MonoBehaviourSingleton<TableManager>.instance.SkillList[ItemInfo.Item];
-                LanguageInfo langInfo5 = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(ItemInfo.Item);
-                if (langInfo5 != null)
+                LanguageInfo skillNameInfo = MonoBehaviourSingleton<TableManager>.instance.GetSkillName(ItemInfo.Item);
+                if (skillNameInfo != null)
                 {
-                    this.onlySkillName.text = langInfo5.Text;
-                    this.onlySkillName.fontSize = langInfo5.FontSize;
+                    this.onlySkillName.text = skillNameInfo.Text;
+                    this.onlySkillName.fontSize = skillNameInfo.FontSize;
                 }
                 else
                 {
