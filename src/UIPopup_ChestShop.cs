@@ -48,17 +48,17 @@ public class UIPopup_ChestShop : UIPopup
 
 	private List<UIScrollItem_ChestShopItem> itemList = new List<UIScrollItem_ChestShopItem>();
 
-	private List<UIScrollItem_ChestShopItem> itemList2 = new List<UIScrollItem_ChestShopItem>();
+	private List<UIScrollItem_ChestShopItem> cardItemList = new List<UIScrollItem_ChestShopItem>();
 
 	private void Start()
 	{
-		UnityEngine.UI.Button[] componentsInChildren = base.transform.GetComponentsInChildren<UnityEngine.UI.Button>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Button[] buttons = transform.GetComponentsInChildren<Button>();
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			Debug.Log("商店=" + componentsInChildren[i].name);
-			if (componentsInChildren[i].name == "Button_Prob")
+			Debug.Log("商店=" + buttons[i].name);
+			if (buttons[i].name == "Button_Prob")
 			{
-				componentsInChildren[i].gameObject.SetActive(false);
+				buttons[i].gameObject.SetActive(false);
 			}
 		}
 	}
@@ -76,26 +76,24 @@ public class UIPopup_ChestShop : UIPopup
 				Debug.Log(" Remove Ads Check " + Immortal<UserDataManager>.instance.GetBuyRemoveAdsState() + " " + chestShopProduct.Value.ItemType);
 				if (Immortal<UserDataManager>.instance.GetBuyRemoveAdsState() != 1 || chestShopProduct.Value.ItemType != GameObjectType.removeAds)
 				{
-					GameObject gameObject = null;
-					gameObject = UnityEngine.Object.Instantiate(listItem);
-					gameObject.transform.SetParent(contentsParent.transform);
-					gameObject.GetComponent<UIScrollItem_ChestShopItem>().InitItem(chestShopProduct.Value);
-					itemList.Add(gameObject.GetComponent<UIScrollItem_ChestShopItem>());
-					gameObject.transform.localPosition = Vector3.zero;
-					gameObject.transform.localScale = Vector3.one;
-					gameObject.SetActive(true);
+					GameObject chestItem = Instantiate(listItem);
+					chestItem.transform.SetParent(contentsParent.transform);
+					chestItem.GetComponent<UIScrollItem_ChestShopItem>().InitItem(chestShopProduct.Value);
+					itemList.Add(chestItem.GetComponent<UIScrollItem_ChestShopItem>());
+					chestItem.transform.localPosition = Vector3.zero;
+					chestItem.transform.localScale = Vector3.one;
+					chestItem.SetActive(true);
 				}
 			}
 		}
 		for (int i = 0; i < MonoBehaviourSingleton<GameConfig>.instance.GetCardSlotAmount; i++)
 		{
-			GameObject gameObject2 = null;
-			gameObject2 = UnityEngine.Object.Instantiate(listItem);
-			gameObject2.transform.SetParent(contentsParent2.transform);
-			itemList2.Add(gameObject2.GetComponent<UIScrollItem_ChestShopItem>());
-			gameObject2.transform.localPosition = Vector3.zero;
-			gameObject2.transform.localScale = Vector3.one;
-			gameObject2.SetActive(false);
+			GameObject cardItem = Instantiate(listItem);
+			cardItem.transform.SetParent(contentsParent2.transform);
+			cardItemList.Add(cardItem.GetComponent<UIScrollItem_ChestShopItem>());
+			cardItem.transform.localPosition = Vector3.zero;
+			cardItem.transform.localScale = Vector3.one;
+			cardItem.SetActive(false);
 		}
 	}
 
@@ -138,11 +136,11 @@ public class UIPopup_ChestShop : UIPopup
 
 	public void SetCardList()
 	{
-		int num = Immortal<UserDataManager>.instance.GetShopCardRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetCardRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
-		if (num <= 0)
+		int remainTime = Immortal<UserDataManager>.instance.GetShopCardRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetCardRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
+		if (remainTime <= 0)
 		{
 			Immortal<UserDataManager>.instance.SetShopCardList();
-			num = Immortal<UserDataManager>.instance.GetShopCardRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetCardRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
+			remainTime = Immortal<UserDataManager>.instance.GetShopCardRefreshTime + MonoBehaviourSingleton<GameConfig>.instance.GetCardRefreshTime - MonoBehaviourSingleton<TimeManager>.instance.GetCurrentTime();
 		}
 		Dictionary<int, TableChestShopInfo> chestShopProductList = MonoBehaviourSingleton<TableManager>.instance.ChestShopProductList;
 		List<UserShopCardInfo> shopCardList = Immortal<UserDataManager>.instance.GetShopCardList();
@@ -150,13 +148,13 @@ public class UIPopup_ChestShop : UIPopup
 		{
 			if (chestShopProductList.ContainsKey(shopCardList[i].cardNo))
 			{
-				TableChestShopInfo value = chestShopProductList[shopCardList[i].cardNo];
-				itemList2[i].InitItem(value);
-				itemList2[i].gameObject.SetActive(true);
+				TableChestShopInfo cardInfo = chestShopProductList[shopCardList[i].cardNo];
+				cardItemList[i].InitItem(cardInfo);
+				cardItemList[i].gameObject.SetActive(true);
 			}
 		}
-		itemList2[0].SetFreeItem();
-		StartCoroutine(StartWait(num));
+		cardItemList[0].SetFreeItem();
+		StartCoroutine(StartWait(remainTime));
 	}
 
 	private IEnumerator StartWait(int waitTime)
