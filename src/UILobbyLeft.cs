@@ -160,8 +160,8 @@ public class UILobbyLeft : UILobby
 					Side1.SetActive(false);
 					Side1_Back.SetActive(false);
 					Side3.SetActive(true);
-					int num = UserDataManager.instance.TagMatchRefreshTime + GameConfig.instance.GetTagMatchRefreshTime - TimeManager.instance.GetCurrentTime();
-					if (num <= 0)
+					int remainTime = UserDataManager.instance.TagMatchRefreshTime + GameConfig.instance.GetTagMatchRefreshTime - TimeManager.instance.GetCurrentTime();
+					if (remainTime <= 0)
 					{
 						TagMatchRewardInfo.SetActive(true);
 						TagMatchCoolTimeInfo.SetActive(false);
@@ -176,7 +176,7 @@ public class UILobbyLeft : UILobby
 						{
 							StopCoroutine(tagMatchWaitCo);
 						}
-						tagMatchWaitCo = StartCoroutine(StartWait(num));
+						tagMatchWaitCo = StartCoroutine(StartWait(remainTime));
 					}
 					SetTagMatchRewardInfo(2);
 				}
@@ -206,16 +206,16 @@ public class UILobbyLeft : UILobby
 				Button_StartPlayAvailable.SetActive(false);
 				Button_StartPlayUnable.SetActive(false);
 				SetChestShopInfo();
-				int num2 = 0;
+				int newLocation = 0;
 				if (GameManager.instance.IsCheckClearWorldTour && Side4.UpdateWorldTourLocationState())
 				{
-					num2 = 1;
+					newLocation = 1;
 					GameManager.instance.SetPlayWin = false;
 				}
-				UIMessage uIMessage = new UIMessage();
-				uIMessage.messageID = UIMessageDefine.WorldTourRoundInfo;
-				uIMessage.param1 = num2;
-				UIManager.instance.OnMessage(uIMessage);
+				UIMessage msg = new UIMessage();
+				msg.messageID = UIMessageDefine.WorldTourRoundInfo;
+				msg.param1 = newLocation;
+				UIManager.instance.OnMessage(msg);
 				break;
 			case UIMain.UIPage.page_WorldTourCharacterSelect:
 				playReady = false;
@@ -401,9 +401,9 @@ public class UILobbyLeft : UILobby
 			}
 			GameManager.instance.SetSelectRoundNo(selectRound);
 		}
-		UIMessage uIMessage = new UIMessage();
-		uIMessage.messageID = UIMessageDefine.SetCharacterList;
-		UIManager.instance.OnMessage(uIMessage);
+		UIMessage msg = new UIMessage();
+		msg.messageID = UIMessageDefine.SetCharacterList;
+		UIManager.instance.OnMessage(msg);
 		GameManager.instance.StartPlay();
 	}
 
@@ -444,17 +444,17 @@ public class UILobbyLeft : UILobby
 	private void SetChestShopInfo()
 	{
 		chestEnableType = 0;
-		int num = UserDataManager.instance.IsEnableOpenChest();
-		if (num >= 0)
+		int chestNo = UserDataManager.instance.IsEnableOpenChest();
+		if (chestNo >= 0)
 		{
-			if (num == 0)
+			if (chestNo == 0)
 			{
 				UIGoodsList.instance.SetGoodsItem(Main_ChestShopGoods, UIConfig.instance.freeCardGoods.name);
 				chestEnableType = 1;
 			}
 			else
 			{
-				UIGoodsList.instance.SetGoodsItem(Main_ChestShopGoods, TableManager.instance.ChestGoodsInfo(num));
+				UIGoodsList.instance.SetGoodsItem(Main_ChestShopGoods, TableManager.instance.ChestGoodsInfo(chestNo));
 			}
 			ChestShopEnable.SetActive(true);
 		}
@@ -477,9 +477,9 @@ public class UILobbyLeft : UILobby
 		while (true)
 		{
 			yield return new WaitForSeconds(0.0166666f);
-			float num = TimeManager.instance.GetGameTime() - time;
+			float deltaTime = TimeManager.instance.GetGameTime() - time;
 			time = TimeManager.instance.GetGameTime();
-			waitTimesecond -= num;
+			waitTimesecond -= deltaTime;
 			if ((int)waitTimesecond != currentTime)
 			{
 				hour = (int)(waitTimesecond / 3600f);
