@@ -287,9 +287,9 @@ public class UICharacterSelect : MonoBehaviour
 
 
                 //start play
-                UIMessage message1 = new UIMessage();
-                message1.messageID = UIMessageDefine.StartPlayEnable;
-                MonoBehaviourSingleton<UIManager>.instance.OnMessage(message1);
+                UIMessage message = new UIMessage();
+                message.messageID = UIMessageDefine.StartPlayEnable;
+                MonoBehaviourSingleton<UIManager>.instance.OnMessage(message);
             }
 
         }
@@ -335,9 +335,9 @@ public class UICharacterSelect : MonoBehaviour
                 if (selectCharacterList.Count == 2 && selectCharacterList[0] >= 0 && selectCharacterList[1] >= 0)
                 {
                     //可以開始遊戲訊號
-                    UIMessage message1 = new UIMessage();
-                    message1.messageID = UIMessageDefine.StartPlayEnable;
-                    MonoBehaviourSingleton<UIManager>.instance.OnMessage(message1);
+                    UIMessage message = new UIMessage();
+                    message.messageID = UIMessageDefine.StartPlayEnable;
+                    MonoBehaviourSingleton<UIManager>.instance.OnMessage(message);
                 }
             }
 
@@ -400,9 +400,9 @@ public class UICharacterSelect : MonoBehaviour
                 if (selectCharacterList.Count == 2 && selectCharacterList[0] >= 0 && selectCharacterList[1] >= 0)
                 {
                     //可以開始遊戲訊號
-                    UIMessage message1 = new UIMessage();
-                    message1.messageID = UIMessageDefine.StartPlayEnable;
-                    MonoBehaviourSingleton<UIManager>.instance.OnMessage(message1);
+                    UIMessage message = new UIMessage();
+                    message.messageID = UIMessageDefine.StartPlayEnable;
+                    MonoBehaviourSingleton<UIManager>.instance.OnMessage(message);
                 }
 
             }
@@ -646,11 +646,11 @@ public class UICharacterSelect : MonoBehaviour
     {
         if (enable)
         {
-            LanguageInfo ii1 = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(211, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
-            if (ii1 != null)
+            LanguageInfo word = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(211, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
+            if (word != null)
             {
-                Text_Select.text = ii1.Text;
-                Text_Select.fontSize = ii1.FontSize;
+                Text_Select.text = word.Text;
+                Text_Select.fontSize = word.FontSize;
             }
             else
             {
@@ -661,11 +661,11 @@ public class UICharacterSelect : MonoBehaviour
         }
         else
         {
-            LanguageInfo ii1 = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(216, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
-            if (ii1 != null)
+            LanguageInfo word = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(216, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
+            if (word != null)
             {
-                Text_Select.text = ii1.Text;
-                Text_Select.fontSize = ii1.FontSize;
+                Text_Select.text = word.Text;
+                Text_Select.fontSize = word.FontSize;
             }
             else
             {
