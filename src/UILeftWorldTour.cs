@@ -61,59 +61,59 @@ public class UILeftWorldTour : MonoBehaviour {
             return;
         }
 
-        TableWorldTourInfo RealTimeInfo = MonoBehaviourSingleton<TableManager>.instance.GetWorldTourInfo(selectRound);
-        if(RealTimeInfo != null) {
-            if(RealTimeInfo.RewardType == GameObjectType.gem) {
+        TableWorldTourInfo roundInfo = MonoBehaviourSingleton<TableManager>.instance.GetWorldTourInfo(selectRound);
+        if(roundInfo != null) {
+            if(roundInfo.RewardType == GameObjectType.gem) {
                 RewardTypeIcon.sprite = MonoBehaviourSingleton<UIConfig>.instance.gemIcon;
-            } else if(RealTimeInfo.RewardType == GameObjectType.gold) {
+            } else if(roundInfo.RewardType == GameObjectType.gold) {
                 RewardTypeIcon.sprite = MonoBehaviourSingleton<UIConfig>.instance.goldIcon;
             }
-            RewardAmount.text = RealTimeInfo.RewardAmount.ToString();
+            RewardAmount.text = roundInfo.RewardAmount.ToString();
 
             if(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() == selectRound) {
 
-                if(RealTimeInfo.RewardCardType > 0) {
+                if(roundInfo.RewardCardType > 0) {
                     RewardChest.SetActive(true);
-                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, RealTimeInfo.RewardGoods);
+                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, roundInfo.RewardGoods);
 
-                    if (RealTimeInfo.RewardCardType == 1) {
-                        rewardChestGoods.GetComponent<UICardCharacter>().SetInfo(RealTimeInfo.RewardCardNo);
-                    } else if (RealTimeInfo.RewardCardType == 2) {
-                        rewardChestGoods.GetComponent<UICardWeapon>().SetInfo(RealTimeInfo.RewardCardNo);
-                    } else if (RealTimeInfo.RewardCardType == 3) {
-                        rewardChestGoods.GetComponent<UICardSkill>().SetInfo(RealTimeInfo.RewardCardNo);
+                    if (roundInfo.RewardCardType == 1) {
+                        rewardChestGoods.GetComponent<UICardCharacter>().SetInfo(roundInfo.RewardCardNo);
+                    } else if (roundInfo.RewardCardType == 2) {
+                        rewardChestGoods.GetComponent<UICardWeapon>().SetInfo(roundInfo.RewardCardNo);
+                    } else if (roundInfo.RewardCardType == 3) {
+                        rewardChestGoods.GetComponent<UICardSkill>().SetInfo(roundInfo.RewardCardNo);
                     }
 
-                    RewardChestAmount.text = "x" + RealTimeInfo.RewardCardAmount.ToString();
+                    RewardChestAmount.text = "x" + roundInfo.RewardCardAmount.ToString();
 
-                } else if(RealTimeInfo.RewardChestNo > 0) {
+                } else if(roundInfo.RewardChestNo > 0) {
                     RewardChest.SetActive(true);
-                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, RealTimeInfo.RewardGoods);
-                    RewardChestAmount.text = RealTimeInfo.RewardChestAmount.ToString();
+                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, roundInfo.RewardGoods);
+                    RewardChestAmount.text = roundInfo.RewardChestAmount.ToString();
                 } else {
                     RewardChest.SetActive(false);
                 }
             } else {
-                if(RealTimeInfo.RewardCardTypeRetry > 0) {
+                if(roundInfo.RewardCardTypeRetry > 0) {
                     RewardChest.SetActive(true);
-                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, RealTimeInfo.RewardGoods);
+                    rewardChestGoods = MonoBehaviourSingleton<UIGoodsList>.instance.SetGoodsItem(RewardChestGoods, roundInfo.RewardGoods);
 
-                    if(RealTimeInfo.RewardCardTypeRetry == 1) {
-                        rewardChestGoods.GetComponent<UICardCharacter>().SetInfo(RealTimeInfo.RewardCardNoRetry);
-                    } else if(RealTimeInfo.RewardCardTypeRetry == 2) {
-                        rewardChestGoods.GetComponent<UICardWeapon>().SetInfo(RealTimeInfo.RewardCardNoRetry);
-                    } else if(RealTimeInfo.RewardCardTypeRetry == 3) {
-                        rewardChestGoods.GetComponent<UICardSkill>().SetInfo(RealTimeInfo.RewardCardNoRetry);
+                    if(roundInfo.RewardCardTypeRetry == 1) {
+                        rewardChestGoods.GetComponent<UICardCharacter>().SetInfo(roundInfo.RewardCardNoRetry);
+                    } else if(roundInfo.RewardCardTypeRetry == 2) {
+                        rewardChestGoods.GetComponent<UICardWeapon>().SetInfo(roundInfo.RewardCardNoRetry);
+                    } else if(roundInfo.RewardCardTypeRetry == 3) {
+                        rewardChestGoods.GetComponent<UICardSkill>().SetInfo(roundInfo.RewardCardNoRetry);
                     }
 
-                    RewardChestAmount.text = "x" + RealTimeInfo.RewardCardAmountRetry.ToString();
+                    RewardChestAmount.text = "x" + roundInfo.RewardCardAmountRetry.ToString();
                 } else {
                     RewardChest.SetActive(false);
                 }
             }
 
             if (Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() > selectRound) {    // 클리어한 라운드
-                if(RealTimeInfo.RewardType == GameObjectType.none) {
+                if(roundInfo.RewardType == GameObjectType.none) {
                     for(int i = 0; i < 3; i++) {
                         characterList[i].gameObject.SetActive(false);
                     }
@@ -122,9 +122,9 @@ public class UILeftWorldTour : MonoBehaviour {
 
                     for (int i = 0; i < 3; i ++) {
 
-                        if(RealTimeInfo.EnemyInfo[i].CharacterNo > 0) {
+                        if(roundInfo.EnemyInfo[i].CharacterNo > 0) {
                             characterList[i].gameObject.SetActive(true);
-                            characterList[i].SetInfo(RealTimeInfo.EnemyInfo[i]);
+                            characterList[i].SetInfo(roundInfo.EnemyInfo[i]);
                         } else {
                             characterList[i].gameObject.SetActive(false);
                         }
@@ -133,9 +133,9 @@ public class UILeftWorldTour : MonoBehaviour {
 
             } else {
                 for(int i = 0; i < 3; i++) {
-                    if(RealTimeInfo.EnemyInfo[i].CharacterNo > 0) {
+                    if(roundInfo.EnemyInfo[i].CharacterNo > 0) {
                         characterList[i].gameObject.SetActive(true);
-                        characterList[i].SetInfo(RealTimeInfo.EnemyInfo[i]);
+                        characterList[i].SetInfo(roundInfo.EnemyInfo[i]);
                     } else {
                         characterList[i].gameObject.SetActive(false);
                     }
@@ -144,11 +144,11 @@ public class UILeftWorldTour : MonoBehaviour {
 
             SelectLocation.gameObject.SetActive(false);
 
-            LanguageInfo SelectText = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(RealTimeInfo.LocationName, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
+            LanguageInfo locationName = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(roundInfo.LocationName, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 
-            if (SelectText != null) {
-                SelectLocationText.text = SelectText.Text;
-                SelectLocationText.fontSize = SelectText.FontSize;
+            if (locationName != null) {
+                SelectLocationText.text = locationName.Text;
+                SelectLocationText.fontSize = locationName.FontSize;
             } else {
                 SelectLocationText.text = "no data";
             }
@@ -158,8 +158,8 @@ public class UILeftWorldTour : MonoBehaviour {
                 StopCoroutine(moveLocationCo);
             }
 
-            if (UILocationList.ContainsKey(RealTimeInfo.Location)) {
-                moveLocationCo = StartCoroutine(MoveLocation(UILocationList[RealTimeInfo.Location]));
+            if (UILocationList.ContainsKey(roundInfo.Location)) {
+                moveLocationCo = StartCoroutine(MoveLocation(UILocationList[roundInfo.Location]));
             }
 
         }
@@ -212,12 +212,12 @@ public class UILeftWorldTour : MonoBehaviour {
             int newLocation = worldMapInfo[MonoBehaviourSingleton<TableManager>.instance.GetMaxWorldTourRoundNo()].Location;
         } else {
             if (worldMapInfo.ContainsKey(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo()) && worldMapInfo.ContainsKey(Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() - 1)) {
-                TableWorldTourInfo RealTimeInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo()];
-                TableWorldTourInfo prevTimeInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() - 1];
+                TableWorldTourInfo currentInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo()];
+                TableWorldTourInfo prevInfo = worldMapInfo[Immortal<UserDataManager>.instance.GetCurrentWorldTourRoundNo() - 1];
 
-                if (RealTimeInfo.Location != prevTimeInfo.Location) {
+                if (currentInfo.Location != prevInfo.Location) {
                     isNewLocation = true;
-                    int newLocation = prevTimeInfo.Location;
+                    int newLocation = prevInfo.Location;
                 }
             }
         }
