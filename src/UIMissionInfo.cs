@@ -53,10 +53,10 @@ public class UIMissionInfo : MonoBehaviour
 		missionIndex = idx;
 		missionNo = missionInfo.MissionNo;
 		
-		var SMISSION = MonoBehaviourSingleton<TableManager>.instance.DailyStepMissionList[missionInfo.MissionNo];
+		var stepMission = MonoBehaviourSingleton<TableManager>.instance.DailyStepMissionList[missionInfo.MissionNo];
 
 		int nowValue = missionInfo.MissionRecord;
-		int FinalValue = SMISSION.SuccessCondition;
+		int FinalValue = stepMission.SuccessCondition;
 
 		if (missionInfo.State == 1)	//이미 보상수령완료
 		{
@@ -66,11 +66,11 @@ public class UIMissionInfo : MonoBehaviour
 		}
 		else
 		{
-			if (SMISSION.ItemType == GameObjectType.gem)
+			if (stepMission.ItemType == GameObjectType.gem)
 			{
                 this.RewardType.sprite = MonoBehaviourSingleton<UIConfig>.instance.gemIcon;
             }
-			else if(SMISSION.ItemType == GameObjectType.gold)
+			else if(stepMission.ItemType == GameObjectType.gold)
             {
                 this.RewardType.sprite = MonoBehaviourSingleton<UIConfig>.instance.goldIcon;
             }
@@ -78,9 +78,9 @@ public class UIMissionInfo : MonoBehaviour
 			Enable.SetActive(true);
 			Disable.SetActive(false);
 
-			RewardAmount.text = SMISSION.Amount.ToString();
+			RewardAmount.text = stepMission.Amount.ToString();
 
-			LanguageInfo langdata = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(SMISSION.Desc, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
+			LanguageInfo langdata = MonoBehaviourSingleton<TableManager>.instance.GetLanguageWord(stepMission.Desc, MonoBehaviourSingleton<GameManager>.instance.GetLanguageType);
 
 			if (langdata != null)
 			{
@@ -102,27 +102,27 @@ public class UIMissionInfo : MonoBehaviour
                 ButtonClaim.SetActive(false);
                 Progress.SetActive(true);
 
-                ProgressText.text = nowValue.ToString() + "/" + SMISSION.SuccessCondition.ToString();
-                ProgressGuage.fillAmount = ((float)nowValue / (float)SMISSION.SuccessCondition);
+                ProgressText.text = nowValue.ToString() + "/" + stepMission.SuccessCondition.ToString();
+                ProgressGuage.fillAmount = ((float)nowValue / (float)stepMission.SuccessCondition);
             }
         }
     }
 
 	public void OnClaim()
 	{
-		var SMISSION = MonoBehaviourSingleton<TableManager>.instance.DailyStepMissionList[missionNo];
+		var stepMission = MonoBehaviourSingleton<TableManager>.instance.DailyStepMissionList[missionNo];
 
 		Immortal<UserDataManager>.instance.finishStepMission(missionIndex);
 		
-		if (SMISSION.ItemType == GameObjectType.gold)
+		if (stepMission.ItemType == GameObjectType.gold)
 		{
-			Immortal<UserDataManager>.instance.AddGold(SMISSION.Amount);
-			UIManager.instance.GetGoldGem.RefreshGold(SMISSION.Amount);
+			Immortal<UserDataManager>.instance.AddGold(stepMission.Amount);
+			UIManager.instance.GetGoldGem.RefreshGold(stepMission.Amount);
 		}
-		else if(SMISSION.ItemType == GameObjectType.gem)
+		else if(stepMission.ItemType == GameObjectType.gem)
 		{
-			Immortal<UserDataManager>.instance.AddGem(SMISSION.Amount);
-			UIManager.instance.GetGoldGem.RefreshGem(SMISSION.Amount);
+			Immortal<UserDataManager>.instance.AddGem(stepMission.Amount);
+			UIManager.instance.GetGoldGem.RefreshGem(stepMission.Amount);
 		}
 
 		Enable.SetActive(false);

@@ -261,14 +261,14 @@ public class UIPopup_DailyMission : UIPopup
 
 		int currentTime = waitTime;
 
-		float time1 = TimeManager.instance.GetGameTime();
+		float checkTime = TimeManager.instance.GetGameTime();
 
 		do
 		{
 			yield return new WaitForSeconds(0.0166666f);
 
-			float delta = (TimeManager.instance.GetGameTime() - time1);
-			time1 = TimeManager.instance.GetGameTime();
+			float delta = (TimeManager.instance.GetGameTime() - checkTime);
+			checkTime = TimeManager.instance.GetGameTime();
 			waitTimesecond -= delta;
 
 			if ((int)waitTimesecond != currentTime)
