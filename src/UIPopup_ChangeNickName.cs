@@ -51,7 +51,7 @@ public class UIPopup_ChangeNickName : UIPopup
         {
             MonoBehaviourSingleton<UIManager>.instance.GetPopup.ShowLoadingUI(true);
             string prevFullUserKey = Immortal<UserDataManager>.instance.GetFullUserKey();
-            string prevNickName2 = Immortal<UserDataManager>.instance.GetNickName();
+            string prevNickName = Immortal<UserDataManager>.instance.GetNickName();
             Immortal<UserDataManager>.instance.SetNickName(this.inputNickName.text);
             RankDataManager.instance.RequestChangeNickName(prevFullUserKey, Immortal<UserDataManager>.instance.GetFullUserKey(), (sendResult) =>
             {
@@ -59,7 +59,7 @@ public class UIPopup_ChangeNickName : UIPopup
             if (sendResult == 1)
                 Immortal<UserDataManager>.instance.UpdateChangeNickName();
             else
-            Immortal<UserDataManager>.instance.SetNickName(prevNickName2);
+            Immortal<UserDataManager>.instance.SetNickName(prevNickName);
 
             UIMessage message = new UIMessage();
             message.messageID = UIMessageDefine.ChangeNickName;

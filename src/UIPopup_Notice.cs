@@ -21,13 +21,13 @@ public class UIPopup_Notice : UIPopup
     {
         // GetComponentsInChildren skips inactive objects by default, so a Text_Title that is
         // inactive when Start runs keeps its text.
-        Transform[] array = base.transform.GetComponentsInChildren<Transform>();
-        for (int i = 0; i < array.Length; i++)
+        Transform[] children = transform.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < children.Length; i++)
         {
-            Debug.Log("提示="+array[i].name);
-            if (array[i].name=="Text_Title")
+            Debug.Log("提示="+children[i].name);
+            if (children[i].name=="Text_Title")
             {
-                array[i].GetComponent<Text>().text = "提示";
+                children[i].GetComponent<Text>().text = "提示";
             }
 
         }

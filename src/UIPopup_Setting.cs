@@ -33,15 +33,15 @@ public class UIPopup_Setting : UIPopup
         GooglePlayButton.SetActive(false);
         InAppRestoreButton.SetActive(false);
         GameSaveLoad.SetActive(false);
-        Transform[] array = base.transform.GetComponentsInChildren<Transform>();
-        for (int i = 0; i < array.Length; i++)
+        Transform[] children = transform.GetComponentsInChildren<Transform>();
+        for (int i = 0; i < children.Length; i++)
         {
-            Debug.Log("设置=" + array[i].name);
+            Debug.Log("设置=" + children[i].name);
             // Only active children with these exact names are hidden, because
             // GetComponentsInChildren skips inactive objects by default.
-            if (array[i].name == "ButtonReview&Support" || array[i].name == "ButtonNotification")
+            if (children[i].name == "ButtonReview&Support" || children[i].name == "ButtonNotification")
             {
-                array[i].gameObject.SetActive(false);
+                children[i].gameObject.SetActive(false);
             }
         }
     }

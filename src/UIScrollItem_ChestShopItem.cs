@@ -103,7 +103,7 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 			int currentAmount = 0;
 			UserChestInfo userChestInfo = Immortal<UserDataManager>.instance.GetUserChestInfo(info.Item);
 			if (userChestInfo != null) {
-				currentAmount = (int)userChestInfo.amount;
+				currentAmount = userChestInfo.amount;
 			}
 
 			if (info.PriceType1 == ItemPriceType.gem || info.PriceType1 == ItemPriceType.gold) {
@@ -311,7 +311,7 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 			int currentAmount = 0;
 			UserChestInfo userChestInfo = Immortal<UserDataManager>.instance.GetUserChestInfo(info.Item);
 			if (userChestInfo != null) {
-				currentAmount = (int)userChestInfo.amount;
+				currentAmount = userChestInfo.amount;
 			}
 
 			if (info.PriceType1 == ItemPriceType.gem || info.PriceType1 == ItemPriceType.gold) {
@@ -584,10 +584,10 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 		}
 	}
 
-	void OnChestAdsResult(int adsResult2) {
+	void OnChestAdsResult(int adsResult) {
 		showAdsFlag = false;
 
-		if(adsResult2 == 1)
+		if(adsResult == 1)
 		{
 			Immortal<UserDataManager>.instance.SetOpenFreeChest();
 
@@ -773,7 +773,7 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 		FindChestInfo getItem = result.chestList[result.findIndex];
 		if (getItem.ItemType == GameObjectType.character)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetCharacterInfo(getItem.Item).amount;
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetCharacterInfo(getItem.Item).amount;
 			Immortal<UserDataManager>.instance.AddCharacterAmount(getItem.Item, getItem.Amount);
 		}
 		else if (getItem.ItemType == GameObjectType.new_character)
@@ -784,12 +784,12 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 		}
 		else if (getItem.ItemType == GameObjectType.weapon)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetCharacterInfo(getItem.Item).weaponAmount;
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetCharacterInfo(getItem.Item).weaponAmount;
 			Immortal<UserDataManager>.instance.AddWeaponAmount(getItem.Item, getItem.Amount);
 		}
 		else if (getItem.ItemType == GameObjectType.skill)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetSkillAmount(getItem.Item);
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetSkillAmount(getItem.Item);
 			if (Immortal<UserDataManager>.instance.AddSkillAmount(getItem.Item, getItem.Amount) == 0)
 				getItem.isNewAccuire = true;
 		}
@@ -831,17 +831,17 @@ public class UIScrollItem_ChestShopItem : MonoBehaviour
 		// user data setting
 		if (info.ItemType == GameObjectType.character)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetCharacterInfo(info.Item).amount;
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetCharacterInfo(info.Item).amount;
 			Immortal<UserDataManager>.instance.AddCharacterAmount(info.Item, info.Amount1);
 		}
 		else if (info.ItemType == GameObjectType.weapon)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetCharacterInfo(info.Item).weaponAmount;
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetCharacterInfo(info.Item).weaponAmount;
 			Immortal<UserDataManager>.instance.AddWeaponAmount(info.Item, info.Amount1);
 		}
 		else if (info.ItemType == GameObjectType.skill)
 		{
-			getItem.currentAmount = (int)Immortal<UserDataManager>.instance.GetSkillAmount(info.Item);
+			getItem.currentAmount = Immortal<UserDataManager>.instance.GetSkillAmount(info.Item);
 			Immortal<UserDataManager>.instance.AddSkillAmount(info.Item, info.Amount1);
 		}
 

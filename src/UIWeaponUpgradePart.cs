@@ -53,11 +53,11 @@ public class UIWeaponUpgradePart : MonoBehaviour
     public void SetInfo()
     {
         int currentSelectCharacterIndex = MonoBehaviourSingleton<UIManager>.instance.GetMainUI.GetCurrentSelectCharacterIndex;
-        UserCharacterInfo ui = Immortal<UserDataManager>.instance.GetCharacterInfo(currentSelectCharacterIndex);
-        if (ui != null)
+        UserCharacterInfo userCharacterInfo = Immortal<UserDataManager>.instance.GetCharacterInfo(currentSelectCharacterIndex);
+        if (userCharacterInfo != null)
         {
-            int baseWeaponLevel = ui.weaponLv;
-            int baseWeaponAmount = ui.weaponAmount;
+            int baseWeaponLevel = userCharacterInfo.weaponLv;
+            int baseWeaponAmount = userCharacterInfo.weaponAmount;
 
             TableCharacterInfo tableCharacterData = MonoBehaviourSingleton<TableManager>.instance.CharacterList[currentSelectCharacterIndex];
             List<TableWeaponInfo> tableWeaponList = MonoBehaviourSingleton<TableManager>.instance.WeaponList[tableCharacterData.WeaponNo];
