@@ -297,7 +297,7 @@ public class UIPopup_GameResult : UIPopup
 		recordingFlag = false;
     }
 
-	void adk(int adsResult)
+	void AdsCallback_GameEnd_NoAds(int adsResult)
 	{
 		showAdsFlag = false;
 
@@ -347,7 +347,7 @@ public class UIPopup_GameResult : UIPopup
 		}
 	}
 
-	void adf(int adsResult)
+	void AdsCallback_GameEnd(int adsResult)
 	{
 		showAdsFlag = false;
 
